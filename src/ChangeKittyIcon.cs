@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class ChangeKittyIcon : MonoBehaviour {
+
+
+	// Use this for initialization
+
+	void Start () {
+        var pUISprite = GetComponent<UISprite>();
+        // The selected index goes through KittysOrder before it picks the button sprite name.
+        pUISprite.spriteName = GameData.SharedData.SelectKittyButtonNames[GameData.SharedData.KittysOrder[GameData.SharedData.CurSelectKittyIndex]];
+	}
+
+    void Update()
+    {
+	
+    }
+}

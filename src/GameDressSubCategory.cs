@@ -1,0 +1,62 @@
+/// <summary>
+/// Entries after Glasses continue from 17, so Tail = 56.
+/// </summary>
+public enum GameDressSubCategory
+{
+    Non = 0,
+    Longdress = 1,
+    Shortdress = 2,
+    Skirt = 3,
+    Hair = 4,
+    Crown = 5,
+    Necklace = 6,
+    Earrings = 7,
+    Gloves = 8,
+    Handchain = 9,
+    Stockings =10,
+    Stick =11,
+    Package = 12,
+    Scarf = 13,
+	Skin = 14,
+    Hat = 15,
+    Glasses = 16,
+
+
+    cheek = 17,
+    eyeshadow,
+    eyeliner,
+    eyelash,
+    eyebrow,
+    lipstick,
+    lip_gloss,
+    eyecolor,
+    painting,
+
+    ball_pen,
+    cleanser,
+    corneum,
+    pimple,
+    mask,
+    steam,
+    pouch,
+    concealer,
+    perfume,
+
+    Tops,
+    Pants,
+    Wings,
+    Accessories,
+    Vmask,
+    Fur,
+    Towel,
+    Choker,
+    Dress,
+    Glass,
+    Headgear,
+    Ornaments,
+    Shoes,
+    Suit,
+    Body,
+    Ear,
+    Tail
+}

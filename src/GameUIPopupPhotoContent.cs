@@ -1,0 +1,49 @@
+using UnityEngine;
+using cocosocial;
+
+[AddComponentMenu("Game/UI/Popup Photo - Content")]
+public class GameUIPopupPhotoContent : MonoBehaviour 
+{
+    public GameObject photoBackground;
+    UITexture mUITexture;
+
+    public Texture TextureContent
+    {
+        set
+        {
+            // The UITexture is fetched on first assignment and cached.
+            if(null == mUITexture) mUITexture = GetComponent<UITexture>();
+            mUITexture.mainTexture = value;
+
+                float pTextureWidth;
+                float pTextureHeight;
+            if(value != null) 
+            {
+                pTextureWidth = value.width;
+                pTextureHeight = value.height;
+            }
+            else 
+            {
+                // With no texture the screen's aspect ratio is used instead.
+                pTextureWidth = Screen.width;
+                pTextureHeight = Screen.height;
+            }
+
+            // Ratio of texture aspect to widget aspect. A 1000x500 texture in a 400x400 widget
+            // gives 400*1000/(400*500) = 2, widening the widget to 800.
+            StretchBorders(mUITexture.height * pTextureWidth / (mUITexture.width * pTextureHeight)) ;
+        }
+    }
+    
+    void StretchBorders(float pStretchRatio)
+    {
+        // Only the width is stretched, so the height stays fixed. The background keeps a 130 by
+        // 170 margin around the photo.
+        if(pStretchRatio == 1.0f) return;
+        
+        mUITexture.width = (int)(pStretchRatio * mUITexture.width);
+        UIWidget pPhotoBackgroundWidge = photoBackground.transform.GetComponent<UIWidget>();
+        pPhotoBackgroundWidge.width = mUITexture.width + 130;
+        pPhotoBackgroundWidge.height = mUITexture.height + 170;
+    }
+}
