@@ -4,7 +4,6 @@ using RenreRia.SceneManagement;
 using System.Collections.Generic;
 using RenreRia.GlobalCommon;
 using RenreRia.DressOrganization;
-using Holoville.HOTween;
 
 [AddComponentMenu("Game/Global/Scene Manager - Feed")]
 public class GameBedroomSceneManager : GameStatusSceneManagerBase
@@ -38,14 +37,14 @@ public class GameBedroomSceneManager : GameStatusSceneManagerBase
 
     private Dictionary<GameItemId, GameButtonAnimationManager> mButtonAniManagerDict;
 
-    private RenreRia.GlobalCommon.CocoRoleIdleAnimationPlayer mCharacterAnimationPlayer;
+    private RenreRia.GlobalCommon.TallenorRoleIdleAnimationPlayer mCharacterAnimationPlayer;
 
     private GameObject mToolsParentObj;
     protected override void  InitSceneElementTypes()
     {
         base.InitSceneElementTypes();
         mOwnedSceneElementTypes |=
-            CocoSceneManagerBase.SceneElementType.UI | CocoSceneManagerBase.SceneElementType.Content;
+            TallenorSceneManagerBase.SceneElementType.UI | TallenorSceneManagerBase.SceneElementType.Content;
     }
 
     protected override void Init()
@@ -54,7 +53,7 @@ public class GameBedroomSceneManager : GameStatusSceneManagerBase
 
         mCharacterRootTrans = mGameMainController.SceneCharacterRootTrans;
         mCharacterTrans = mGameMainController.SceneCharacterTrans;
-        mDressController = CocoDressController.SharedController;
+        mDressController = TallenorDressController.SharedController;
         mData = GameData.SharedData;
     }
 
@@ -76,13 +75,13 @@ public class GameBedroomSceneManager : GameStatusSceneManagerBase
         mCharacterRootTrans.localPosition = mCharacterPosition;
 
         //Part 2 初始化人物身体动画
-        mCharacterAnimationPlayer = mCharacterTrans.GetComponent<CocoRoleIdleAnimationPlayer>();
+        mCharacterAnimationPlayer = mCharacterTrans.GetComponent<TallenorRoleIdleAnimationPlayer>();
         mCharacterAnimationPlayer.enabled = true;
         mCharacterAnimationPlayer.UpdateAnimationDatas(GameData.SharedData.mCharacterBedroomAnimPlayerData, true);
 
 
         //Part 3 关闭阴影
-        CocoDressController.SharedController.mCharacterShadow.gameObject.SetActive(false);
+        TallenorDressController.SharedController.mCharacterShadow.gameObject.SetActive(false);
         // Part 4 调整摄像机
 
         mMainCamera.nearClipPlane = 1f;
@@ -119,7 +118,7 @@ public class GameBedroomSceneManager : GameStatusSceneManagerBase
         mFireWorkPrefab = null;
 
         //Part 1 打开阴影
-        CocoDressController.SharedController.mCharacterShadow.gameObject.SetActive(true);
+        TallenorDressController.SharedController.mCharacterShadow.gameObject.SetActive(true);
 
         // Part 2 调整摄像机
         mMainCamera.nearClipPlane = 0.01f;
@@ -423,7 +422,7 @@ public class GameBedroomSceneManager : GameStatusSceneManagerBase
 
         var pCompletedEvent = new Dictionary<string, string>();
         pCompletedEvent.Add("Completed", "Completed");
-        CocoAdRewardController.SharedController.ActivitiesNumberCount(mData.mSceneName[mGameMainController.CurSceneId] +
+        TallenorAdRewardController.SharedController.ActivitiesNumberCount(mData.mSceneName[mGameMainController.CurSceneId] +
             "_Completed", pCompletedEvent);
 
 
@@ -436,7 +435,7 @@ public class GameBedroomSceneManager : GameStatusSceneManagerBase
         yield return new WaitForEndOfFrame();
 
         GameObject pGiftParentObj = GameObject.Find("GiftPanel");
-        GameObject pFireWorkObj = CocoGlobalDefs.AddChild(pGiftParentObj, null, mFireWorkPrefab);
+        GameObject pFireWorkObj = TallenorGlobalDefs.AddChild(pGiftParentObj, null, mFireWorkPrefab);
         // The fireworks sit 100 units above the centre of the gift panel.
         pFireWorkObj.transform.localPosition = Vector3.up * 100;
 
@@ -457,7 +456,7 @@ public class GameBedroomSceneManager : GameStatusSceneManagerBase
             // when the effect reports it is finished.
             GameTicketManger.Instance().AddTicket(GameItemId.Ticket_Race, 1);
 
-            GameObject ticketEffectObj = CocoGlobalDefs.AddChild(pGiftParentObj, null, (GameObject)Resources.Load("Ticket_Effect"));
+            GameObject ticketEffectObj = TallenorGlobalDefs.AddChild(pGiftParentObj, null, (GameObject)Resources.Load("Ticket_Effect"));
             GameTicketEffect ticketEffect = ticketEffectObj.GetComponent<GameTicketEffect>();
             ticketEffectObj.GetComponent<GameTicketEffect>().DisappearTransform = GameObject.Find("UI - Sprite Button (Id) - Map").transform;
             ticketEffect.mOnGiftFinished += delegate 
@@ -472,7 +471,7 @@ public class GameBedroomSceneManager : GameStatusSceneManagerBase
     private void ShowGift() 
     {
         GameObject pGiftPanelObj = GameObject.Find("Anchor (Center)");
-        GameObject pGiftObj = CocoGlobalDefs.AddChild(pGiftPanelObj, null, (GameObject)Resources.Load("Ticket_Effect"));
+        GameObject pGiftObj = TallenorGlobalDefs.AddChild(pGiftPanelObj, null, (GameObject)Resources.Load("Ticket_Effect"));
         GameTicketEffect pGiftEffect = pGiftObj.GetComponent<GameTicketEffect>();
 
         // Reuses the ticket effect prefab and swaps its sprite for the gift image.
@@ -657,13 +656,13 @@ public class GameBedroomSceneManager : GameStatusSceneManagerBase
     protected override void InitSceneGestureTypes()
     {
         base.InitSceneGestureTypes();
-        mValidGestureTypes |= CocoGestureType.Tap | CocoGestureType.Down | CocoGestureType.Up;
+        mValidGestureTypes |= TallenorGestureType.Tap | TallenorGestureType.Down | TallenorGestureType.Up;
     }
 
     protected override void InitSceneGestureMaps()
     {
         base.InitSceneGestureMaps();
-        mInferiorityGestureMaps.Add(CocoGestureType.Pinch, new[]{ CocoGestureType.TwoFingerDrag });
+        mInferiorityGestureMaps.Add(TallenorGestureType.Pinch, new[]{ TallenorGestureType.TwoFingerDrag });
     }
 
     protected override bool AllowSceneTouch 
@@ -753,7 +752,7 @@ public class GameBedroomSceneManager : GameStatusSceneManagerBase
             {                
                 var pLogEvent = new Dictionary<string, string>();
                 pLogEvent.Add(mData.mSceneName[GameSceneId.Bedroom], pItemName);
-                CocoAdRewardController.SharedController.ActivitiesNumberCount("Video_Item_Available_Clicked", pLogEvent);
+                TallenorAdRewardController.SharedController.ActivitiesNumberCount("Video_Item_Available_Clicked", pLogEvent);
 
                 GameUnlockItemController pController = pItem.GetComponent<GameUnlockItemController>();
                 // On a successful reward ad the item is released only for this visit; the buttons
@@ -773,7 +772,7 @@ public class GameBedroomSceneManager : GameStatusSceneManagerBase
 
                 var pLogEvent = new Dictionary<string, string>();
                 pLogEvent.Add(mData.mSceneName[GameSceneId.Bedroom], pItemName);
-                CocoAdRewardController.SharedController.ActivitiesNumberCount("Video_Item_Not_Available_Clicked", pLogEvent);
+                TallenorAdRewardController.SharedController.ActivitiesNumberCount("Video_Item_Not_Available_Clicked", pLogEvent);
 
                 StartCoroutine(UpdateProductInfosAndShowMiniStore(GameStoreProductId.SceneLimitation_Food_Dresses));
                 

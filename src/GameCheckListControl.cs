@@ -134,7 +134,7 @@ public class GameCheckListControl : MonoBehaviour
         }
         // The collider catches touches behind the list while it is open.
         grayTexture.GetComponent<BoxCollider>().enabled = true;
-        grayTexture.GetComponent<RenreRia.GlobalCommon.CocoUIScreenMask>().StartFadeMask(new Color(0, 0, 0, 0.5f), 0.3f);
+        grayTexture.GetComponent<RenreRia.GlobalCommon.TallenorUIScreenMask>().StartFadeMask(new Color(0, 0, 0, 0.5f), 0.3f);
     }
 
 
@@ -147,7 +147,7 @@ public class GameCheckListControl : MonoBehaviour
 
         if (grayTexture != null)
         {
-            grayTexture.GetComponent<RenreRia.GlobalCommon.CocoUIScreenMask>().StartFadeMask(new Color(0, 0, 0, 0), 0.3f);
+            grayTexture.GetComponent<RenreRia.GlobalCommon.TallenorUIScreenMask>().StartFadeMask(new Color(0, 0, 0, 0), 0.3f);
             grayTexture.GetComponent<BoxCollider>().enabled = false;
         }
     }

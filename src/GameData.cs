@@ -987,7 +987,7 @@ public class GameData
 			// no record exists.
 			if (mFaceType == GameSelectFaceType.None)
 			{
-				mFaceType = (GameSelectFaceType)PlayerPrefs.GetInt ( "GameSelectFaceType", (int)GameSelectFaceType.A );
+				mFaceType = (GameSelectFaceType)PlayerPrefs.GetInt ( "GameSelectFaceType", (int)GameSelectFaceType.Face1 );
 			}
 			return mFaceType;
 		}

@@ -1,4 +1,3 @@
-using TallenorPlayHouse;
 using System.Collections.Generic;
 using RenreRia.DressOrganization;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using RenreRia.DressOrganization;
 using RenreRia.GlobalCommon;
-using TallenorPlayHouse;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;

@@ -5,21 +5,21 @@ using UnityEngine;
     
 public class GameGesturePanel : MonoBehaviour
 {
-    public CocoGestureType[] gestureTypes;
+    public TallenorGestureType[] gestureTypes;
     public Transform[]       gestureIconTranses;
     public float             gestureIconSpacing = 110f; // 110f = icon width + gap
     
-    private Dictionary<CocoGestureType, Transform> mGestureIconMaps;
+    private Dictionary<TallenorGestureType, Transform> mGestureIconMaps;
     /// <summary>
     /// Built lazily on first use, so the inspector arrays must be set by then.
     /// </summary>
-    private Dictionary<CocoGestureType, Transform> GestureIconMaps {
+    private Dictionary<TallenorGestureType, Transform> GestureIconMaps {
         get {
             if (mGestureIconMaps == null) {
                 // Pairs types and icons by index; extra entries in the longer array are ignored.
                 var minLength = gestureTypes.Length <= gestureIconTranses.Length ?
                                     gestureTypes.Length : gestureIconTranses.Length;
-                mGestureIconMaps = new Dictionary<CocoGestureType, Transform>(minLength);
+                mGestureIconMaps = new Dictionary<TallenorGestureType, Transform>(minLength);
                 for (int i = 0; i < minLength; i++) {
                     // A repeated gesture type makes Add throw.
                     mGestureIconMaps.Add(gestureTypes[i], gestureIconTranses[i]);   
@@ -29,7 +29,7 @@ public class GameGesturePanel : MonoBehaviour
         }
     }
 
-    public void ResetShowedGestureTypes(CocoGestureType[] pGestureTypes)
+    public void ResetShowedGestureTypes(TallenorGestureType[] pGestureTypes)
     {
         foreach (var gestureIconTrans in gestureIconTranses) {
             gestureIconTrans.gameObject.SetActive(false);
@@ -48,7 +48,7 @@ public class GameGesturePanel : MonoBehaviour
         ResetGestureIconPositions();
     }
 
-    public void HideGestureIcon(CocoGestureType pGestureType)
+    public void HideGestureIcon(TallenorGestureType pGestureType)
     {
         if (!GestureIconMaps.ContainsKey(pGestureType))
             return;

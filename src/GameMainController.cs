@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using RenreRia.GlobalCommon;
 using RenreRia.SceneManagement;
 using RenreRia.DressOrganization;
-using Tacticsoft;
 
 [AddComponentMenu("Game/Main Controller")]
 public class GameMainController : MonoBehaviour , ITallenorSceneManagerController

@@ -8,7 +8,6 @@ using RenreRia.GlobalCommon;
 
 using System.Collections.Generic;
 
-using Common.GameUtil;
 
 /// <summary>
 /// 游戏-场景管理器

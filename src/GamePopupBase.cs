@@ -23,7 +23,7 @@ public class GamePopupBase : MonoBehaviour
 	
 	public GameObject mPopupObjectPrefabs;
 
-	private CocoUITransitionPlayer mPopupTransition;
+	private TallenorUITransitionPlayer mPopupTransition;
 
 	protected GameObject mPopupObject;
 
@@ -62,7 +62,7 @@ public class GamePopupBase : MonoBehaviour
 		pMainController.ShowScreenMask(true);
 
 		// 1. add child
-		mPopupObject = CocoGlobalDefs.AddChild(pMainController.ScreenRootTrans.gameObject, mPopupObjectPrefabs);
+		mPopupObject = TallenorGlobalDefs.AddChild(pMainController.ScreenRootTrans.gameObject, mPopupObjectPrefabs);
 
 		// 2. register button events
 		GameUISpriteIDButton[] buttons = mPopupObject.GetComponentsInChildren<GameUISpriteIDButton>();
@@ -77,7 +77,7 @@ public class GamePopupBase : MonoBehaviour
 		PopupInit(mPopupObject);
 		
 		// 4. setup transition
-		mPopupTransition = mPopupObject.GetComponent<CocoUITransitionPlayer>();
+		mPopupTransition = mPopupObject.GetComponent<TallenorUITransitionPlayer>();
 
 		if (mPopupTransition != null)
 		{
@@ -148,12 +148,12 @@ public class GamePopupBase : MonoBehaviour
 		}
 	}
 	
-	protected virtual void OnPopupAppeared(CocoUITransitionPlayer pPanel)
+	protected virtual void OnPopupAppeared(TallenorUITransitionPlayer pPanel)
 	{
 		mPlayStatus = PlayStatus.PopupPlay;
 	}
 	
-	protected virtual void OnPopupDisappeared(CocoUITransitionPlayer pPanel)
+	protected virtual void OnPopupDisappeared(TallenorUITransitionPlayer pPanel)
 	{	
 		PopupIsProcessing = false;
 
@@ -178,7 +178,7 @@ public class GamePopupBase : MonoBehaviour
 
 	}
 
-	protected void OnPopupButtonClicked(CocoUIWidget<CocoUISpriteButtonData> pItem)
+	protected void OnPopupButtonClicked(TallenorUIWidget<TallenorUISpriteButtonData> pItem)
 	{
 		// Clicks are ignored until the popup has fully appeared and after closing starts.
 		if (mPlayStatus != PlayStatus.PopupPlay)
@@ -193,7 +193,7 @@ public class GamePopupBase : MonoBehaviour
 
 	}
 	
-	protected virtual void OnPopupButtonPressed(CocoUIWidget<CocoUISpriteButtonData> pItem, bool pIsDown)
+	protected virtual void OnPopupButtonPressed(TallenorUIWidget<TallenorUISpriteButtonData> pItem, bool pIsDown)
 	{		
 		if (mPlayStatus != PlayStatus.PopupPlay)
 			return;

@@ -3,14 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using RenreRia.GlobalCommon;
 using RenreRia.SceneManagement;
-using RenreRia.InternetUtility;
 
-using RenreRia.AbnormalDetection.MemoryCollector;
 
 using RenreRia.DressOrganization;
-using RenreRia.PlatformSpecific;
-using RenreRia.SDKIntegration;
-using RenreRia.ThreadUtility;
 
 /// <summary>
 /// Runs the race. Status moves from None to Race_Start once the puppies are dressed, to Race_Play

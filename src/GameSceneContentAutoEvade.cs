@@ -65,7 +65,7 @@ public class GameSceneContentAutoEvade : MonoBehaviour
 		// Viewport units: an x of 0.1 moves the root a tenth of the screen width.
 		Vector3 evadedViewportPoint = mEvadedRootOriginViewportPoint + (Vector3)evadedOffset;
 		
-		Vector3 evadedWorldPos = CocoGlobalDefs.GetWorldPosFromViewport(mEvadedRootInCamera, evadedViewportPoint, mEvadedRootOriginPos.z);
+		Vector3 evadedWorldPos = TallenorGlobalDefs.GetWorldPosFromViewport(mEvadedRootInCamera, evadedViewportPoint, mEvadedRootOriginPos.z);
 		
 		if (evadedHorizontally)
 		{

@@ -17,4 +17,5 @@ public enum GameSceneId
     Store,
     Home,
     Select,
+    InitPosition,
 }

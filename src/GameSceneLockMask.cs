@@ -79,7 +79,7 @@ public class GameSceneLockMask : MonoBehaviour
 			Destroy(mLockMasktObj);
 		}
 
-		mLockMasktObj = CocoGlobalDefs.AddChild(mMainController.ScreenRootTrans.gameObject, lockMaskObjectPrefab);
+		mLockMasktObj = TallenorGlobalDefs.AddChild(mMainController.ScreenRootTrans.gameObject, lockMaskObjectPrefab);
 		
 		GameUISpriteIDButton reaminingTimeIDButton = null;
 
@@ -216,7 +216,7 @@ public class GameSceneLockMask : MonoBehaviour
 		mSceneLockMaskIsProcessing = false;
 	}
 
-	private void OnSpriteButtonClicked(CocoUIWidget<CocoUISpriteButtonData> pItem)
+	private void OnSpriteButtonClicked(TallenorUIWidget<TallenorUISpriteButtonData> pItem)
 	{
 		// Clicks are ignored while the store is open or opening.
 		if (mMiniStoreManager != null && mMiniStoreManager.MiniStoreIsProcessing)
@@ -307,7 +307,7 @@ public class GameSceneLockMask : MonoBehaviour
 		mLockMasktObj.SetActive(false);
 	}
 
-	private void OnSpriteButtonPressed(CocoUIWidget<CocoUISpriteButtonData> pItem, bool pIsDown)
+	private void OnSpriteButtonPressed(TallenorUIWidget<TallenorUISpriteButtonData> pItem, bool pIsDown)
 	{
 		if (!mSceneLockMaskIsProcessing)
 		{

@@ -1,14 +1,12 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using RenreRia.SoundManagement;
 using RenreRia.GlobalCommon;
 using RenreRia.SceneManagement;
-using TabTale;
 
 using TabTale.Plugins.PSDK;
 
-public abstract class GameSceneManagerBase : CocoSceneManagerBase
+public abstract class GameSceneManagerBase : TallenorSceneManagerBase
 {
 	// ====================================== members =======================================
 	// scene ids
@@ -118,7 +116,7 @@ public abstract class GameSceneManagerBase : CocoSceneManagerBase
 		base.Clean();
 	}
 
-    public override ICocoSceneManagerController MainController
+    public override ITallenorSceneManagerController MainController
     {
         set
         {
@@ -133,7 +131,7 @@ public abstract class GameSceneManagerBase : CocoSceneManagerBase
 	
     
     #region touch functions
-	protected virtual void OnSpriteButtonClicked(CocoUIWidget<CocoUISpriteButtonData> pButton)
+	protected virtual void OnSpriteButtonClicked(TallenorUIWidget<TallenorUISpriteButtonData> pButton)
 	{
 		// check UI scene lock
 		if (!AllowUITouch)
@@ -147,7 +145,7 @@ public abstract class GameSceneManagerBase : CocoSceneManagerBase
 		}
 	}
 	
-	protected virtual void OnSpriteButtonPressed(CocoUIWidget<CocoUISpriteButtonData> pButton, bool pIsDown)
+	protected virtual void OnSpriteButtonPressed(TallenorUIWidget<TallenorUISpriteButtonData> pButton, bool pIsDown)
 	{
 		// check UI scene lock
 		if (!AllowUITouch)
@@ -161,7 +159,7 @@ public abstract class GameSceneManagerBase : CocoSceneManagerBase
 		pButton.Pressed = pIsDown;		
 	}
 	
-	protected virtual void OnSwitchSpriteButtonClicked(CocoUIWidget<CocoUISwitchSpriteButtonData> pButton)
+	protected virtual void OnSwitchSpriteButtonClicked(TallenorUIWidget<TallenorUISwitchSpriteButtonData> pButton)
 	{
 		// check UI scene lock
 		if (!AllowUITouch)
@@ -175,7 +173,7 @@ public abstract class GameSceneManagerBase : CocoSceneManagerBase
 		}
     }
 	
-	protected virtual void OnSwitchSpriteButtonPressed(CocoUIWidget<CocoUISwitchSpriteButtonData> pButton, bool pIsDown)
+	protected virtual void OnSwitchSpriteButtonPressed(TallenorUIWidget<TallenorUISwitchSpriteButtonData> pButton, bool pIsDown)
 	{
         Debug.LogWarning("OnSwitchSpriteButtonPressed 1111");
 		// check UI scene lock
@@ -217,7 +215,7 @@ public abstract class GameSceneManagerBase : CocoSceneManagerBase
                 }
                   pMap = new Dictionary<string, string>();
                 pMap.Add("Clicks", click1);
-                CocoAdRewardController.SharedController.ActivitiesNumberCount(scene2, pMap);
+                TallenorAdRewardController.SharedController.ActivitiesNumberCount(scene2, pMap);
 
 			break;
 		default:
@@ -333,7 +331,7 @@ public abstract class GameSceneManagerBase : CocoSceneManagerBase
 					    mSceneName = mSceneName+"_duration_unlocked";
 				    }
 				    Debug.LogWarning("playUpdate -> "+ mSceneName);
-				    CocoAdRewardController.SharedController.ActivitiesTimeCountNotWithPara(mSceneName);
+				    TallenorAdRewardController.SharedController.ActivitiesTimeCountNotWithPara(mSceneName);
                 }
 			}
 		}
@@ -358,7 +356,7 @@ public abstract class GameSceneManagerBase : CocoSceneManagerBase
 				    mSceneName = mSceneName+"_duration_unlocked";
 			    }
 			    Debug.LogWarning("playEnd -> "+ mSceneName);
-			    CocoAdRewardController.SharedController.EndActivitiesTimeCountNotWithPara(mSceneName);
+			    TallenorAdRewardController.SharedController.EndActivitiesTimeCountNotWithPara(mSceneName);
             }
 		}
 	}
@@ -423,9 +421,9 @@ public abstract class GameSceneManagerBase : CocoSceneManagerBase
 			    if (mSceneName != string.Empty)
 			    {
 				    mSceneName = GameData.SharedData.mSceneName[SceneId]+"_duration_locked";
-                    CocoAdRewardController.SharedController.EndActivitiesTimeCountNotWithPara(mSceneName);
+                    TallenorAdRewardController.SharedController.EndActivitiesTimeCountNotWithPara(mSceneName);
 				    mSceneName = GameData.SharedData.mSceneName[SceneId]+"_duration_unlocked";
-                    CocoAdRewardController.SharedController.ActivitiesTimeCountNotWithPara(mSceneName);
+                    TallenorAdRewardController.SharedController.ActivitiesTimeCountNotWithPara(mSceneName);
                 }
                 break;
             default:
@@ -461,7 +459,7 @@ public abstract class GameSceneManagerBase : CocoSceneManagerBase
             mDynamicGenerateObjects = new List<GameObject>();
         }
 
-        GameObject childObject = CocoGlobalDefs.AddChild(pParent, null, pPrefab);
+        GameObject childObject = TallenorGlobalDefs.AddChild(pParent, null, pPrefab);
         mDynamicGenerateObjects.Add(childObject);
         
         T retClass = childObject.GetComponent<T>();        
@@ -520,7 +518,7 @@ public abstract class GameSceneManagerBase : CocoSceneManagerBase
         {
             return null;
         }
-		GameObject mirrorBackgroundObject = CocoGlobalDefs.AddChild(mBackgroundRootTrans.gameObject,
+		GameObject mirrorBackgroundObject = TallenorGlobalDefs.AddChild(mBackgroundRootTrans.gameObject,
 		                                                                           bgMirrorPrefab);
         if (!mirrorBackgroundObject)
         {
@@ -542,7 +540,7 @@ public abstract class GameSceneManagerBase : CocoSceneManagerBase
 		
 		if (!string.IsNullOrEmpty(pTextureResName))
 		{
-        	Texture bgTexture = CocoPlatformSpecialSettings.LoadResourceMatchDevice<Texture>(pTextureResName);
+        	Texture bgTexture = TallenorPlatformSpecialSettings.LoadResourceMatchDevice<Texture>(pTextureResName);
 			if (bgTexture != null)
 			{
 				returnMirrorBackgroundTexture.mainTexture = bgTexture;
@@ -776,31 +774,31 @@ public abstract class GameSceneManagerBase : CocoSceneManagerBase
 			}
 			Dictionary<string, string> pRaceToFeedEvent = new Dictionary<string, string>();
 			pRaceToFeedEvent.Add("Clicks", "Popup_Opened");
-			CocoAdRewardController.SharedController.ActivitiesNumberCount("Popup_RaceClick_to_Feeding", pRaceToFeedEvent);
+			TallenorAdRewardController.SharedController.ActivitiesNumberCount("Popup_RaceClick_to_Feeding", pRaceToFeedEvent);
 			break;
 		case GameSceneId.Clinic:
 			mGameMainController.tipLabel = Localization.Get("txt_tip_goClinic");
 			Dictionary<string, string> pRaceEndToDoctorEvent = new Dictionary<string, string>();
 			pRaceEndToDoctorEvent.Add("Clicks", "Popup_Opened");
-			CocoAdRewardController.SharedController.ActivitiesNumberCount("Popup_RaceEnd_to_Doctor", pRaceEndToDoctorEvent);
+			TallenorAdRewardController.SharedController.ActivitiesNumberCount("Popup_RaceEnd_to_Doctor", pRaceEndToDoctorEvent);
 			break;
 		case GameSceneId.Bathroom:
 			mGameMainController.tipLabel = Localization.Get("txt_tip_goSpa");
 			Dictionary<string, string> pRaceEndToShowerEvent = new Dictionary<string, string>();
 			pRaceEndToShowerEvent.Add("Clicks", "Popup_Opened");
-			CocoAdRewardController.SharedController.ActivitiesNumberCount("Popup_RaceEnd_to_Shower", pRaceEndToShowerEvent);
+			TallenorAdRewardController.SharedController.ActivitiesNumberCount("Popup_RaceEnd_to_Shower", pRaceEndToShowerEvent);
 			break;
 		case GameSceneId.Bedroom:
 			mGameMainController.tipLabel = Localization.Get("txt_tip_goBedroom");
 			Dictionary<string, string> pRaceEndToBedRoomEvent = new Dictionary<string, string>();
 			pRaceEndToBedRoomEvent.Add("Clicks", "Popup_Opened");
-			CocoAdRewardController.SharedController.ActivitiesNumberCount("Popup_RaceEnd_to_BedRoom", pRaceEndToBedRoomEvent);
+			TallenorAdRewardController.SharedController.ActivitiesNumberCount("Popup_RaceEnd_to_BedRoom", pRaceEndToBedRoomEvent);
 			break;
 		case GameSceneId.Race:
 			mGameMainController.tipLabel = Localization.Get("txt_tip_goRace");
 			Dictionary<string, string> pFeedEndToRaceEvent = new Dictionary<string, string>();
 			pFeedEndToRaceEvent.Add("Clicks", "Popup_Opened");
-			CocoAdRewardController.SharedController.ActivitiesNumberCount("Popup_FeedingEnd_to_Race", pFeedEndToRaceEvent);
+			TallenorAdRewardController.SharedController.ActivitiesNumberCount("Popup_FeedingEnd_to_Race", pFeedEndToRaceEvent);
 			break;
 		case GameSceneId.Dress:
 			mGameMainController.tipLabel = Localization.Get("txt_novice_teach_tip01");
@@ -841,27 +839,27 @@ public abstract class GameSceneManagerBase : CocoSceneManagerBase
 		case GameSceneId.Feed:
 			Dictionary<string, string> pRaceToFeedEvent = new Dictionary<string, string>();
 			pRaceToFeedEvent.Add("Clicks", mButtonName);
-			CocoAdRewardController.SharedController.ActivitiesNumberCount("Popup_RaceClick_to_Feeding", pRaceToFeedEvent);
+			TallenorAdRewardController.SharedController.ActivitiesNumberCount("Popup_RaceClick_to_Feeding", pRaceToFeedEvent);
     		break;
     	case GameSceneId.Clinic:
 			Dictionary<string, string> pRaceEndToDoctorEvent = new Dictionary<string, string>();
 			pRaceEndToDoctorEvent.Add("Clicks", mButtonName);
-			CocoAdRewardController.SharedController.ActivitiesNumberCount("Popup_RaceEnd_to_Doctor", pRaceEndToDoctorEvent);
+			TallenorAdRewardController.SharedController.ActivitiesNumberCount("Popup_RaceEnd_to_Doctor", pRaceEndToDoctorEvent);
     		break;
     	case GameSceneId.Bathroom:
 			Dictionary<string, string> pRaceEndToShowerEvent = new Dictionary<string, string>();
 			pRaceEndToShowerEvent.Add("Clicks", mButtonName);
-			CocoAdRewardController.SharedController.ActivitiesNumberCount("Popup_RaceEnd_to_Shower", pRaceEndToShowerEvent);
+			TallenorAdRewardController.SharedController.ActivitiesNumberCount("Popup_RaceEnd_to_Shower", pRaceEndToShowerEvent);
     		break;
     	case GameSceneId.Bedroom:
 			Dictionary<string, string> pRaceEndToBedRoomEvent = new Dictionary<string, string>();
 			pRaceEndToBedRoomEvent.Add("Clicks", mButtonName);
-			CocoAdRewardController.SharedController.ActivitiesNumberCount("Popup_RaceEnd_to_BedRoom", pRaceEndToBedRoomEvent);
+			TallenorAdRewardController.SharedController.ActivitiesNumberCount("Popup_RaceEnd_to_BedRoom", pRaceEndToBedRoomEvent);
     		break;
     	case GameSceneId.Race:
 			Dictionary<string, string> pFeedEndToRaceEvent = new Dictionary<string, string>();
 			pFeedEndToRaceEvent.Add("Clicks", mButtonName);
-			CocoAdRewardController.SharedController.ActivitiesNumberCount("Popup_FeedingEnd_to_Race", pFeedEndToRaceEvent);
+			TallenorAdRewardController.SharedController.ActivitiesNumberCount("Popup_FeedingEnd_to_Race", pFeedEndToRaceEvent);
     		break;
     	case GameSceneId.Dress:
 		default:

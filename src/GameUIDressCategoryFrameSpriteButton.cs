@@ -3,7 +3,7 @@ using RenreRia.DressOrganization;
 
 using RenreRia.GlobalCommon;
 [AddComponentMenu("Game/UI/Dress Item - (Button) Category")]
-public class GameUIDressCategoryFrameSpriteButton : CocoUIFrameSpriteButton, ICocoUIDressCategoryWidget {
+public class GameUIDressCategoryFrameSpriteButton : TallenorUIFrameSpriteButton, ITallenorUIDressCategoryWidget {
 
 
 
@@ -27,8 +27,8 @@ public class GameUIDressCategoryFrameSpriteButton : CocoUIFrameSpriteButton, ICo
         } 
     }
 	
-    private CocoUIDressCategoryData mUICategoryData;
-    public CocoUIDressCategoryData ItemData 
+    private TallenorUIDressCategoryData mUICategoryData;
+    public TallenorUIDressCategoryData ItemData 
     {
         get { return mUICategoryData; }
         set 
@@ -37,7 +37,7 @@ public class GameUIDressCategoryFrameSpriteButton : CocoUIFrameSpriteButton, ICo
 
             // The cast assumes the category's UI data is frame sprite button data; other data or a
             // null ItemData throws here.
-            CocoUIFrameSpriteButtonData pButtonData = (CocoUIFrameSpriteButtonData)mUICategoryData.UIItemData;
+            TallenorUIFrameSpriteButtonData pButtonData = (TallenorUIFrameSpriteButtonData)mUICategoryData.UIItemData;
             contentData.sprite = pButtonData.sprite;
             contentData.frameNormalSprite = pButtonData.frameNormalSprite;
             contentData.frameSelectedSprite = pButtonData.frameSelectedSprite;

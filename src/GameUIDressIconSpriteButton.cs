@@ -4,7 +4,7 @@ using RenreRia.DressOrganization;
 
 using RenreRia.GlobalCommon;
 
-public class GameUIDressIconSpriteButton : CocoUISpriteButton, ICocoUIDressIconWidget {
+public class GameUIDressIconSpriteButton : TallenorUISpriteButton, ITallenorUIDressIconWidget {
     public UITexture m_NormalBackground;
     public UITexture m_SelectBackground;
     public UISprite selectTarget;
@@ -24,7 +24,7 @@ public class GameUIDressIconSpriteButton : CocoUISpriteButton, ICocoUIDressIconW
     
     
     public bool IsNew { get {return mIsNew;} set { mIsNew = value; if(newTarget != null) newTarget.gameObject.SetActive(value);} }
-    private CocoDressIconCategoryItemData mItemData;
+    private TallenorDressIconCategoryItemData mItemData;
 
     private bool mShowGetFree = false;
     public bool IsGetFreeShowed { get { return mShowGetFree; } }
@@ -69,7 +69,7 @@ public class GameUIDressIconSpriteButton : CocoUISpriteButton, ICocoUIDressIconW
     {
         if(Locked == true)
         {
-            mShowGetFree = CocoAdRewardController.SharedController.IsAdReady();
+            mShowGetFree = TallenorAdRewardController.SharedController.IsAdReady();
             if(mShowGetFree == true)
             {
                 if(lockTarget != null)
@@ -150,7 +150,7 @@ public class GameUIDressIconSpriteButton : CocoUISpriteButton, ICocoUIDressIconW
         IsNew = mIsNew;
     }
 
-    public CocoDressIconCategoryItemData ItemData 
+    public TallenorDressIconCategoryItemData ItemData 
     { get{ return mItemData; } 
     	set
     	{ 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using cocosocial;
 
 [AddComponentMenu("Game/UI/Popup Photo - Content")]
 public class GameUIPopupPhotoContent : MonoBehaviour 

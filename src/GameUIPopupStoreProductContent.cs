@@ -1,5 +1,4 @@
 using UnityEngine;
-using cocosocial;
 
 [AddComponentMenu("Game/UI/Popup StoreProduct - Content")]
 public class GameUIPopupStoreProductContent : MonoBehaviour 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using cocosocial;
 
 public class GameUIRaceFinishePopup : MonoBehaviour {
 
@@ -42,7 +41,7 @@ public class GameUIRaceFinishePopup : MonoBehaviour {
 	{
         // Replay shows as enabled when a reward ad is ready, or always once all content is
         // obtained.
-        mIsCanReset = CocoAdRewardController.SharedController.IsAdReady();
+        mIsCanReset = TallenorAdRewardController.SharedController.IsAdReady();
 
         if(GameData.SharedData.IsAllContentsObtained() == true)
         {
@@ -131,13 +130,13 @@ public class GameUIRaceFinishePopup : MonoBehaviour {
 		{
 		    Dictionary<string, string> pVideoItemAvailableImpressionEvent = new Dictionary<string, string>();
 		    pVideoItemAvailableImpressionEvent.Add(GameData.SharedData.mSceneName[GameSceneId.Race], "Race_Reset");
-		    CocoAdRewardController.SharedController.ActivitiesNumberCount("Video_Item_Available_Impression", pVideoItemAvailableImpressionEvent);
+		    TallenorAdRewardController.SharedController.ActivitiesNumberCount("Video_Item_Available_Impression", pVideoItemAvailableImpressionEvent);
 		}
         else
         {
             Dictionary<string, string> pVideoItemAvailableImpressionEvent = new Dictionary<string, string>();
             pVideoItemAvailableImpressionEvent.Add(GameData.SharedData.mSceneName[GameSceneId.Race], "Race_Reset");
-            CocoAdRewardController.SharedController.ActivitiesNumberCount("Video_Item_Not_Available_Impression", pVideoItemAvailableImpressionEvent);
+            TallenorAdRewardController.SharedController.ActivitiesNumberCount("Video_Item_Not_Available_Impression", pVideoItemAvailableImpressionEvent);
         }
         mFinalOKUiObj.SetActive(true);
 		mFinalCloseUiObj.SetActive(true);

@@ -20,7 +20,7 @@ public class GameUISelectFaceButton : GameUISpriteIDButton
     private Dictionary<GameSelectFaceType,string> mFaceTypeSpriteNames;
 	private bool mHasSelectFace;
 	private GameUISpriteIDButton mCurSelectUISpriteIDButton;
-	private CocoDressController mDressController;
+	private TallenorDressController mDressController;
 
     private float mTweenTime = 0.3f;
 
@@ -29,7 +29,7 @@ public class GameUISelectFaceButton : GameUISpriteIDButton
         
 		mMainController = GameMainController.SharedController;
         mData = GameData.SharedData;
-        mDressController = CocoDressController.SharedController;
+        mDressController = TallenorDressController.SharedController;
 
         // The button sprite follows the kitty at the current position in the kitty order.
         gameObject.GetComponent<UISprite>().spriteName = mData.SelectKittyButtonNames[mData.KittysOrder[mData.CurSelectKittyIndex]];
@@ -44,7 +44,7 @@ public class GameUISelectFaceButton : GameUISpriteIDButton
 	
 	}
     
-    private void OnClickButton(CocoUIWidget<CocoUISpriteButtonData> pButton)
+    private void OnClickButton(TallenorUIWidget<TallenorUISpriteButtonData> pButton)
     {
 
     }
@@ -80,7 +80,7 @@ public class GameUISelectFaceButton : GameUISpriteIDButton
 		mHasSelectFace = false;
         
 
-        mSelectFacePopupObject = CocoGlobalDefs.AddChild(mMainController.ScreenRootTrans.gameObject, PopupSelectFace);
+        mSelectFacePopupObject = TallenorGlobalDefs.AddChild(mMainController.ScreenRootTrans.gameObject, PopupSelectFace);
             
         // Maps the button's screen position from its camera into the popup's camera space, so the
         // popup grows out of the button and shrinks back into it.
@@ -92,7 +92,7 @@ public class GameUISelectFaceButton : GameUISpriteIDButton
         mSelectFacePopupObject.transform.localScale = Vector3.zero;
         mSelectFacePopupObject.transform.position = mPopupOriginPosition;
 
-        bool tSound = CocoGlobalDefs.Settings_MusicIsOn;
+        bool tSound = TallenorGlobalDefs.Settings_MusicIsOn;
         CCPlaySound[] tButtonUIPlaySounds = mSelectFacePopupObject.GetComponentsInChildren<CCPlaySound>();
         foreach(CCPlaySound tUIPlaySound in tButtonUIPlaySounds) tUIPlaySound.enabled = tSound;
 
@@ -184,7 +184,7 @@ public class GameUISelectFaceButton : GameUISpriteIDButton
 
 
 	
-	private void OnSpriteButtonClicked(CocoUIWidget<CocoUISpriteButtonData> pButton)
+	private void OnSpriteButtonClicked(TallenorUIWidget<TallenorUISpriteButtonData> pButton)
 	{
 		IGameUIButtonIdentifier pButtonIdentifier = (IGameUIButtonIdentifier) pButton;
 
@@ -198,7 +198,7 @@ public class GameUISelectFaceButton : GameUISpriteIDButton
 		
 	}
 	
-	private void OnSpriteButtonPressed(CocoUIWidget<CocoUISpriteButtonData> pButton, bool pIsDown)
+	private void OnSpriteButtonPressed(TallenorUIWidget<TallenorUISpriteButtonData> pButton, bool pIsDown)
 	{
 		// Keeps each popup button's pressed look in step with touch down and up.
 		pButton.Pressed = pIsDown;

@@ -153,7 +153,7 @@ class SceneImageBackground {
 			mUiBackground.mainTexture = texture;
 			mUiBackground.name = texture.name;
 
-			CocoGlobalDefs.NormalizeUITextureUVRect(mUiBackground, false);
+			TallenorGlobalDefs.NormalizeUITextureUVRect(mUiBackground, false);
 		}
 	}
 }

@@ -423,7 +423,7 @@ namespace RenreRia.GlobalCommon
 				this.gameObject.AddComponent<AudioSource>();
 				this.audio.playOnAwake = false;
 			}
-			if ( (this.audio == null) || (pAudioType == GameAudioType.NON) || (this.audio.enabled == false) )
+			if ( (this.audio == null) || (pAudioType == GameAudioType.None) || (this.audio.enabled == false) )
 			{
 				return;
 			}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Whether a consumable's button shows its remaining count (GameFeedButtonData) or keeps it hidden.
+/// </summary>
+public enum ConsumeShowType
+{
+	HasShowCount,
+	HasHideCount,
+}
