@@ -1100,7 +1100,7 @@ public class GameMainController : MonoBehaviour , ITallenorSceneManagerControlle
 	/// the clip is still swapped.
 	/// </summary>
 	public void PlayBgMusic(GameBgMusicContentInfo pGameBgMusicContentInfo, bool pIsLooped = true) {
-		if (this.audio == null || string.IsNullOrEmpty (pGameBgMusicContentInfo.BgMusicName)) {
+		if (this.audio == null || pGameBgMusicContentInfo == null || string.IsNullOrEmpty (pGameBgMusicContentInfo.BgMusicName)) {
 			return;
 		}
 		if (this.audio.enabled == false)

@@ -380,7 +380,7 @@ public abstract class GameStatusSceneManagerBase : GameSceneManagerBase
 	#endregion
 
 	#region idle hint
-	// the tools the hint may suggest
+	// the tools the hint may suggest: those not completed yet
 	protected virtual List<GameUIDragDropItem> GetGameUIDragDropItems()
 	{
 		return new List<GameUIDragDropItem>(mButtonList);

@@ -94,6 +94,7 @@ namespace UnityEngine
 		{
 			Component component = (Component)Activator.CreateInstance (pType, true);
 			component.mGameObject = this;
+			Cloner.InitSerializedFields (component);
 			mComponents.Add (component);
 			if (IsRunning)
 				EngineLoop.Activate (component);

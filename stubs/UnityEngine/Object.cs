@@ -268,6 +268,31 @@ namespace UnityEngine
 			pCopy.OnCloned (pSource);
 		}
 
+		/// <summary>
+		/// As Unity's serializer does for a new component: serialized strings, arrays, lists and [Serializable]
+		/// classes left null are made empty, so inspector fields are never null.
+		/// </summary>
+		internal static void InitSerializedFields (Component pComponent)
+		{
+			for (Type type = pComponent.GetType (); type != typeof(MonoBehaviour) && type != typeof(Behaviour) && type != typeof(Component); type = type.BaseType) {
+				foreach (FieldInfo field in type.GetFields (cFieldFlags)) {
+					if (field.IsInitOnly || field.IsNotSerialized || field.GetValue (pComponent) != null)
+						continue;
+					if (!field.IsPublic && !field.IsDefined (typeof(SerializeField), true))
+						continue;
+					Type fieldType = field.FieldType;
+					if (fieldType == typeof(string))
+						field.SetValue (pComponent, "");
+					else if (fieldType.IsArray)
+						field.SetValue (pComponent, Array.CreateInstance (fieldType.GetElementType (), 0));
+					else if ((fieldType.IsGenericType && fieldType.GetGenericTypeDefinition () == typeof(List<>))
+						|| (fieldType.IsSerializable && fieldType.IsClass && !fieldType.IsAbstract && fieldType != typeof(string)
+							&& !typeof(Delegate).IsAssignableFrom (fieldType) && fieldType.GetConstructor (Type.EmptyTypes) != null))
+						field.SetValue (pComponent, Activator.CreateInstance (fieldType));
+				}
+			}
+		}
+
 		/// <summary>Values, strings, engine objects, arrays and lists, and [Serializable] classes are copied.</summary>
 		static bool IsCopied (Type pType, object pValue)
 		{

@@ -1,5 +1,7 @@
 // Stand-in for the Unity engine: renderers, meshes, materials, shaders and textures (state only, nothing drawn).
 using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
 
 namespace UnityEngine
 {
@@ -51,6 +53,62 @@ namespace UnityEngine
 
 		public void Apply ()
 		{
+		}
+
+		/// <summary>A real PNG of the texture's size; the stand-in keeps no pixels, so they are all black.</summary>
+		public byte[] EncodeToPNG ()
+		{
+			MemoryStream raw = new MemoryStream ();
+			for (int y = 0; y < height; y++)
+				raw.Write (new byte[1 + width * 3], 0, 1 + width * 3);
+			MemoryStream png = new MemoryStream ();
+			png.Write (new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
+			MemoryStream header = new MemoryStream ();
+			WriteInt (header, (uint)width);
+			WriteInt (header, (uint)height);
+			header.Write (new byte[] { 8, 2, 0, 0, 0 }, 0, 5);
+			WriteChunk (png, "IHDR", header.ToArray ());
+			WriteChunk (png, "IDAT", Zlib (raw.ToArray ()));
+			WriteChunk (png, "IEND", new byte[0]);
+			return png.ToArray ();
+		}
+
+		static byte[] Zlib (byte[] pData)
+		{
+			MemoryStream result = new MemoryStream ();
+			result.WriteByte (0x78);
+			result.WriteByte (0x01);
+			using (DeflateStream deflate = new DeflateStream (result, CompressionMode.Compress, true))
+				deflate.Write (pData, 0, pData.Length);
+			uint a = 1, b = 0;
+			foreach (byte value in pData) {
+				a = (a + value) % 65521;
+				b = (b + a) % 65521;
+			}
+			WriteInt (result, (b << 16) | a);
+			return result.ToArray ();
+		}
+
+		static void WriteChunk (Stream pStream, string pType, byte[] pData)
+		{
+			byte[] chunk = new byte[4 + pData.Length];
+			for (int i = 0; i < 4; i++)
+				chunk [i] = (byte)pType [i];
+			pData.CopyTo (chunk, 4);
+			uint crc = 0xFFFFFFFF;
+			foreach (byte value in chunk) {
+				crc ^= value;
+				for (int k = 0; k < 8; k++)
+					crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
+			}
+			WriteInt (pStream, (uint)pData.Length);
+			pStream.Write (chunk, 0, chunk.Length);
+			WriteInt (pStream, ~crc);
+		}
+
+		static void WriteInt (Stream pStream, uint pValue)
+		{
+			pStream.Write (new byte[] { (byte)(pValue >> 24), (byte)(pValue >> 16), (byte)(pValue >> 8), (byte)pValue }, 0, 4);
 		}
 	}
 

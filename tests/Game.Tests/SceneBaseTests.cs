@@ -9,28 +9,51 @@ using Xunit;
 /// </summary>
 public class SceneBaseTests
 {
-	#region fakes
+	#region scenes
 
 	/// <summary>
-	/// Stands for the main controller: logs its callbacks, hides the scene on did-exit as the game's
-	/// controller does, and carries the gesture recognizers.
+	/// The game's cover scene, logging each step of its lifecycle as the main controller drives it.
+	/// </summary>
+	class LoggedMainScene : GameMainSceneManager
+	{
+		public static readonly List<string> log = new List<string>();
+		bool updated;
+
+		public void Leave() { EnterGameScene(GameSceneId.Map); }
+
+		protected override void Init() { log.Add("Init"); base.Init(); }
+		protected override void InitSceneElementTypes() { log.Add("ElementTypes"); base.InitSceneElementTypes(); }
+		protected override void InitSceneGestureTypes() { log.Add("GestureTypes"); base.InitSceneGestureTypes(); }
+		protected override void InitSceneGestureMaps() { log.Add("GestureMaps"); base.InitSceneGestureMaps(); }
+		protected override void InitContent() { log.Add("InitContent"); base.InitContent(); }
+		protected override void InitUI() { log.Add("InitUI"); base.InitUI(); }
+		protected override void ProcessWhenSceneInited() { log.Add("Inited"); base.ProcessWhenSceneInited(); }
+		protected override void PlayStart() { log.Add("PlayStart"); base.PlayStart(); }
+		protected override void PlayUpdate() { if (!updated) log.Add("PlayUpdate"); updated = true; base.PlayUpdate(); }
+		protected override void PlayEnd() { log.Add("PlayEnd"); base.PlayEnd(); }
+		protected override void CleanUI() { log.Add("CleanUI"); base.CleanUI(); }
+		protected override void CleanContent() { log.Add("CleanContent"); base.CleanContent(); }
+		protected override void Clean() { log.Add("Clean"); base.Clean(); }
+	}
+
+	/// <summary>
+	/// Stands for the main controller in the gesture test, as no game scene with scene gestures
+	/// can be entered in the host yet: it carries the recognizers as the game's controller sets
+	/// them up.
 	/// </summary>
 	class Controller : MonoBehaviour, ITallenorSceneManagerController
 	{
-		public List<string> log;
-		public bool readyForPlay = true;
-		public bool readyForExit = true;
 		public TapRecognizer tap;
 		public DragRecognizer drag;
 		public DragRecognizer twoFingerDrag;
 		public PinchRecognizer pinch;
 		public FingerDownDetector fingerDown;
 
-		public void OnSceneWillEnter(TallenorSceneManagerBase pScene) { log.Add("WillEnter"); }
-		public void OnSceneDidEnter(TallenorSceneManagerBase pScene) { log.Add("DidEnter"); }
-		public void OnSceneWillExit(TallenorSceneManagerBase pScene) { log.Add("WillExit"); }
-		public void OnSceneDidExit(TallenorSceneManagerBase pScene) { log.Add("DidExit"); pScene.gameObject.SetActive(false); }
-		public void OnSceneCleanEnd(TallenorSceneManagerBase pScene) { log.Add("CleanEnd"); }
+		public void OnSceneWillEnter(TallenorSceneManagerBase pScene) { }
+		public void OnSceneDidEnter(TallenorSceneManagerBase pScene) { }
+		public void OnSceneWillExit(TallenorSceneManagerBase pScene) { }
+		public void OnSceneDidExit(TallenorSceneManagerBase pScene) { }
+		public void OnSceneCleanEnd(TallenorSceneManagerBase pScene) { }
 		public TapRecognizer GestureTapRecognizer { get { return tap; } }
 		public DragRecognizer GestureDragRecognizer { get { return drag; } }
 		public PinchRecognizer GesturePinchRecognizer { get { return pinch; } }
@@ -44,44 +67,28 @@ public class SceneBaseTests
 		public Camera SceneMainCamera { get { return null; } }
 		public Camera SceneUICamera { get { return null; } }
 		public bool IsReadyForSceneInit { get { return true; } }
-		public bool IsReadyForScenePlay { get { return readyForPlay; } }
-		public bool IsReadyForSceneExit { get { return readyForExit; } }
+		public bool IsReadyForScenePlay { get { return true; } }
+		public bool IsReadyForSceneExit { get { return true; } }
 		public bool MusicIsOn { get; set; }
 	}
 
 	/// <summary>
-	/// Logs each step; takes taps and one- and two-finger drags, not presses, and ranks a pinch
-	/// over a two-finger drag.
+	/// Takes taps and one- and two-finger drags, not presses, and ranks a pinch over a two-finger
+	/// drag.
 	/// </summary>
-	class Scene : TallenorSceneManagerBase
+	class GestureScene : TallenorSceneManagerBase
 	{
 		public List<string> log;
 		public bool touchAllowed = true;
-		bool updated;
 
-		public void Leave() { PlayEnd(); }
-
-		protected override void Init() { log.Add("Init"); base.Init(); }
-		protected override void InitSceneElementTypes() { log.Add("ElementTypes"); }
 		protected override void InitSceneGestureTypes()
 		{
-			log.Add("GestureTypes");
 			mValidGestureTypes |= TallenorGestureType.Tap | TallenorGestureType.Drag | TallenorGestureType.TwoFingerDrag;
 		}
 		protected override void InitSceneGestureMaps()
 		{
-			log.Add("GestureMaps");
 			mInferiorityGestureMaps.Add(TallenorGestureType.Pinch, new[] { TallenorGestureType.TwoFingerDrag });
 		}
-		protected override void InitContent() { log.Add("InitContent"); }
-		protected override void InitUI() { log.Add("InitUI"); }
-		protected override void ProcessWhenSceneInited() { log.Add("Inited"); }
-		protected override void PlayStart() { log.Add("PlayStart"); }
-		protected override void PlayUpdate() { if (!updated) log.Add("PlayUpdate"); updated = true; }
-		protected override void PlayEnd() { log.Add("PlayEnd"); base.PlayEnd(); }
-		protected override void CleanUI() { log.Add("CleanUI"); }
-		protected override void CleanContent() { log.Add("CleanContent"); }
-		protected override void Clean() { log.Add("Clean"); base.Clean(); }
 		protected override bool AllowSceneTouch { get { return touchAllowed && base.AllowSceneTouch; } }
 		protected override bool ProcessSceneTapAfterBase(TapGesture pGesture) { log.Add("Tap"); return false; }
 		protected override bool ProcessSceneDragAfterBase(DragGesture pGesture) { log.Add("Drag"); return false; }
@@ -93,27 +100,26 @@ public class SceneBaseTests
 
 	#region helpers
 
-	static Scene CreateScene(List<string> pLog, out Controller pController)
+	static GestureScene CreateGestureScene(List<string> pLog)
 	{
 		GameObject tControllerObject = new GameObject("controller");
-		pController = tControllerObject.AddComponent<Controller>();
-		pController.log = pLog;
-		pController.tap = tControllerObject.AddComponent<TapRecognizer>();
-		pController.tap.IsExclusive = true;
-		pController.drag = tControllerObject.AddComponent<DragRecognizer>();
-		pController.drag.IsExclusive = true;
-		pController.twoFingerDrag = tControllerObject.AddComponent<DragRecognizer>();
-		pController.twoFingerDrag.RequiredFingerCount = 2;
-		pController.twoFingerDrag.IsExclusive = true;
-		pController.pinch = tControllerObject.AddComponent<PinchRecognizer>();
-		pController.pinch.IsExclusive = true;
-		pController.fingerDown = tControllerObject.AddComponent<FingerDownDetector>();
+		Controller tController = tControllerObject.AddComponent<Controller>();
+		tController.tap = tControllerObject.AddComponent<TapRecognizer>();
+		tController.tap.IsExclusive = true;
+		tController.drag = tControllerObject.AddComponent<DragRecognizer>();
+		tController.drag.IsExclusive = true;
+		tController.twoFingerDrag = tControllerObject.AddComponent<DragRecognizer>();
+		tController.twoFingerDrag.RequiredFingerCount = 2;
+		tController.twoFingerDrag.IsExclusive = true;
+		tController.pinch = tControllerObject.AddComponent<PinchRecognizer>();
+		tController.pinch.IsExclusive = true;
+		tController.fingerDown = tControllerObject.AddComponent<FingerDownDetector>();
 
 		GameObject tSceneObject = new GameObject("scene");
 		tSceneObject.transform.parent = tControllerObject.transform;
-		Scene tScene = tSceneObject.AddComponent<Scene>();
+		GestureScene tScene = tSceneObject.AddComponent<GestureScene>();
 		tScene.log = pLog;
-		tScene.MainController = pController;
+		tScene.MainController = tController;
 		return tScene;
 	}
 
@@ -137,25 +143,27 @@ public class SceneBaseTests
 	[Fact]
 	public void SceneInitsPlaysAndExitsInOrderAndOnlyOnce()
 	{
-		EngineLoop.Reset();
-		List<string> tLog = new List<string>();
-		Controller tController;
-		Scene tScene = CreateScene(tLog, out tController);
-		tController.readyForPlay = false;
-		EngineLoop.Frames(3);
-		tController.readyForPlay = true;
-		EngineLoop.Frames(2);
+		GameMainController tController = GameStart.Setup();
+		GameObject tPrefab = new GameObject("scene_manager_main");
+		EngineLoop.RegisterResource("scene_manager_main", tPrefab);
+		tPrefab.AddComponent<LoggedMainScene>();
+		LoggedMainScene.log.Clear();
+		EngineLoop.Frames(30);
+		LoggedMainScene tScene = (LoggedMainScene)tController.mCurrSceneManager;
 
-		tController.readyForExit = false;
 		tScene.Leave();
 		tScene.Leave();
-		EngineLoop.Frames(2);
-		tController.readyForExit = true;
-		EngineLoop.Frames(2);
+		EngineLoop.Frames(20);
+		Assert.DoesNotContain("CleanUI", LoggedMainScene.log);
+		EngineLoop.Frames(130);
 
-		Assert.Equal("Init ElementTypes GestureTypes GestureMaps InitContent InitUI Inited WillEnter"
-			+ " PlayStart DidEnter PlayUpdate PlayEnd WillExit PlayEnd CleanUI CleanContent Clean DidExit CleanEnd",
-			string.Join(" ", tLog));
+		Assert.Equal("Init ElementTypes GestureTypes GestureMaps InitContent InitUI Inited PlayStart PlayUpdate"
+			+ " PlayEnd PlayEnd CleanUI CleanContent Clean",
+			string.Join(" ", LoggedMainScene.log));
+		Assert.IsType<GameMapSceneManager>(tController.mCurrSceneManager);
+		Assert.True(tController.SceneSwitchTransitionFinished);
+		Assert.Null(GameObject.Find("UI Root (2D) - Transition(Clone)"));
+		Assert.False(tScene);
 	}
 
 	[Fact]
@@ -163,8 +171,7 @@ public class SceneBaseTests
 	{
 		EngineLoop.Reset();
 		List<string> tLog = new List<string>();
-		Controller tController;
-		Scene tScene = CreateScene(tLog, out tController);
+		GestureScene tScene = CreateGestureScene(tLog);
 		EngineLoop.Frames(2);
 
 		// A tap passes; its finger-down is not a valid gesture here.
@@ -196,24 +203,20 @@ public class SceneBaseTests
 	}
 
 	[Fact]
-	public void ScreenMaskFadeReachesItsColourOnRealTime()
+	public void ScreenMaskFadeReachesItsColourWhileTheGameIsPaused()
 	{
-		EngineLoop.Reset();
-		GameObject tMaskObject = new GameObject("mask");
-		UITexture tTexture = tMaskObject.AddComponent<UITexture>();
-		tMaskObject.AddComponent<BoxCollider>();
-		TallenorUIScreenMask tMask = tMaskObject.AddComponent<TallenorUIScreenMask>();
-		tMask.MaskColor = Color.white;
+		GameMainController tController = GameStart.Setup();
+		EngineLoop.Frames(30);
+		UIWidget tMaskWidget = tController.MainScreenMask.GetComponent<UIWidget>();
 		Time.timeScale = 0f;
 		Color tTarget = new Color(0f, 0f, 0f, 0.5f);
 
-		tMask.StartFadeMask(tTarget, 0.3f);
+		tController.ShowScreenMask(true);
 		EngineLoop.Step();
-		Assert.NotEqual(tTarget, tTexture.color);
-		Assert.NotEqual(Color.white, tTexture.color);
+		Assert.NotEqual(tTarget, tMaskWidget.color);
+		Assert.NotEqual(Color.clear, tMaskWidget.color);
 
 		EngineLoop.Frames(10);
-		Assert.Equal(tTarget, tTexture.color);
-		Assert.Equal(tTarget, tMask.MaskColor);
+		Assert.Equal(tTarget, tMaskWidget.color);
 	}
 }

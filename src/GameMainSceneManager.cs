@@ -1,0 +1,75 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// The cover, the first scene: Start leads to the Map (to Select on a first open), the app shelf
+/// shows, and the back key ends the game.
+/// </summary>
+[AddComponentMenu("Game/Global/Scene Manager - Main")]
+public class GameMainSceneManager : GameSceneManagerBase
+{
+	#region lifecycle
+	protected override void InitSceneElementTypes()
+	{
+		base.InitSceneElementTypes();
+		mOwnedSceneElementTypes |= SceneElementType.UI;
+	}
+
+	protected override void InitUI()
+	{
+		base.InitUI();
+		foreach (GameUISpriteIDButton button in mUiRootTrans.GetComponentsInChildren<GameUISpriteIDButton>())
+		{
+			button.onWidgetClicked += OnSpriteButtonClicked;
+			button.onWidgetPressed += OnSpriteButtonPressed;
+		}
+	}
+
+	protected override void CleanUI()
+	{
+		foreach (GameUISpriteIDButton button in mUiRootTrans.GetComponentsInChildren<GameUISpriteIDButton>())
+		{
+			button.onWidgetClicked -= OnSpriteButtonClicked;
+			button.onWidgetPressed -= OnSpriteButtonPressed;
+		}
+		base.CleanUI();
+	}
+
+	protected override void PlayStart()
+	{
+		base.PlayStart();
+		mGameMainController.ShowOrHideAppShelf(true);
+	}
+
+	protected override void PlayEnd()
+	{
+		mGameMainController.ShowOrHideAppShelf(false);
+		base.PlayEnd();
+	}
+
+	// the cover is the last scene: back quits
+	public override bool ProcessBackEvent()
+	{
+		if (!base.ProcessBackEvent())
+		{
+			mGameMainController.WantEndGame();
+		}
+		return true;
+	}
+	#endregion
+
+	#region buttons
+	protected override bool ProcessButtonClick(IGameUIButtonIdentifier pButton)
+	{
+		switch (pButton.ButtonId)
+		{
+		case GameButtonId.Main_Start:
+			// the kitty is chosen first; Select ends the first open
+			EnterGameScene(GameData.SharedData.IsFirstOpenGame ? GameSceneId.Select : GameSceneId.Map);
+			return true;
+		default:
+			return base.ProcessButtonClick(pButton);
+		}
+	}
+	#endregion
+}
