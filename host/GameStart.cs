@@ -37,6 +37,7 @@ public static class GameStart
 		Tagged("Scene Content", "Scene_Content_Root", sceneRoot.transform);
 		Tagged("Scene Background", "Scene_Background_Root", sceneRoot.transform);
 		GameObject characterRoot = Tagged("Scene Character", "Scene_Character_Root", sceneRoot.transform);
+		characterRoot.AddComponent<BoxCollider>();
 		GameObject player = Tagged("Character", "Player", characterRoot.transform);
 		player.AddComponent<Animation>();
 		player.AddComponent<TallenorRoleIdleAnimationPlayer>();

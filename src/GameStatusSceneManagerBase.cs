@@ -383,7 +383,7 @@ public abstract class GameStatusSceneManagerBase : GameSceneManagerBase
 	// the tools the hint may suggest: those not completed yet
 	protected virtual List<GameUIDragDropItem> GetGameUIDragDropItems()
 	{
-		return new List<GameUIDragDropItem>(mButtonList);
+		return mButtonList.FindAll(pItem => !pItem.IsCompleted);
 	}
 
 	// brings pItem into view; returns the seconds to wait before it is there

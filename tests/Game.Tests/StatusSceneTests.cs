@@ -138,8 +138,15 @@ public class StatusSceneTests
 	public void IdleHintPointsAtAnUnfinishedTool()
 	{
 		EngineLoop.Reset();
-		GameMainController controller = StartGame(new[] { GameItemId.Bedroom_Radio, GameItemId.Bedroom_Clock }, GameButtonId.Common_Scene_Bedroom);
-		GameData.SharedData.GetProcessData(GameSceneId.Bedroom).AddFinishedItem(GameItemId.Bedroom_Radio);
+		GameMainController controller = StartGame(sTools, GameButtonId.Common_Scene_Bedroom);
+		// every tool but the clock was finished on an earlier visit
+		foreach (GameItemId toolId in sTools)
+		{
+			if (toolId != GameItemId.Bedroom_Clock)
+			{
+				GameData.SharedData.GetProcessData(GameSceneId.Bedroom).AddFinishedItem(toolId);
+			}
+		}
 		EnterBedroom(controller);
 		GamePrompt prompt = GameObject.FindWithTag("UIPanel_FeedPrompt").GetComponentInChildren<GamePrompt>();
 		Assert.Null(prompt);
