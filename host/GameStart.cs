@@ -37,7 +37,8 @@ public static class GameStart
 		Tagged("Scene Content", "Scene_Content_Root", sceneRoot.transform);
 		Tagged("Scene Background", "Scene_Background_Root", sceneRoot.transform);
 		GameObject characterRoot = Tagged("Scene Character", "Scene_Character_Root", sceneRoot.transform);
-		characterRoot.AddComponent<BoxCollider>();
+		// The pet's tap collider; off until a scene turns it on, so that it does not cover the UI in the host.
+		characterRoot.AddComponent<BoxCollider>().enabled = false;
 		GameObject player = Tagged("Character", "Player", characterRoot.transform);
 		player.AddComponent<Animation>();
 		player.AddComponent<TallenorRoleIdleAnimationPlayer>();

@@ -34,10 +34,10 @@ public class StatusSceneTests
 
 	/// <summary>
 	/// The game started as the host starts it, with empty records and a pet that plays idle
-	/// animations; the Bedroom prefab carries pTools, one button (pButtonId) in front of the UI
+	/// animations; the Bedroom prefab carries the tools, one button (pButtonId) in front of the UI
 	/// camera, the star meter, the hint panel and the Map button. Runs until the cover plays.
 	/// </summary>
-	static GameMainController StartGame(GameItemId[] pTools, GameButtonId pButtonId)
+	static GameMainController StartGame(GameButtonId pButtonId)
 	{
 		string prefsPath = Environment.GetEnvironmentVariable("UNITY_PLAYERPREFS_PATH");
 		File.Delete(string.IsNullOrEmpty(prefsPath) ? "playerprefs.txt" : prefsPath);
@@ -52,8 +52,9 @@ public class StatusSceneTests
 		starButton.mStatusValueSpr = Child(star, "Sprite");
 		starButton.mPath = Asset("star_path");
 		starButton.mStrengthStarEffectPerfab = Asset("star_effect");
-		starButton.mStrengthStarEffectPerfab.AddComponent<GameStrengthStarEffect>().pLabel = Child(starButton.mStrengthStarEffectPerfab, "Label");
-		starButton.mStrengthStarEffectPerfab.GetComponent<GameStrengthStarEffect>().pLabel.AddComponent<UILabel>();
+		GameObject starLabel = Child(starButton.mStrengthStarEffectPerfab, "Label");
+		starLabel.AddComponent<UILabel>();
+		starButton.mStrengthStarEffectPerfab.AddComponent<GameStrengthStarEffect>().pLabel = starLabel;
 
 		GameObject bedroom = (GameObject)Resources.Load("scene_manager_bedroom");
 		bedroom.GetComponent<GameBedroomSceneManager>().mFireWorkPrefab = Asset("firework");
@@ -67,7 +68,7 @@ public class StatusSceneTests
 		GameObject promptPanel = Child(ui, "Prompt Panel");
 		promptPanel.tag = "UIPanel_FeedPrompt";
 		Child(promptPanel, "Prompt").AddComponent<GamePrompt>().categorySprite = Child(promptPanel, "Category").AddComponent<UISprite>();
-		foreach (GameItemId toolId in pTools)
+		foreach (GameItemId toolId in sTools)
 		{
 			GameObject tool = Child(Child(ui, "Slot"), toolId.ToString());
 			tool.AddComponent<UISprite>().spriteName = toolId.ToString();
@@ -98,7 +99,7 @@ public class StatusSceneTests
 	public void FullStarMeterCompletesTheRoomOnce()
 	{
 		EngineLoop.Reset();
-		GameMainController controller = StartGame(sTools, GameButtonId.Common_Scene_Bedroom);
+		GameMainController controller = StartGame(GameButtonId.Common_Scene_Bedroom);
 		EnterBedroom(controller);
 		Assert.Equal(GameSceneId.Bedroom, controller.CurSceneId);
 
@@ -120,7 +121,7 @@ public class StatusSceneTests
 	public void RoomTabOrMapButtonLeavesForItsScene(GameButtonId pButtonId, GameSceneId pSceneId)
 	{
 		EngineLoop.Reset();
-		GameMainController controller = StartGame(sTools, pButtonId);
+		GameMainController controller = StartGame(pButtonId);
 		EnterBedroom(controller);
 
 		Vector2 centre = new Vector2(Screen.width / 2f, Screen.height / 2f);
@@ -138,7 +139,7 @@ public class StatusSceneTests
 	public void IdleHintPointsAtAnUnfinishedTool()
 	{
 		EngineLoop.Reset();
-		GameMainController controller = StartGame(sTools, GameButtonId.Common_Scene_Bedroom);
+		GameMainController controller = StartGame(GameButtonId.Common_Scene_Bedroom);
 		// every tool but the clock was finished on an earlier visit
 		foreach (GameItemId toolId in sTools)
 		{
