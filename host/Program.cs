@@ -46,7 +46,8 @@ public static class Program
 				Console.WriteLine("unknown command: " + words[0]);
 				break;
 			}
-			Console.WriteLine("scene: " + controller.CurSceneId);
+			if (controller.mCurrSceneManager != null)
+				Console.WriteLine("scene: " + controller.CurSceneId);
 		}
 		EngineLoop.Pause(true);
 		return 0;

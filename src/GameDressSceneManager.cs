@@ -11,7 +11,7 @@ using RenreRia.DressOrganization;
 /// goes on to the next step and after the last one to Photo.
 /// </summary>
 [AddComponentMenu("Game/Global/Scene Manager - Dress")]
-public class GameDressSceneManager : GameSceneManagerBase
+public class GameDressSceneManager : GameUISceneManagerBase
 {
 	#region members
 	// the dress UI's icon and category frame, set in the inspector
@@ -36,12 +36,6 @@ public class GameDressSceneManager : GameSceneManagerBase
 	#endregion
 
 	#region lifecycle
-	protected override void InitSceneElementTypes()
-	{
-		base.InitSceneElementTypes();
-		mOwnedSceneElementTypes |= SceneElementType.UI;
-	}
-
 	protected override void Init()
 	{
 		base.Init();
@@ -54,12 +48,6 @@ public class GameDressSceneManager : GameSceneManagerBase
 	protected override void InitUI()
 	{
 		base.InitUI();
-
-		foreach (GameUISpriteIDButton tButton in mUiRootTrans.GetComponentsInChildren<GameUISpriteIDButton>())
-		{
-			tButton.onWidgetClicked += OnSpriteButtonClicked;
-			tButton.onWidgetPressed += OnSpriteButtonPressed;
-		}
 
 		this .mHasColorBar = GameObject.FindWithTag("UIPanel_Color") != null;
 		if (this .mHasColorBar)
@@ -75,11 +63,6 @@ public class GameDressSceneManager : GameSceneManagerBase
 
 	protected override void CleanUI()
 	{
-		foreach (GameUISpriteIDButton tButton in mUiRootTrans.GetComponentsInChildren<GameUISpriteIDButton>())
-		{
-			tButton.onWidgetClicked -= OnSpriteButtonClicked;
-			tButton.onWidgetPressed -= OnSpriteButtonPressed;
-		}
 		this .mCategoryButtons.Clear();
 		this .mIconButtons.Clear();
 		base.CleanUI();

@@ -4,42 +4,19 @@ using System.Collections;
 /// <summary>
 /// A gift box (the rooms' mGetGiftPrefab): it pops up, waits a moment or until StartGiftDisappear
 /// (a tap, the back key, a new gift), then opens into its item, flies to DisappearTransform, hands
-/// over the items set with setGiftData, reports its end and goes away. It plays by itself; a caller
-/// may also run Appear, which plays it only once.
+/// over the items set with setGiftData, reports its end and goes away.
 /// </summary>
-public class GameGiftEffect : MonoBehaviour
+public class GameGiftEffect : GameRewardEffectBase
 {
-	private const float APPEAR_TIME = 0.4f;
 	private const float SHOW_TIME = 1.5f;
-	private const float FLY_TIME = 0.6f;
 
 	// optional finger hint, shown while the gift waits
 	public GameObject mFingerTips;
-	public System.Action mOnGiftFinished;
 
-	private Transform mDisappearTransform;
 	private UISprite mItemSprite;
 	private GameItemId mItemId;
 	private int mItemCount = 0;
-	private bool mIsPlaying = false;
 	private bool mIsDisappearing = false;
-
-	public Transform DisappearTransform
-	{
-		set { mDisappearTransform = value; }
-	}
-
-	public bool IsGiftEffectHide
-	{
-		get;
-		private set;
-	}
-
-	void Start()
-	{
-		// Park only waits for IsGiftEffectHide, so the gift starts itself.
-		StartCoroutine(Appear());
-	}
 
 	// the gift holds pCount units of pItemId, shown with the item's sprite
 	public void setGiftData(UISprite pSprite, GameItemId pItemId, int pCount)
@@ -49,15 +26,12 @@ public class GameGiftEffect : MonoBehaviour
 		mItemCount = pCount;
 	}
 
-	public IEnumerator Appear()
+	public override IEnumerator Appear()
 	{
-		if (mIsPlaying)
+		if (!PopUp())
 		{
 			yield break;
 		}
-		mIsPlaying = true;
-
-		iTween.ScaleFrom(gameObject, iTween.Hash("scale", Vector3.zero, "time", APPEAR_TIME, "easetype", iTween.EaseType.easeOutBack));
 		if (mFingerTips != null)
 		{
 			mFingerTips.SetActive(true);
@@ -88,10 +62,8 @@ public class GameGiftEffect : MonoBehaviour
 			giftSprite.spriteName = mItemSprite.spriteName;
 		}
 
-		if (mDisappearTransform != null)
+		if (StartFlight())
 		{
-			iTween.MoveTo(gameObject, iTween.Hash("position", mDisappearTransform.position, "time", FLY_TIME, "easetype", iTween.EaseType.easeInBack));
-			iTween.ScaleTo(gameObject, transform.localScale * 0.3f, FLY_TIME);
 			yield return new WaitForSeconds(FLY_TIME);
 		}
 
@@ -99,12 +71,6 @@ public class GameGiftEffect : MonoBehaviour
 		{
 			GameData.SharedData.AddConsumeRemainingCount(mItemId, mItemCount);
 		}
-
-		IsGiftEffectHide = true;
-		if (mOnGiftFinished != null)
-		{
-			mOnGiftFinished();
-		}
-		Destroy(gameObject);
+		Finish();
 	}
 }

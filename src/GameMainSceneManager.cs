@@ -6,35 +6,9 @@ using System.Collections;
 /// shows, and the back key ends the game.
 /// </summary>
 [AddComponentMenu("Game/Global/Scene Manager - Main")]
-public class GameMainSceneManager : GameSceneManagerBase
+public class GameMainSceneManager : GameUISceneManagerBase
 {
 	#region lifecycle
-	protected override void InitSceneElementTypes()
-	{
-		base.InitSceneElementTypes();
-		mOwnedSceneElementTypes |= SceneElementType.UI;
-	}
-
-	protected override void InitUI()
-	{
-		base.InitUI();
-		foreach (GameUISpriteIDButton button in mUiRootTrans.GetComponentsInChildren<GameUISpriteIDButton>())
-		{
-			button.onWidgetClicked += OnSpriteButtonClicked;
-			button.onWidgetPressed += OnSpriteButtonPressed;
-		}
-	}
-
-	protected override void CleanUI()
-	{
-		foreach (GameUISpriteIDButton button in mUiRootTrans.GetComponentsInChildren<GameUISpriteIDButton>())
-		{
-			button.onWidgetClicked -= OnSpriteButtonClicked;
-			button.onWidgetPressed -= OnSpriteButtonPressed;
-		}
-		base.CleanUI();
-	}
-
 	protected override void PlayStart()
 	{
 		base.PlayStart();

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using RenreRia.GlobalCommon;
 
 /// <summary>
 /// The map: its buttons lead to the scenes (the race with three tickets only), the home popup to
@@ -8,7 +7,7 @@ using RenreRia.GlobalCommon;
 /// popup. The map pans and zooms under the fingers unless a popup or tip holds it.
 /// </summary>
 [AddComponentMenu("Game/Global/Scene Manager - Map")]
-public class GameMapSceneManager : GameSceneManagerBase
+public class GameMapSceneManager : GameUISceneManagerBase
 {
 	private const int RACE_TICKETS_NEEDED = 3;
 
@@ -22,18 +21,10 @@ public class GameMapSceneManager : GameSceneManagerBase
 	// pan and zoom are held while popups or tips are up
 	private static bool mMapGestureActive = true;
 
-	// home popup
-	protected string homePopupPrefabName = "Popup - Obj - SelectScene";
-	private GameObject mHomePopupObject;
+	private GameHomePopup mHomePopup = new GameHomePopup();
 	#endregion
 
 	#region lifecycle
-	protected override void InitSceneElementTypes()
-	{
-		base.InitSceneElementTypes();
-		mOwnedSceneElementTypes |= SceneElementType.UI;
-	}
-
 	protected override void InitUI()
 	{
 		base.InitUI();
@@ -41,21 +32,11 @@ public class GameMapSceneManager : GameSceneManagerBase
 		{
 			mFingerGestureTrans = mUiRootTrans;
 		}
-		foreach (GameUISpriteIDButton button in mUiRootTrans.GetComponentsInChildren<GameUISpriteIDButton>())
-		{
-			button.onWidgetClicked += OnSpriteButtonClicked;
-			button.onWidgetPressed += OnSpriteButtonPressed;
-		}
 	}
 
 	protected override void CleanUI()
 	{
-		foreach (GameUISpriteIDButton button in mUiRootTrans.GetComponentsInChildren<GameUISpriteIDButton>())
-		{
-			button.onWidgetClicked -= OnSpriteButtonClicked;
-			button.onWidgetPressed -= OnSpriteButtonPressed;
-		}
-		if (mHomePopupObject != null)
+		if (mHomePopup.IsOpen)
 		{
 			CloseHomePopup();
 		}
@@ -78,7 +59,7 @@ public class GameMapSceneManager : GameSceneManagerBase
 
 	public override bool ProcessBackEvent()
 	{
-		if (mHomePopupObject != null)
+		if (mHomePopup.IsOpen)
 		{
 			CloseHomePopup();
 			return true;
@@ -131,13 +112,10 @@ public class GameMapSceneManager : GameSceneManagerBase
 		case GameButtonId.Map_Photo:
 			return GameSceneId.Photo;
 		case GameButtonId.Map_Feed:
-		case GameButtonId.Common_Scene_Feed:
 			return GameSceneId.Feed;
 		case GameButtonId.Map_Bedroom:
-		case GameButtonId.Common_Scene_Bedroom:
 			return GameSceneId.Bedroom;
 		case GameButtonId.Map_Bathroom:
-		case GameButtonId.Common_Scene_Bathroom:
 			return GameSceneId.Bathroom;
 		case GameButtonId.Map_Clinic:
 			return GameSceneId.Clinic;
@@ -146,7 +124,7 @@ public class GameMapSceneManager : GameSceneManagerBase
 		case GameButtonId.Common_SelectKitty:
 			return GameSceneId.Select;
 		default:
-			return GameSceneId.Non;
+			return GameHomePopup.RoomOfButton(pButtonId);
 		}
 	}
 	#endregion
@@ -210,50 +188,26 @@ public class GameMapSceneManager : GameSceneManagerBase
 	// the rooms of the home: picking one enters it, any other button closes the popup
 	private void ShowHomePopup()
 	{
-		if (mHomePopupObject != null)
+		if (!mHomePopup.IsOpen && mHomePopup.Open(OnHomePopupButtonClicked))
 		{
-			return;
+			SetMapGestureActive(false);
 		}
-		GameObject popupPrefab = Resources.Load(homePopupPrefabName) as GameObject;
-		if (popupPrefab == null)
-		{
-			return;
-		}
-
-		mHomePopupObject = Instantiate(popupPrefab) as GameObject;
-		Transform popupTrans = mHomePopupObject.transform;
-		popupTrans.parent = mGameMainController.ScreenRootTrans;
-		popupTrans.localPosition = Vector3.zero;
-		popupTrans.localScale = Vector3.one;
-		foreach (GameUISpriteIDButton button in mHomePopupObject.GetComponentsInChildren<GameUISpriteIDButton>())
-		{
-			button.onWidgetClicked += OnHomePopupButtonClicked;
-			button.onWidgetPressed += OnHomePopupButtonPressed;
-		}
-		mGameMainController.ShowScreenMask(true);
-		SetMapGestureActive(false);
 	}
 
-	private void OnHomePopupButtonClicked(TallenorUIWidget<TallenorUISpriteButtonData> pButton)
+	// the popup has closed itself
+	private void OnHomePopupButtonClicked(GameButtonId pButtonId)
 	{
-		CloseHomePopup();
-		GameSceneId roomId = SceneOfButton(((IGameUIButtonIdentifier)pButton).ButtonId);
+		SetMapGestureActive(true);
+		GameSceneId roomId = SceneOfButton(pButtonId);
 		if (roomId != GameSceneId.Non)
 		{
 			EnterGameScene(roomId);
 		}
 	}
 
-	private void OnHomePopupButtonPressed(TallenorUIWidget<TallenorUISpriteButtonData> pButton, bool pIsDown)
-	{
-		pButton.Pressed = pIsDown;
-	}
-
 	private void CloseHomePopup()
 	{
-		Destroy(mHomePopupObject);
-		mHomePopupObject = null;
-		mGameMainController.ShowScreenMask(false);
+		mHomePopup.Close();
 		SetMapGestureActive(true);
 	}
 	#endregion

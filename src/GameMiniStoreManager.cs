@@ -6,7 +6,7 @@ using RenreRia.GlobalCommon;
 /// The mini store (prefab "common_mini_store"): offers one product and reports how it was left. It destroys
 /// itself once finished.
 /// </summary>
-public class GameMiniStoreManager : MonoBehaviour
+public class GameMiniStoreManager : GameStoreManagerBase
 {
 	#region "Defines"
 	public enum FinishedState
@@ -31,9 +31,6 @@ public class GameMiniStoreManager : MonoBehaviour
 
 	#region "Private Members"
 	private TallenorStoreProductItemData mProductData;
-	private TallenorUISpriteButton[] mButtons;
-	private bool mMiniStoreIsProcessing = false;
-	private bool mIsFinished = false;
 	#endregion
 
 	/// <summary>
@@ -66,19 +63,7 @@ public class GameMiniStoreManager : MonoBehaviour
 	/// </summary>
 	public bool MiniStoreIsProcessing
 	{
-		get { return this .mMiniStoreIsProcessing; }
-	}
-
-	/// <summary>
-	/// The back key closes the store, unless a purchase is running.
-	/// </summary>
-	public bool ProcessBackEvent()
-	{
-		if (!this .mMiniStoreIsProcessing)
-		{
-			this .Finish(FinishedState.Closed);
-		}
-		return true;
+		get { return this .mIsProcessing; }
 	}
 
 	#region "Private Functions"
@@ -97,8 +82,7 @@ public class GameMiniStoreManager : MonoBehaviour
 		// The home button is offered only in a status scene, which has the home popup.
 		bool inStatusScene = GameMainController.SharedController.mCurrSceneManager is GameStatusSceneManagerBase;
 
-		this .mButtons = GetComponentsInChildren<TallenorUISpriteButton>();
-		foreach (TallenorUISpriteButton button in this .mButtons)
+		foreach (TallenorUISpriteButton button in GetComponentsInChildren<TallenorUISpriteButton>())
 		{
 			GameUIStoreProductSpriteButton productButton = button as GameUIStoreProductSpriteButton;
 			if (productButton != null && this .mProductData != null)
@@ -110,18 +94,17 @@ public class GameMiniStoreManager : MonoBehaviour
 			{
 				idButton.gameObject.SetActive(inStatusScene);
 			}
-			button.onWidgetClicked += OnButtonClicked;
-			button.onWidgetPressed += OnButtonPressed;
+			this .ListenToButton(button);
 		}
 	}
 
-	private void OnButtonClicked(TallenorUIWidget<TallenorUISpriteButtonData> pButton)
+	protected override void Close()
 	{
-		if (this .mMiniStoreIsProcessing || this .mIsFinished)
-		{
-			return;
-		}
+		this .Finish(FinishedState.Closed);
+	}
 
+	protected override void OnButtonClicked(TallenorUIWidget<TallenorUISpriteButtonData> pButton)
+	{
 		if (pButton is GameUIStoreProductSpriteButton)
 		{
 			StartCoroutine(PurchaseProduct());
@@ -153,15 +136,6 @@ public class GameMiniStoreManager : MonoBehaviour
 		}
 	}
 
-	private void OnButtonPressed(TallenorUIWidget<TallenorUISpriteButtonData> pButton, bool pIsDown)
-	{
-		if (this .mMiniStoreIsProcessing || this .mIsFinished)
-		{
-			return;
-		}
-		pButton.Pressed = pIsDown;
-	}
-
 	private IEnumerator PurchaseProduct()
 	{
 		if (this .mProductData == null)
@@ -170,30 +144,19 @@ public class GameMiniStoreManager : MonoBehaviour
 			yield break;
 		}
 
-		this .mMiniStoreIsProcessing = true;
+		this .mIsProcessing = true;
 		yield return StartCoroutine(GamePluginManager.ShareManager.StoreKitPurchaseProduct(this .mProductData.BundleId));
-		this .mMiniStoreIsProcessing = false;
+		this .mIsProcessing = false;
 
 		this .Finish(this .mProductData.IsContentsObtained ? FinishedState.BuySuccessful : FinishedState.BuyFailed);
 	}
 
 	private void Finish(FinishedState pState)
 	{
-		if (this .mIsFinished)
+		if (!this .EndStore())
 		{
 			return;
 		}
-		this .mIsFinished = true;
-
-		if (this .mButtons != null)
-		{
-			foreach (TallenorUISpriteButton button in this .mButtons)
-			{
-				button.onWidgetClicked -= OnButtonClicked;
-				button.onWidgetPressed -= OnButtonPressed;
-			}
-		}
-
 		if (this .onMiniStoreFinished != null)
 		{
 			this .onMiniStoreFinished(pState);

@@ -8,7 +8,7 @@ using RenreRia.GlobalCommon;
 /// screen to the controller's ScreenshotPath and shows the shot in the photo popup.
 /// </summary>
 [AddComponentMenu("Game/Global/Scene Manager - Photo")]
-public class GamePhotoSceneManager : GameSceneManagerBase
+public class GamePhotoSceneManager : GameUISceneManagerBase
 {
 	#region members
 	public GameObject mPopupPhotoPrefab;
@@ -19,12 +19,6 @@ public class GamePhotoSceneManager : GameSceneManagerBase
 	#endregion
 
 	#region lifecycle
-	protected override void InitSceneElementTypes()
-	{
-		base.InitSceneElementTypes();
-		mOwnedSceneElementTypes |= SceneElementType.UI;
-	}
-
 	protected override void InitContent()
 	{
 		base.InitContent();
@@ -37,21 +31,11 @@ public class GamePhotoSceneManager : GameSceneManagerBase
 	protected override void InitUI()
 	{
 		base.InitUI();
-		foreach (GameUISpriteIDButton button in mUiRootTrans.GetComponentsInChildren<GameUISpriteIDButton>())
-		{
-			button.onWidgetClicked += OnSpriteButtonClicked;
-			button.onWidgetPressed += OnSpriteButtonPressed;
-		}
 		mBgController = mUiRootTrans.GetComponentInChildren<GamePhotoSceneBgController>();
 	}
 
 	protected override void CleanUI()
 	{
-		foreach (GameUISpriteIDButton button in mUiRootTrans.GetComponentsInChildren<GameUISpriteIDButton>())
-		{
-			button.onWidgetClicked -= OnSpriteButtonClicked;
-			button.onWidgetPressed -= OnSpriteButtonPressed;
-		}
 		ClosePhoto();
 		base.CleanUI();
 	}

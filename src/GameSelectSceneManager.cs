@@ -8,7 +8,7 @@ using RenreRia.DressOrganization;
 /// renames the kitty, and OK goes on to the Map and ends the first open.
 /// </summary>
 [AddComponentMenu("Game/Global/Scene Manager - Select")]
-public class GameSelectSceneManager : GameSceneManagerBase
+public class GameSelectSceneManager : GameUISceneManagerBase
 {
 	#region members
 	private GameData mData;
@@ -22,12 +22,6 @@ public class GameSelectSceneManager : GameSceneManagerBase
 	#endregion
 
 	#region lifecycle
-	protected override void InitSceneElementTypes()
-	{
-		base.InitSceneElementTypes();
-		mOwnedSceneElementTypes |= SceneElementType.UI;
-	}
-
 	protected override void Init()
 	{
 		base.Init();
@@ -46,11 +40,6 @@ public class GameSelectSceneManager : GameSceneManagerBase
 	protected override void InitUI()
 	{
 		base.InitUI();
-		foreach (GameUISpriteIDButton button in mUiRootTrans.GetComponentsInChildren<GameUISpriteIDButton>(true))
-		{
-			button.onWidgetClicked += OnSpriteButtonClicked;
-			button.onWidgetPressed += OnSpriteButtonPressed;
-		}
 		mPuppyButtons = mUiRootTrans.GetComponentsInChildren<GameUISelectPuppySpriteButton>(true);
 		mSelectFaceButton = mUiRootTrans.GetComponentInChildren<GameUISelectFaceButton>();
 		DisplayName[] displayNames = mUiRootTrans.GetComponentsInChildren<DisplayName>(true);
@@ -62,14 +51,10 @@ public class GameSelectSceneManager : GameSceneManagerBase
 		UpdatePuppyButtons();
 	}
 
-	protected override void CleanUI()
+	// the name popup may start hidden: its buttons are taken too
+	protected override GameUISpriteIDButton[] GetSceneButtons()
 	{
-		foreach (GameUISpriteIDButton button in mUiRootTrans.GetComponentsInChildren<GameUISpriteIDButton>(true))
-		{
-			button.onWidgetClicked -= OnSpriteButtonClicked;
-			button.onWidgetPressed -= OnSpriteButtonPressed;
-		}
-		base.CleanUI();
+		return mUiRootTrans.GetComponentsInChildren<GameUISpriteIDButton>(true);
 	}
 
 	protected override void PlayEnd()

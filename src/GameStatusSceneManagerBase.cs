@@ -21,6 +21,7 @@ public abstract class GameStatusSceneManagerBase : GameSceneManagerBase
 	private const int STATUS_VALUE_FULL = 100;
 	// seconds without a touch before the hint shows
 	private const float PROMPT_IDLE_TIME = 5.0f;
+	private const string STATUS_VALUE_STAR_PREFAB_NAME = "StatusValue_Star";
 
 	#region members
 	protected GameData mData;
@@ -51,12 +52,10 @@ public abstract class GameStatusSceneManagerBase : GameSceneManagerBase
 	private float mPromptIdleTime;
 
 	// stars waiting to be collected, one per slot of GameData.StatusValueObjsPos
-	protected string statusValueStarPrefabName = "StatusValue_Star";
 	private bool[] mStarSlotUsed;
 
 	// home popup
-	protected string homePopupPrefabName = "Popup - Obj - SelectScene";
-	private GameObject mHomePopupObject;
+	private GameHomePopup mHomePopup = new GameHomePopup();
 	private System.Action mOnHomePopupFinished;
 	#endregion
 
@@ -120,9 +119,9 @@ public abstract class GameStatusSceneManagerBase : GameSceneManagerBase
 			mGamePrompt = null;
 		}
 		mUiPromptPanel = null;
-		if (mHomePopupObject != null)
+		if (mHomePopup.IsOpen)
 		{
-			DestroyHomePopup();
+			mHomePopup.Close();
 		}
 
 		// a completed room starts over on the next visit
@@ -154,9 +153,10 @@ public abstract class GameStatusSceneManagerBase : GameSceneManagerBase
 	public override bool ProcessBackEvent()
 	{
 		// the home popup lies over everything else, the lock mask included
-		if (mHomePopupObject != null)
+		if (mHomePopup.IsOpen)
 		{
-			CloseHomePopup(GameSceneId.Non);
+			mHomePopup.Close();
+			OnHomePopupClosed(GameSceneId.Non);
 			return true;
 		}
 		return base.ProcessBackEvent();
@@ -166,7 +166,7 @@ public abstract class GameStatusSceneManagerBase : GameSceneManagerBase
 	#region buttons
 	protected override bool ProcessButtonClick(IGameUIButtonIdentifier pButton)
 	{
-		GameSceneId roomId = RoomOfButton(pButton.ButtonId);
+		GameSceneId roomId = GameHomePopup.RoomOfButton(pButton.ButtonId);
 		if (roomId != GameSceneId.Non)
 		{
 			if (roomId != SceneId)
@@ -188,22 +188,6 @@ public abstract class GameStatusSceneManagerBase : GameSceneManagerBase
 			return base.ProcessButtonClick(pButton);
 		}
 	}
-
-	// the room a room tab leads to, or Non
-	private static GameSceneId RoomOfButton(GameButtonId pButtonId)
-	{
-		switch (pButtonId)
-		{
-		case GameButtonId.Common_Scene_Feed:
-			return GameSceneId.Feed;
-		case GameButtonId.Common_Scene_Bedroom:
-			return GameSceneId.Bedroom;
-		case GameButtonId.Common_Scene_Bathroom:
-			return GameSceneId.Bathroom;
-		default:
-			return GameSceneId.Non;
-		}
-	}
 	#endregion
 
 	#region home popup
@@ -213,49 +197,28 @@ public abstract class GameStatusSceneManagerBase : GameSceneManagerBase
 	/// </summary>
 	public void showHomePopup(System.Action pOnFinished)
 	{
-		if (mHomePopupObject != null)
+		if (mHomePopup.IsOpen)
 		{
 			return;
 		}
-		GameObject popupPrefab = Resources.Load(homePopupPrefabName) as GameObject;
-		if (popupPrefab == null)
+		if (mHomePopup.Open(OnHomePopupButtonClicked))
 		{
-			if (pOnFinished != null)
-			{
-				pOnFinished();
-			}
-			return;
+			mOnHomePopupFinished = pOnFinished;
 		}
-
-		mOnHomePopupFinished = pOnFinished;
-		// Instantiate keeps the "(Clone)" name that Feed looks for while the popup is up.
-		mHomePopupObject = Instantiate(popupPrefab) as GameObject;
-		Transform popupTrans = mHomePopupObject.transform;
-		popupTrans.parent = mGameMainController.ScreenRootTrans;
-		popupTrans.localPosition = Vector3.zero;
-		popupTrans.localScale = Vector3.one;
-		foreach (GameUISpriteIDButton button in mHomePopupObject.GetComponentsInChildren<GameUISpriteIDButton>())
+		else if (pOnFinished != null)
 		{
-			button.onWidgetClicked += OnHomePopupButtonClicked;
-			button.onWidgetPressed += OnHomePopupButtonPressed;
+			pOnFinished();
 		}
-		mGameMainController.ShowScreenMask(true);
 	}
 
-	private void OnHomePopupButtonClicked(TallenorUIWidget<TallenorUISpriteButtonData> pButton)
+	private void OnHomePopupButtonClicked(GameButtonId pButtonId)
 	{
-		CloseHomePopup(RoomOfButton(((IGameUIButtonIdentifier)pButton).ButtonId));
-	}
-
-	private void OnHomePopupButtonPressed(TallenorUIWidget<TallenorUISpriteButtonData> pButton, bool pIsDown)
-	{
-		pButton.Pressed = pIsDown;
+		OnHomePopupClosed(GameHomePopup.RoomOfButton(pButtonId));
 	}
 
 	// pRoomId: the room picked, or Non when the popup is just closed
-	private void CloseHomePopup(GameSceneId pRoomId)
+	private void OnHomePopupClosed(GameSceneId pRoomId)
 	{
-		DestroyHomePopup();
 		System.Action onFinished = mOnHomePopupFinished;
 		mOnHomePopupFinished = null;
 		if (pRoomId != GameSceneId.Non && pRoomId != SceneId)
@@ -266,13 +229,6 @@ public abstract class GameStatusSceneManagerBase : GameSceneManagerBase
 		{
 			onFinished();
 		}
-	}
-
-	private void DestroyHomePopup()
-	{
-		Destroy(mHomePopupObject);
-		mHomePopupObject = null;
-		mGameMainController.ShowScreenMask(false);
 	}
 	#endregion
 
@@ -294,7 +250,7 @@ public abstract class GameStatusSceneManagerBase : GameSceneManagerBase
 			slot = FindFreeStarSlot();
 		}
 
-		GameObject starPrefab = Resources.Load(statusValueStarPrefabName) as GameObject;
+		GameObject starPrefab = Resources.Load(STATUS_VALUE_STAR_PREFAB_NAME) as GameObject;
 		GameUIStatusValueButton star = AddDynamicChildObject<GameUIStatusValueButton>(mUiRootTrans.gameObject, starPrefab);
 		if (star == null)
 		{

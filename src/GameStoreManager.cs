@@ -7,29 +7,14 @@ using RenreRia.GlobalCommon;
 /// The full store shown over a scene (prefab "common_store"). Its product buttons get the game's products in
 /// order; onStoreFinished is raised once the store is closed, and the caller destroys it.
 /// </summary>
-public class GameStoreManager : MonoBehaviour
+public class GameStoreManager : GameStoreManagerBase
 {
 	public delegate void OnStoreFinished();
 	public OnStoreFinished onStoreFinished;
 
 	#region "Private Members"
-	private TallenorUISpriteButton[] mButtons;
 	private List<GameUIStoreProductSpriteButton> mProductButtons = new List<GameUIStoreProductSpriteButton>();
-	private bool mStoreIsProcessing = false;
-	private bool mIsFinished = false;
 	#endregion
-
-	/// <summary>
-	/// The back key closes the store, unless a purchase or restore is running.
-	/// </summary>
-	public bool ProcessBackEvent()
-	{
-		if (!this .mStoreIsProcessing)
-		{
-			this .Finish();
-		}
-		return true;
-	}
 
 	#region "Private Functions"
 	void Start()
@@ -37,8 +22,7 @@ public class GameStoreManager : MonoBehaviour
 		List<TallenorStoreProductItemData> products = GameData.SharedData.StoreProductDatas;
 		bool canRestore = GamePluginManager.ShareManager.StoreKitCanRestore;
 
-		this .mButtons = GetComponentsInChildren<TallenorUISpriteButton>();
-		foreach (TallenorUISpriteButton button in this .mButtons)
+		foreach (TallenorUISpriteButton button in GetComponentsInChildren<TallenorUISpriteButton>())
 		{
 			GameUIStoreProductSpriteButton productButton = button as GameUIStoreProductSpriteButton;
 			if (productButton != null)
@@ -57,18 +41,12 @@ public class GameStoreManager : MonoBehaviour
 				idButton.gameObject.SetActive(false);
 				continue;
 			}
-			button.onWidgetClicked += OnButtonClicked;
-			button.onWidgetPressed += OnButtonPressed;
+			this .ListenToButton(button);
 		}
 	}
 
-	private void OnButtonClicked(TallenorUIWidget<TallenorUISpriteButtonData> pButton)
+	protected override void OnButtonClicked(TallenorUIWidget<TallenorUISpriteButtonData> pButton)
 	{
-		if (this .mStoreIsProcessing || this .mIsFinished)
-		{
-			return;
-		}
-
 		GameUIStoreProductSpriteButton productButton = pButton as GameUIStoreProductSpriteButton;
 		if (productButton != null)
 		{
@@ -98,18 +76,9 @@ public class GameStoreManager : MonoBehaviour
 		case GameButtonId.Store_Close:
 		case GameButtonId.Common_Close:
 		case GameButtonId.Common_Back:
-			this .Finish();
+			this .Close();
 			break;
 		}
-	}
-
-	private void OnButtonPressed(TallenorUIWidget<TallenorUISpriteButtonData> pButton, bool pIsDown)
-	{
-		if (this .mStoreIsProcessing || this .mIsFinished)
-		{
-			return;
-		}
-		pButton.Pressed = pIsDown;
 	}
 
 	/// <summary>
@@ -117,9 +86,9 @@ public class GameStoreManager : MonoBehaviour
 	/// </summary>
 	private IEnumerator ProcessStoreKit(IEnumerator pRequest)
 	{
-		this .mStoreIsProcessing = true;
+		this .mIsProcessing = true;
 		yield return StartCoroutine(pRequest);
-		this .mStoreIsProcessing = false;
+		this .mIsProcessing = false;
 
 		foreach (GameUIStoreProductSpriteButton productButton in this .mProductButtons)
 		{
@@ -127,23 +96,12 @@ public class GameStoreManager : MonoBehaviour
 		}
 	}
 
-	private void Finish()
+	protected override void Close()
 	{
-		if (this .mIsFinished)
+		if (!this .EndStore())
 		{
 			return;
 		}
-		this .mIsFinished = true;
-
-		if (this .mButtons != null)
-		{
-			foreach (TallenorUISpriteButton button in this .mButtons)
-			{
-				button.onWidgetClicked -= OnButtonClicked;
-				button.onWidgetPressed -= OnButtonPressed;
-			}
-		}
-
 		if (this .onStoreFinished != null)
 		{
 			this .onStoreFinished();

@@ -1,36 +1,14 @@
 // Stand-in for the NGUI plug-in: Localization (texts by key for the current language) and UILocalize, which
 // puts the text of its key into the label or sprite on its GameObject.
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The texts of the loaded language by key; a key with no text stands for itself.
+/// Texts by key. No language file ships with the game here, so no text is loaded and a key stands for itself.
 /// </summary>
 public static class Localization
 {
-	static Dictionary<string, string> sTexts = new Dictionary<string, string> ();
-
-	/// <summary>
-	/// The language whose texts Set loaded last.
-	/// </summary>
-	public static string language { get; private set; }
-
-	/// <summary>
-	/// Loads the texts of a language in place of the current ones.
-	/// </summary>
-	public static void Set (string pLanguage, Dictionary<string, string> pTexts)
-	{
-		language = pLanguage;
-		sTexts = new Dictionary<string, string> (pTexts);
-	}
-
 	public static string Get (string pKey)
 	{
-		string pText;
-		if (pKey != null && sTexts.TryGetValue (pKey, out pText))
-		{
-			return pText;
-		}
 		return pKey;
 	}
 }

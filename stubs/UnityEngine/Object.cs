@@ -86,10 +86,7 @@ namespace UnityEngine
 		/// <summary>A registered prefab (or part of one) is an asset: Unity refuses to destroy it.</summary>
 		static bool IsPrefab (Object pObject)
 		{
-			GameObject go = pObject as GameObject;
-			Component component = pObject as Component;
-			if ((object)component != null)
-				go = component.mGameObject;
+			GameObject go = GameObjectOf (pObject);
 			if (go == null || !go.IsAsset)
 				return false;
 			Debug.LogError ("Destroying assets is not permitted to avoid data loss: " + pObject.name);
@@ -98,12 +95,16 @@ namespace UnityEngine
 
 		public static void DontDestroyOnLoad (Object pObject)
 		{
-			GameObject go = pObject as GameObject;
-			Component component = pObject as Component;
-			if ((object)component != null)
-				go = component.gameObject;
+			GameObject go = GameObjectOf (pObject);
 			if (go != null)
 				go.transform.root.gameObject.mDontDestroyOnLoad = true;
+		}
+
+		/// <summary>The GameObject itself, or a component's; null for any other object.</summary>
+		static GameObject GameObjectOf (Object pObject)
+		{
+			Component component = pObject as Component;
+			return (object)component != null ? component.mGameObject : pObject as GameObject;
 		}
 
 		/// <summary>Called when the object really goes away.</summary>
@@ -135,40 +136,35 @@ namespace UnityEngine
 		#endregion
 
 		#region Instantiate
+		/// <summary>A copy where the original is; a scene object's copy takes its hierarchy along.</summary>
 		public static Object Instantiate (Object pOriginal)
 		{
-			if (IsNull (pOriginal))
-				throw new ArgumentException ("The Object you want to instantiate is null.");
-			GameObject go = pOriginal as GameObject;
+			GameObject go = GameObjectToClone (pOriginal);
+			if (go != null)
+				return Instantiate (pOriginal, go.transform.position, go.transform.rotation);
+			Object copy = pOriginal.CloneAsset ();
+			copy.mName = pOriginal.name + "(Clone)";
+			return copy;
+		}
+
+		public static Object Instantiate (Object pOriginal, Vector3 pPosition, Quaternion pRotation)
+		{
+			GameObject go = GameObjectToClone (pOriginal);
+			if (go == null)
+				return Instantiate (pOriginal);
+			GameObject clone = Cloner.Clone (go, pPosition, pRotation);
 			Component component = pOriginal as Component;
-			if ((object)component != null)
-				go = component.gameObject;
-			if (go == null) {
-				Object copy = pOriginal.CloneAsset ();
-				copy.mName = pOriginal.name + "(Clone)";
-				return copy;
-			}
-			Transform source = go.transform;
-			GameObject clone = Cloner.Clone (go, source.position, source.rotation);
 			if ((object)component != null)
 				return clone.mComponents [go.mComponents.IndexOf (component)];
 			return clone;
 		}
 
-		public static Object Instantiate (Object pOriginal, Vector3 pPosition, Quaternion pRotation)
+		/// <summary>The GameObject that a copy of pOriginal clones; null for an asset (material, texture, clip...).</summary>
+		static GameObject GameObjectToClone (Object pOriginal)
 		{
 			if (IsNull (pOriginal))
 				throw new ArgumentException ("The Object you want to instantiate is null.");
-			GameObject go = pOriginal as GameObject;
-			Component component = pOriginal as Component;
-			if ((object)component != null)
-				go = component.gameObject;
-			if (go == null)
-				return Instantiate (pOriginal);
-			GameObject clone = Cloner.Clone (go, pPosition, pRotation);
-			if ((object)component != null)
-				return clone.mComponents [go.mComponents.IndexOf (component)];
-			return clone;
+			return GameObjectOf (pOriginal);
 		}
 
 		/// <summary>Copy of a non-scene asset (material, texture, clip...).</summary>
@@ -228,10 +224,10 @@ namespace UnityEngine
 			go.mActiveSelf = pSource.mActiveSelf;
 			pMap [pSource] = go;
 			Transform st = pSource.transform, t = go.transform;
-			if (pParent != null)
+			if (pParent != null) {
 				t.mParent = pParent;
-			if (pParent != null)
 				pParent.mChildren.Add (t);
+			}
 			t.mLocalPosition = st.mLocalPosition;
 			t.mLocalRotation = st.mLocalRotation;
 			t.mLocalScale = st.mLocalScale;
@@ -252,16 +248,10 @@ namespace UnityEngine
 
 		static void CopyFields (Component pSource, Component pCopy, Dictionary<Object, Object> pMap)
 		{
-			for (Type type = pSource.GetType (); type != typeof(MonoBehaviour) && type != typeof(Behaviour) && type != typeof(Component); type = type.BaseType) {
-				foreach (FieldInfo field in type.GetFields (cFieldFlags)) {
-					if (field.IsInitOnly || field.IsNotSerialized)
-						continue;
-					if (!field.IsPublic && !field.IsDefined (typeof(SerializeField), true))
-						continue;
-					object value = field.GetValue (pSource);
-					if (IsCopied (field.FieldType, value))
-						field.SetValue (pCopy, Map (value, pMap));
-				}
+			foreach (FieldInfo field in SerializedFields (pSource.GetType ())) {
+				object value = field.GetValue (pSource);
+				if (IsCopied (field.FieldType, value))
+					field.SetValue (pCopy, Map (value, pMap));
 			}
 			if (pSource is Behaviour)
 				((Behaviour)pCopy).mEnabled = ((Behaviour)pSource).mEnabled;
@@ -274,23 +264,28 @@ namespace UnityEngine
 		/// </summary>
 		internal static void InitSerializedFields (Component pComponent)
 		{
-			for (Type type = pComponent.GetType (); type != typeof(MonoBehaviour) && type != typeof(Behaviour) && type != typeof(Component); type = type.BaseType) {
-				foreach (FieldInfo field in type.GetFields (cFieldFlags)) {
-					if (field.IsInitOnly || field.IsNotSerialized || field.GetValue (pComponent) != null)
-						continue;
-					if (!field.IsPublic && !field.IsDefined (typeof(SerializeField), true))
-						continue;
-					Type fieldType = field.FieldType;
-					if (fieldType == typeof(string))
-						field.SetValue (pComponent, "");
-					else if (fieldType.IsArray)
-						field.SetValue (pComponent, Array.CreateInstance (fieldType.GetElementType (), 0));
-					else if ((fieldType.IsGenericType && fieldType.GetGenericTypeDefinition () == typeof(List<>))
-						|| (fieldType.IsSerializable && fieldType.IsClass && !fieldType.IsAbstract && fieldType != typeof(string)
-							&& !typeof(Delegate).IsAssignableFrom (fieldType) && fieldType.GetConstructor (Type.EmptyTypes) != null))
-						field.SetValue (pComponent, Activator.CreateInstance (fieldType));
-				}
+			foreach (FieldInfo field in SerializedFields (pComponent.GetType ())) {
+				if (field.GetValue (pComponent) != null)
+					continue;
+				Type fieldType = field.FieldType;
+				if (fieldType == typeof(string))
+					field.SetValue (pComponent, "");
+				else if (fieldType.IsArray)
+					field.SetValue (pComponent, Array.CreateInstance (fieldType.GetElementType (), 0));
+				else if ((fieldType.IsGenericType && fieldType.GetGenericTypeDefinition () == typeof(List<>))
+					|| (fieldType.IsSerializable && fieldType.IsClass && !fieldType.IsAbstract && fieldType != typeof(string)
+						&& !typeof(Delegate).IsAssignableFrom (fieldType) && fieldType.GetConstructor (Type.EmptyTypes) != null))
+					field.SetValue (pComponent, Activator.CreateInstance (fieldType));
 			}
+		}
+
+		/// <summary>The fields Unity serializes, the base classes' too: public or [SerializeField], neither readonly nor [NonSerialized].</summary>
+		static IEnumerable<FieldInfo> SerializedFields (Type pType)
+		{
+			for (Type type = pType; type != typeof(MonoBehaviour) && type != typeof(Behaviour) && type != typeof(Component); type = type.BaseType)
+				foreach (FieldInfo field in type.GetFields (cFieldFlags))
+					if (!field.IsInitOnly && !field.IsNotSerialized && (field.IsPublic || field.IsDefined (typeof(SerializeField), true)))
+						yield return field;
 		}
 
 		/// <summary>Values, strings, engine objects, arrays and lists, and [Serializable] classes are copied.</summary>

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using RenreRia.DressOrganization;
 using RenreRia.GlobalCommon;
 using UnityEngine;
@@ -94,7 +93,6 @@ public class DressTests
 	[Fact]
 	public void SlotsConflictOnlyOnACommonLayer()
 	{
-		EngineLoop.Reset();
 		TallenorDressSlotItemInfo tInner = SlotInfo(TallenorDressSlot.Chest, 1);
 		TallenorDressSlotItemInfo tOuter = SlotInfo(TallenorDressSlot.Chest, 2);
 
@@ -111,34 +109,23 @@ public class DressTests
 	[Fact]
 	public void LockedModelPackOpensOnlyWithItsPurchase()
 	{
-		string tOldPath = Environment.GetEnvironmentVariable("UNITY_PLAYERPREFS_PATH");
-		string tPath = Path.Combine(Path.GetTempPath(), "dress-tests-" + Guid.NewGuid() + ".txt");
-		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS_PATH", tPath);
-		try
-		{
-			EngineLoop.Reset();
-			GameData tData = GameData.SharedData;
-			tData.Init();
-			TallenorDressAssetManager tManager = TallenorDressAssetManager.SharedManager;
-			Assert.True(tManager.DressModelPackIsLocked("model_dress_002"));
+		GameWorld.DeleteRecords();
+		EngineLoop.Reset();
+		GameData tData = GameData.SharedData;
+		tData.Init();
+		TallenorDressAssetManager tManager = TallenorDressAssetManager.SharedManager;
+		Assert.True(tManager.DressModelPackIsLocked("model_dress_002"));
 
-			tData.PurchaseStoreProduct(GamePluginManager.ShareManager.StoreProductBundleIdentifier(GameStoreProductId.SceneLimitation_Clinic));
-			Assert.True(tManager.DressModelPackIsLocked("model_dress_002"));
+		tData.PurchaseStoreProduct(GamePluginManager.ShareManager.StoreProductBundleIdentifier(GameStoreProductId.SceneLimitation_Clinic));
+		Assert.True(tManager.DressModelPackIsLocked("model_dress_002"));
 
-			tData.PurchaseStoreProduct(GamePluginManager.ShareManager.StoreProductBundleIdentifier(GameStoreProductId.SceneLimitation_Food_Dresses));
-			Assert.False(tManager.DressModelPackIsLocked("model_dress_002"));
+		tData.PurchaseStoreProduct(GamePluginManager.ShareManager.StoreProductBundleIdentifier(GameStoreProductId.SceneLimitation_Food_Dresses));
+		Assert.False(tManager.DressModelPackIsLocked("model_dress_002"));
 
-			// After a restart the configuration locks it again and the kept purchase reopens it.
-			EngineLoop.Reset();
-			tData.Init();
-			Assert.False(tManager.DressModelPackIsLocked("model_dress_002"));
-		}
-		finally
-		{
-			Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS_PATH", tOldPath);
-			File.Delete(tPath);
-			EngineLoop.Reset();
-		}
+		// After a restart the configuration locks it again and the kept purchase reopens it.
+		EngineLoop.Reset();
+		tData.Init();
+		Assert.False(tManager.DressModelPackIsLocked("model_dress_002"));
 	}
 
 	[Fact]

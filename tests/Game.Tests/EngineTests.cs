@@ -1,7 +1,5 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -86,23 +84,14 @@ namespace Game.Tests
 		[Fact]
 		public void PlayerPrefsSurviveAReload ()
 		{
-			string oldPath = Environment.GetEnvironmentVariable ("UNITY_PLAYERPREFS_PATH");
-			string path = Path.Combine (Path.GetTempPath (), "engine-tests-" + Guid.NewGuid () + ".txt");
-			Environment.SetEnvironmentVariable ("UNITY_PLAYERPREFS_PATH", path);
-			try {
-				EngineLoop.Reset ();
-				PlayerPrefs.SetInt ("coins", 42);
-				PlayerPrefs.SetString ("name\tline", "Mochi\nPup");
+			EngineLoop.Reset ();
+			PlayerPrefs.SetInt ("coins", 42);
+			PlayerPrefs.SetString ("name\tline", "Mochi\nPup");
 
-				EngineLoop.Reset ();
+			EngineLoop.Reset ();
 
-				Assert.Equal (42, PlayerPrefs.GetInt ("coins"));
-				Assert.Equal ("Mochi\nPup", PlayerPrefs.GetString ("name\tline"));
-			} finally {
-				Environment.SetEnvironmentVariable ("UNITY_PLAYERPREFS_PATH", oldPath);
-				File.Delete (path);
-				EngineLoop.Reset ();
-			}
+			Assert.Equal (42, PlayerPrefs.GetInt ("coins"));
+			Assert.Equal ("Mochi\nPup", PlayerPrefs.GetString ("name\tline"));
 		}
 	}
 }

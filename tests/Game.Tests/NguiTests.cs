@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using RenreRia.GlobalCommon;
 using UnityEngine;
 using Xunit;
@@ -30,27 +29,10 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void LocalizationGivesTheLoadedTextOrElseTheKey ()
-		{
-			EngineLoop.Reset ();
-			Localization.Set ("English", new Dictionary<string, string> { { "test_ok", "OK" } });
-
-			Assert.Equal ("OK", Localization.Get ("test_ok"));
-			Assert.Equal ("txt_prompt_title_info", Localization.Get ("txt_prompt_title_info"));
-		}
-
-		[Fact]
 		public void MouseClickOnAButtonsColliderReachesItsClickEvent ()
 		{
 			EngineLoop.Reset ();
-			GameObject uiCamera = new GameObject ("UI Camera");
-			uiCamera.AddComponent<Camera> ().orthographicSize = Screen.height / 2f;
-			uiCamera.AddComponent<UICamera> ();
-			GameObject buttonObject = new GameObject ("Button");
-			buttonObject.transform.position = new Vector3 (100f, 50f, 10f);
-			buttonObject.AddComponent<BoxCollider> ().size = new Vector3 (80f, 40f, 1f);
-			buttonObject.AddComponent<UISprite> ();
-			TallenorUISpriteButton button = buttonObject.AddComponent<TallenorUISpriteButton> ();
+			TallenorUISpriteButton button = GameWorld.ButtonObject (new Vector3 (100f, 50f, 10f)).AddComponent<TallenorUISpriteButton> ();
 			int clicks = 0;
 			button.onWidgetClicked += b => clicks++;
 			Vector3 onButton = new Vector3 (Screen.width / 2f + 100f, Screen.height / 2f + 50f, 0f);

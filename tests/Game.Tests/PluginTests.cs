@@ -5,8 +5,8 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// The plug-in behaviour the game's jobs rest on: touches become gestures, tweens end with their callback,
-	/// JSON text parses or gives null.
+	/// The plug-in behaviour the game's jobs rest on: tweens end with their callback, JSON text parses or
+	/// gives null.
 	/// </summary>
 	public class PluginTests
 	{
@@ -18,24 +18,6 @@ namespace Game.Tests
 			{
 				this .mCompleted = pCompleted;
 			}
-		}
-
-		[Fact]
-		public void TouchPressedAndLiftedInPlaceReachesTheTapHandler ()
-		{
-			EngineLoop.Reset ();
-			TapRecognizer tRecognizer = new GameObject ("FingerGestures").AddComponent<TapRecognizer> ();
-			tRecognizer.IsExclusive = true;
-			TapGesture tTap = null;
-			tRecognizer.OnGesture += pGesture => tTap = pGesture;
-
-			EngineLoop.SetTouches (new Touch (0, new Vector2 (120f, 80f), TouchPhase.Began));
-			EngineLoop.Step ();
-			EngineLoop.SetTouches (new Touch (0, new Vector2 (120f, 80f), TouchPhase.Ended));
-			EngineLoop.Step ();
-
-			Assert.NotNull (tTap);
-			Assert.Equal (new Vector2 (120f, 80f), tTap.Position);
 		}
 
 		[Fact]

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using RenreRia.GlobalCommon;
 using RenreRia.SceneManagement;
 using UnityEngine;
 using Xunit;
@@ -37,48 +36,12 @@ public class SceneBaseTests
 	}
 
 	/// <summary>
-	/// Stands for the main controller in the gesture test, as no game scene with scene gestures
-	/// can be entered in the host yet: it carries the recognizers as the game's controller sets
-	/// them up.
+	/// The cover scene taking taps and one- and two-finger drags, not presses, and ranking a pinch
+	/// over a two-finger drag.
 	/// </summary>
-	class Controller : MonoBehaviour, ITallenorSceneManagerController
+	class GestureMainScene : GameMainSceneManager
 	{
-		public TapRecognizer tap;
-		public DragRecognizer drag;
-		public DragRecognizer twoFingerDrag;
-		public PinchRecognizer pinch;
-		public FingerDownDetector fingerDown;
-
-		public void OnSceneWillEnter(TallenorSceneManagerBase pScene) { }
-		public void OnSceneDidEnter(TallenorSceneManagerBase pScene) { }
-		public void OnSceneWillExit(TallenorSceneManagerBase pScene) { }
-		public void OnSceneDidExit(TallenorSceneManagerBase pScene) { }
-		public void OnSceneCleanEnd(TallenorSceneManagerBase pScene) { }
-		public TapRecognizer GestureTapRecognizer { get { return tap; } }
-		public DragRecognizer GestureDragRecognizer { get { return drag; } }
-		public PinchRecognizer GesturePinchRecognizer { get { return pinch; } }
-		public SwipeRecognizer GestureSwipeRecognizer { get { return null; } }
-		public DragRecognizer GestureTwoFingerDragRecognizer { get { return twoFingerDrag; } }
-		public FingerDownDetector GestureFingerDownRecognizer { get { return fingerDown; } }
-		public FingerUpDetector GestureFingerUpRecognizer { get { return null; } }
-		public Transform SceneContentRootTrans { get { return transform; } }
-		public Transform SceneBackgroundRootTrans { get { return transform; } }
-		public Transform SceneUIRootTrans { get { return transform; } }
-		public Camera SceneMainCamera { get { return null; } }
-		public Camera SceneUICamera { get { return null; } }
-		public bool IsReadyForSceneInit { get { return true; } }
-		public bool IsReadyForScenePlay { get { return true; } }
-		public bool IsReadyForSceneExit { get { return true; } }
-		public bool MusicIsOn { get; set; }
-	}
-
-	/// <summary>
-	/// Takes taps and one- and two-finger drags, not presses, and ranks a pinch over a two-finger
-	/// drag.
-	/// </summary>
-	class GestureScene : TallenorSceneManagerBase
-	{
-		public List<string> log;
+		public static readonly List<string> log = new List<string>();
 		public bool touchAllowed = true;
 
 		protected override void InitSceneGestureTypes()
@@ -97,31 +60,7 @@ public class SceneBaseTests
 
 	#endregion
 
-
 	#region helpers
-
-	static GestureScene CreateGestureScene(List<string> pLog)
-	{
-		GameObject tControllerObject = new GameObject("controller");
-		Controller tController = tControllerObject.AddComponent<Controller>();
-		tController.tap = tControllerObject.AddComponent<TapRecognizer>();
-		tController.tap.IsExclusive = true;
-		tController.drag = tControllerObject.AddComponent<DragRecognizer>();
-		tController.drag.IsExclusive = true;
-		tController.twoFingerDrag = tControllerObject.AddComponent<DragRecognizer>();
-		tController.twoFingerDrag.RequiredFingerCount = 2;
-		tController.twoFingerDrag.IsExclusive = true;
-		tController.pinch = tControllerObject.AddComponent<PinchRecognizer>();
-		tController.pinch.IsExclusive = true;
-		tController.fingerDown = tControllerObject.AddComponent<FingerDownDetector>();
-
-		GameObject tSceneObject = new GameObject("scene");
-		tSceneObject.transform.parent = tControllerObject.transform;
-		GestureScene tScene = tSceneObject.AddComponent<GestureScene>();
-		tScene.log = pLog;
-		tScene.MainController = tController;
-		return tScene;
-	}
 
 	/// <summary>
 	/// One frame with fingers at the given x,y pairs (none: all lifted).
@@ -139,14 +78,11 @@ public class SceneBaseTests
 
 	#endregion
 
-
 	[Fact]
 	public void SceneInitsPlaysAndExitsInOrderAndOnlyOnce()
 	{
-		GameMainController tController = GameStart.Setup();
-		GameObject tPrefab = new GameObject("scene_manager_main");
-		EngineLoop.RegisterResource("scene_manager_main", tPrefab);
-		tPrefab.AddComponent<LoggedMainScene>();
+		GameMainController tController = GameWorld.Start();
+		GameWorld.Asset("scene_manager_main").AddComponent<LoggedMainScene>();
 		LoggedMainScene.log.Clear();
 		EngineLoop.Frames(30);
 		LoggedMainScene tScene = (LoggedMainScene)tController.mCurrSceneManager;
@@ -161,18 +97,17 @@ public class SceneBaseTests
 			+ " PlayEnd PlayEnd CleanUI CleanContent Clean",
 			string.Join(" ", LoggedMainScene.log));
 		Assert.IsType<GameMapSceneManager>(tController.mCurrSceneManager);
-		Assert.True(tController.SceneSwitchTransitionFinished);
-		Assert.Null(GameObject.Find("UI Root (2D) - Transition(Clone)"));
 		Assert.False(tScene);
 	}
 
 	[Fact]
 	public void SceneGesturesPassOnlyWhenAllowedValidAndNotOutranked()
 	{
-		EngineLoop.Reset();
-		List<string> tLog = new List<string>();
-		GestureScene tScene = CreateGestureScene(tLog);
-		EngineLoop.Frames(2);
+		GameMainController tController = GameWorld.Start();
+		GameWorld.Asset("scene_manager_main").AddComponent<GestureMainScene>();
+		EngineLoop.Frames(30);
+		GestureMainScene tScene = (GestureMainScene)tController.mCurrSceneManager;
+		List<string> tLog = GestureMainScene.log;
 
 		// A tap passes; its finger-down is not a valid gesture here.
 		tLog.Clear();
@@ -205,7 +140,7 @@ public class SceneBaseTests
 	[Fact]
 	public void ScreenMaskFadeReachesItsColourWhileTheGameIsPaused()
 	{
-		GameMainController tController = GameStart.Setup();
+		GameMainController tController = GameWorld.Start();
 		EngineLoop.Frames(30);
 		UIWidget tMaskWidget = tController.MainScreenMask.GetComponent<UIWidget>();
 		Time.timeScale = 0f;

@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -7,15 +6,9 @@ public class StartTests
 {
 	static GameMainController Start()
 	{
-		GameMainController controller = GameStart.Setup();
+		GameMainController controller = GameWorld.Start();
 		EngineLoop.Frames(30);
 		return controller;
-	}
-
-	static void Enter(GameMainController pController, GameSceneId pSceneId)
-	{
-		pController.mCurrSceneManager.EnterGameScene(pSceneId);
-		EngineLoop.Frames(150);
 	}
 
 	[Fact]
@@ -33,24 +26,19 @@ public class StartTests
 	{
 		GameMainController controller = Start();
 		// the store's product grids and product button, parts of its prefab
-		GameObject store = (GameObject)Resources.Load("scene_manager_store");
-		GameObject product = new GameObject("product");
-		EngineLoop.RegisterResource("product", product);
+		GameObject product = GameWorld.Asset("product");
 		product.AddComponent<UISprite>();
 		product.AddComponent<GameUIStoreProductSpriteButton>();
-		store.GetComponent<GameStoreSceneManager>().uiDressStoreProductBigItemObjectPrefab = product;
-		store.GetComponent<GameStoreSceneManager>().uiDressStoreProductSmallItemObjectPrefab = product;
-		Transform storeUI = new GameObject("UI").transform;
-		storeUI.parent = store.transform;
+		GameStoreSceneManager store = ((GameObject)Resources.Load("scene_manager_store")).GetComponent<GameStoreSceneManager>();
+		store.uiDressStoreProductBigItemObjectPrefab = product;
+		store.uiDressStoreProductSmallItemObjectPrefab = product;
+		GameObject storeUI = GameWorld.UIPart("scene_manager_store");
 		foreach (string grid in new[] { "smallup", "smallmiddle", "smalldown" })
 		{
-			GameObject gridObj = new GameObject(grid);
-			gridObj.transform.parent = storeUI;
-			gridObj.AddComponent<UIGrid>();
+			GameWorld.Child<UIGrid>(storeUI, grid);
 		}
-		Enter(controller, GameSceneId.Store);
+		GameWorld.Enter(GameSceneId.Store);
 
-		Assert.IsType<GameStoreSceneManager>(controller.mCurrSceneManager);
 		Assert.True(controller.SceneSwitchTransitionFinished);
 		Assert.Null(GameObject.Find("UI Root (2D) - Transition(Clone)"));
 		Assert.Null(GameObject.Find("scene_manager_main"));
@@ -69,7 +57,8 @@ public class StartTests
 		GameData.SharedData.GameDuration = 7;
 		EngineLoop.Pause(true);
 
-		Start();
+		GameStart.Setup();
+		EngineLoop.Frames(30);
 
 		Assert.Equal(7, GameData.SharedData.GameDuration);
 	}

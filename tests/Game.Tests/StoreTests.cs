@@ -1,6 +1,4 @@
-using System;
 using System.Collections;
-using System.IO;
 using System.Linq;
 using Billing;
 using RenreRia.GlobalCommon;
@@ -17,8 +15,7 @@ public class StoreTests
 	/// </summary>
 	public StoreTests()
 	{
-		string prefsPath = Environment.GetEnvironmentVariable("UNITY_PLAYERPREFS_PATH");
-		File.Delete(string.IsNullOrEmpty(prefsPath) ? "playerprefs.txt" : prefsPath);
+		GameWorld.DeleteRecords();
 		EngineLoop.Reset();
 		AppStore.Reset();
 		GameData.SharedData.Init();

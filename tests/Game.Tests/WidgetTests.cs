@@ -9,19 +9,6 @@ namespace Game.Tests
 	{
 		static readonly Vector2 sOnButton = new Vector2 (Screen.width / 2f, Screen.height / 2f);
 
-		/// <summary>A UI camera and, in front of it, a button object with a sprite and a collider.</summary>
-		static GameObject MakeButtonObject ()
-		{
-			GameObject uiCamera = new GameObject ("UI Camera");
-			uiCamera.AddComponent<Camera> ().orthographicSize = Screen.height / 2f;
-			uiCamera.AddComponent<UICamera> ();
-			GameObject buttonObject = new GameObject ("Button");
-			buttonObject.transform.position = new Vector3 (0f, 0f, 10f);
-			buttonObject.AddComponent<BoxCollider> ().size = new Vector3 (80f, 40f, 1f);
-			buttonObject.AddComponent<UISprite> ();
-			return buttonObject;
-		}
-
 		static void Tap (TouchPhase pPhase)
 		{
 			EngineLoop.SetTouches (new Touch (0, sOnButton, pPhase));
@@ -32,7 +19,7 @@ namespace Game.Tests
 		public void TapOnIdButtonShowsPressedSpriteWhileDownThenReportsItsId ()
 		{
 			EngineLoop.Reset ();
-			GameUISpriteIDButton button = MakeButtonObject ().AddComponent<GameUISpriteIDButton> ();
+			GameUISpriteIDButton button = GameWorld.ButtonObject (new Vector3 (0f, 0f, 10f)).AddComponent<GameUISpriteIDButton> ();
 			button.buttonId = GameButtonId.Common_Music;
 			button.contentData = new TallenorUISpriteButtonData ("btn_music", "btn_music_down");
 			GameButtonId clicked = GameButtonId.Common_Map;
@@ -54,7 +41,7 @@ namespace Game.Tests
 		public void SwitchShowsIsOnSetBeforeStartAndFlipsWithIt ()
 		{
 			EngineLoop.Reset ();
-			GameUISwitchSpriteIDButton button = MakeButtonObject ().AddComponent<GameUISwitchSpriteIDButton> ();
+			GameUISwitchSpriteIDButton button = GameWorld.ButtonObject (new Vector3 (0f, 0f, 10f)).AddComponent<GameUISwitchSpriteIDButton> ();
 			button.contentData = new TallenorUISwitchSpriteButtonData { onSprite = "check_on", offSprite = "check_off" };
 			button.isOn = true;
 			// As the game's switch handler does (GameRetaus).
@@ -62,8 +49,7 @@ namespace Game.Tests
 			EngineLoop.Step ();
 			Assert.Equal ("check_on", button.target.spriteName);
 
-			Tap (TouchPhase.Began);
-			Tap (TouchPhase.Ended);
+			GameWorld.Tap (sOnButton);
 
 			Assert.False (button.IsOn);
 			Assert.Equal ("check_off", button.target.spriteName);

@@ -107,14 +107,7 @@ namespace RenreRia.DressOrganization
 		/// </summary>
 		public bool AllWillAddedStyleItemsIsReady
 		{
-			get
-			{
-				foreach (WillAddedStyleItem tItem in this .mWillAddedStyleItems.Values)
-				{
-					if (tItem.data != null && tItem.instance == null) { return false; }
-				}
-				return true;
-			}
+			get { return NextUnloadedStyleItem() == null; }
 		}
 		#endregion
 
@@ -257,19 +250,21 @@ namespace RenreRia.DressOrganization
 			{
 				yield return null;
 
-				WillAddedStyleItem tNextItem = null;
-				foreach (WillAddedStyleItem tItem in this .mWillAddedStyleItems.Values)
-				{
-					if (tItem.data != null && tItem.instance == null)
-					{
-						tNextItem = tItem;
-						break;
-					}
-				}
+				WillAddedStyleItem tNextItem = NextUnloadedStyleItem();
 				if (tNextItem == null) { break; }
 				LoadStyleItemModel(tNextItem);
 			}
 			this .mWillAddedStyleItemsIsLoading = false;
+		}
+
+		// the first prepared item whose model is not loaded yet
+		private WillAddedStyleItem NextUnloadedStyleItem()
+		{
+			foreach (WillAddedStyleItem tItem in this .mWillAddedStyleItems.Values)
+			{
+				if (tItem.data != null && tItem.instance == null) { return tItem; }
+			}
+			return null;
 		}
 
 		private void LoadStyleItemModel(WillAddedStyleItem pItem)

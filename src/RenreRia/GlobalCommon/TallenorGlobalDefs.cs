@@ -32,8 +32,8 @@ namespace RenreRia.GlobalCommon
 		}
 
 		/// <summary>
-		/// Instantiates the prefab under the parent with a reset local placement and the parent's
-		/// layer. A null name keeps the instance's own name; a null prefab gives null.
+		/// NGUI's AddChild (the instance under the parent with a reset local placement and the
+		/// parent's layer), renamed pName unless that is null; a null prefab gives null.
 		/// </summary>
 		public static GameObject AddChild(GameObject pParent, string pName, GameObject pPrefab)
 		{
@@ -41,23 +41,10 @@ namespace RenreRia.GlobalCommon
 			{
 				return null;
 			}
-			GameObject tChild = Object.Instantiate(pPrefab) as GameObject;
-			if (tChild == null)
-			{
-				return null;
-			}
-			if (pName != null)
+			GameObject tChild = NGUITools.AddChild(pParent, pPrefab);
+			if (tChild != null && pName != null)
 			{
 				tChild.name = pName;
-			}
-			if (pParent != null)
-			{
-				Transform tTrans = tChild.transform;
-				tTrans.parent = pParent.transform;
-				tTrans.localPosition = Vector3.zero;
-				tTrans.localRotation = Quaternion.identity;
-				tTrans.localScale = Vector3.one;
-				tChild.layer = pParent.layer;
 			}
 			return tChild;
 		}

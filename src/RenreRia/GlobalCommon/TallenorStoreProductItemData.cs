@@ -91,7 +91,7 @@ namespace RenreRia.GlobalCommon
 		/// </summary>
 		public void LoadPurchaseStatus()
 		{
-			string key = this .PurchaseKeyName.GetHashCode().ToString();
+			string key = this .PurchaseKey;
 			if (!PlayerPrefs.HasKey(key))
 			{
 				return;
@@ -111,7 +111,7 @@ namespace RenreRia.GlobalCommon
 		{
 			this .ObtainContents(true);
 
-			PlayerPrefs.SetInt(this .PurchaseKeyName.GetHashCode().ToString(), PURCHASED_VALUE);
+			PlayerPrefs.SetInt(this .PurchaseKey, PURCHASED_VALUE);
 			PlayerPrefs.SetInt(this .VerificationKey, this .VerificationValue(PURCHASED_VALUE));
 		}
 		#endregion
@@ -128,6 +128,11 @@ namespace RenreRia.GlobalCommon
 		private string PurchaseKeyName
 		{
 			get { return "store_product_purchased_" + this .BundleId; }
+		}
+
+		private string PurchaseKey
+		{
+			get { return this .PurchaseKeyName.GetHashCode().ToString(); }
 		}
 
 		private string VerificationKey

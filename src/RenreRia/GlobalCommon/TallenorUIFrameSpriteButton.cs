@@ -49,23 +49,8 @@ namespace RenreRia.GlobalCommon
 		#region override functions
 		protected override void UpdateLook()
 		{
-			if (this .target != null && !string.IsNullOrEmpty(this .contentData.sprite))
-			{
-				this .target.spriteName = this .contentData.sprite;
-				if (this .pixelSnap)
-				{
-					this .target.MakePixelPerfect();
-				}
-			}
-			string pFrameSprite = this .Pressed ? this .contentData.frameSelectedSprite : this .contentData.frameNormalSprite;
-			if (this .frameTarget != null && !string.IsNullOrEmpty(pFrameSprite))
-			{
-				this .frameTarget.spriteName = pFrameSprite;
-				if (this .pixelSnap)
-				{
-					this .frameTarget.MakePixelPerfect();
-				}
-			}
+			ShowSprite(this .target, this .contentData.sprite, this .pixelSnap);
+			ShowSprite(this .frameTarget, this .Pressed ? this .contentData.frameSelectedSprite : this .contentData.frameNormalSprite, this .pixelSnap);
 		}
 		#endregion
 	}

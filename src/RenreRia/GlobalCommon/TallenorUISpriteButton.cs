@@ -63,19 +63,12 @@ namespace RenreRia.GlobalCommon
 		#region override functions
 		protected override void UpdateLook()
 		{
-			if (this .target == null)
-			{
-				return;
-			}
 			string pSpriteName = this .contentData.normalSprite;
 			if (this .Pressed && !string.IsNullOrEmpty(this .contentData.secondSprite))
 			{
 				pSpriteName = this .contentData.secondSprite;
 			}
-			if (!string.IsNullOrEmpty(pSpriteName))
-			{
-				this .target.spriteName = pSpriteName;
-			}
+			ShowSprite(this .target, pSpriteName);
 		}
 		#endregion
 	}

@@ -61,15 +61,7 @@ namespace RenreRia.GlobalCommon
 		#region override functions
 		protected override void UpdateLook()
 		{
-			if (this .target == null)
-			{
-				return;
-			}
-			string pSpriteName = this .isOn ? this .contentData.onSprite : this .contentData.offSprite;
-			if (!string.IsNullOrEmpty(pSpriteName))
-			{
-				this .target.spriteName = pSpriteName;
-			}
+			ShowSprite(this .target, this .isOn ? this .contentData.onSprite : this .contentData.offSprite);
 		}
 		#endregion
 	}

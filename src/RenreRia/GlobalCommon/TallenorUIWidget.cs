@@ -96,5 +96,24 @@ namespace RenreRia.GlobalCommon
 		/// </summary>
 		protected abstract void UpdateLook();
 		#endregion
+
+		#region helpers
+		/// <summary>
+		/// Shows pSpriteName on pTarget, resized to the sprite's own size with pPixelSnap. No target
+		/// or an empty name leaves the target as it is.
+		/// </summary>
+		protected static void ShowSprite(UISprite pTarget, string pSpriteName, bool pPixelSnap = false)
+		{
+			if (pTarget == null || string.IsNullOrEmpty(pSpriteName))
+			{
+				return;
+			}
+			pTarget.spriteName = pSpriteName;
+			if (pPixelSnap)
+			{
+				pTarget.MakePixelPerfect();
+			}
+		}
+		#endregion
 	}
 }

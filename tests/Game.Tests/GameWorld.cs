@@ -1,0 +1,125 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The tests' world: the game started as the host starts it, parts added to its prefabs, scenes
+/// entered as a scene's buttons do, and taps through the UI camera.
+/// </summary>
+public static class GameWorld
+{
+	#region start
+
+	/// <summary>
+	/// The game as the host starts it after its records file is deleted; no frame has run yet, so
+	/// parts added to the prefabs now are there when the controller creates the first scene.
+	/// </summary>
+	public static GameMainController Start()
+	{
+		DeleteRecords();
+		return GameStart.Setup();
+	}
+
+	/// <summary>Deletes the PlayerPrefs file; the next EngineLoop.Reset reads empty records.</summary>
+	public static void DeleteRecords()
+	{
+		string tPrefsPath = Environment.GetEnvironmentVariable("UNITY_PLAYERPREFS_PATH");
+		File.Delete(string.IsNullOrEmpty(tPrefsPath) ? "playerprefs.txt" : tPrefsPath);
+	}
+
+	/// <summary>
+	/// The current scene's way into pSceneId, as a scene button takes it, and time for the switch.
+	/// </summary>
+	public static void Enter(GameSceneId pSceneId)
+	{
+		GameMainController.SharedController.mCurrSceneManager.EnterGameScene(pSceneId);
+		EngineLoop.Frames(150);
+		Assert.Equal(pSceneId, GameMainController.SharedController.CurSceneId);
+	}
+
+	#endregion
+
+	#region objects
+
+	/// <summary>A blank GameObject that Resources.Load(pName) returns.</summary>
+	public static GameObject Asset(string pName)
+	{
+		GameObject tAsset = new GameObject(pName);
+		EngineLoop.RegisterResource(pName, tAsset);
+		return tAsset;
+	}
+
+	public static GameObject Child(GameObject pParent, string pName)
+	{
+		GameObject tChild = new GameObject(pName);
+		tChild.transform.parent = pParent.transform;
+		return tChild;
+	}
+
+	public static T Child<T>(GameObject pParent, string pName) where T : Component
+	{
+		return Child(pParent, pName).AddComponent<T>();
+	}
+
+	/// <summary>
+	/// The UI part of the prefab pPrefabName (made if missing), which its scene manager brings under
+	/// the UI root; one button per id is added to it, named by its id, side by side in front of the
+	/// UI camera.
+	/// </summary>
+	public static GameObject UIPart(string pPrefabName, params GameButtonId[] pButtonIds)
+	{
+		GameObject tPrefab = (GameObject)Resources.Load(pPrefabName);
+		Transform tUI = tPrefab.transform.Find("UI");
+		GameObject tUIObj = (tUI != null) ? tUI.gameObject : Child(tPrefab, "UI");
+		for (int i = 0; i < pButtonIds.Length; i++)
+		{
+			GameObject tButton = Child(tUIObj, pButtonIds[i].ToString());
+			tButton.transform.localPosition = new Vector3(2f + i * 2f, 0f, 10f);
+			tButton.AddComponent<BoxCollider>();
+			tButton.AddComponent<UISprite>();
+			tButton.AddComponent<GameUISpriteIDButton>().buttonId = pButtonIds[i];
+		}
+		return tUIObj;
+	}
+
+	/// <summary>
+	/// A UI camera whose units are screen pixels, and at pPosition in front of it an object with a
+	/// sprite and a collider, for a button.
+	/// </summary>
+	public static GameObject ButtonObject(Vector3 pPosition)
+	{
+		GameObject tCamera = new GameObject("UI Camera");
+		tCamera.AddComponent<Camera>().orthographicSize = Screen.height / 2f;
+		tCamera.AddComponent<UICamera>();
+		GameObject tButton = new GameObject("Button");
+		tButton.transform.position = pPosition;
+		tButton.AddComponent<BoxCollider>().size = new Vector3(80f, 40f, 1f);
+		tButton.AddComponent<UISprite>();
+		return tButton;
+	}
+
+	#endregion
+
+	#region touches
+
+	/// <summary>A finger down and up at pScreenPos, one frame each, then none.</summary>
+	public static void Tap(Vector2 pScreenPos)
+	{
+		EngineLoop.SetTouches(new Touch(0, pScreenPos, TouchPhase.Began));
+		EngineLoop.Step();
+		EngineLoop.SetTouches(new Touch(0, pScreenPos, TouchPhase.Ended));
+		EngineLoop.Step();
+		EngineLoop.SetTouches();
+	}
+
+	/// <summary>A tap on the scene's button with this id, where the UI camera shows it, then pFrames frames.</summary>
+	public static void Tap(GameButtonId pButtonId, int pFrames)
+	{
+		Transform tButton = GameObject.Find(pButtonId.ToString()).transform;
+		Tap(GameObject.Find("Camera - Main UI").camera.WorldToScreenPoint(tButton.position));
+		EngineLoop.Frames(pFrames);
+	}
+
+	#endregion
+}
