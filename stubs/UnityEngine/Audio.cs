@@ -163,14 +163,15 @@ namespace UnityEngine
 	public sealed class Microphone
 	{
 		static AudioClip sClip;
-		static float sStartTime;
+		static readonly System.Diagnostics.Stopwatch sRecording = new System.Diagnostics.Stopwatch ();
 		static bool sLoop;
 
-		/// <summary>Records silence into a new clip of pLengthSec seconds.</summary>
+		/// <summary>Records silence into a new clip of pLengthSec seconds, in real time as a device does.</summary>
 		public static AudioClip Start (string pDeviceName, bool pLoop, int pLengthSec, int pFrequency)
 		{
 			sClip = AudioClip.Create ("Microphone", Math.Max (1, pLengthSec) * pFrequency, 1, pFrequency, false, false);
-			sStartTime = Time.realtimeSinceStartup;
+			sRecording.Reset ();
+			sRecording.Start ();
 			sLoop = pLoop;
 			return sClip;
 		}
@@ -180,7 +181,7 @@ namespace UnityEngine
 		{
 			if (sClip == null)
 				return 0;
-			int position = (int)((Time.realtimeSinceStartup - sStartTime) * sClip.samples / sClip.length);
+			int position = (int)(sRecording.Elapsed.TotalSeconds * sClip.samples / sClip.length);
 			return sLoop ? position % sClip.samples : Math.Min (position, sClip.samples);
 		}
 

@@ -42,19 +42,15 @@ namespace UnityEngine
 		/// <summary>
 		/// One frame: time advances, input fed since the last frame applies, then Start (for behaviours
 		/// not yet started), FixedUpdate and triggers, Update, invokes and coroutines, engine components
-		/// (animation, audio, particles), LateUpdate, OnGUI, end-of-frame waits, and queued destroys.
+		/// (animation, audio, particles), LateUpdate, OnGUI, Start for behaviours created during the frame,
+		/// end-of-frame waits, and queued destroys.
 		/// </summary>
 		public static void Step ()
 		{
 			Time.Advance ();
 			Input.BeginFrame ();
 			sEndOfFramePassed = false;
-			ForEachBehaviour (b => !b.mStarted, b => {
-				b.mStarted = true;
-				object result = Send (b, "Start", null, false);
-				if (result is IEnumerator)
-					StartCoroutine (b, (IEnumerator)result, null);
-			});
+			StartNewBehaviours ();
 			ForEachBehaviour (b => b.mStarted, b => Send (b, "FixedUpdate", null, false));
 			Physics.Simulate (Time.deltaTime);
 			ForEachBehaviour (b => b.mStarted, b => Send (b, "Update", null, false));
@@ -67,10 +63,22 @@ namespace UnityEngine
 							Guard (() => component.EngineUpdate (Time.deltaTime));
 			ForEachBehaviour (b => b.mStarted, b => Send (b, "LateUpdate", null, false));
 			ForEachBehaviour (b => b.mStarted, b => Send (b, "OnGUI", null, false));
+			StartNewBehaviours ();
 			RunCoroutines (true);
 			sEndOfFramePassed = true;
 			RunDestroys ();
 			Input.EndFrame ();
+		}
+
+		/// <summary>Start for behaviours not yet started: those created or enabled during the frame start before its end.</summary>
+		static void StartNewBehaviours ()
+		{
+			ForEachBehaviour (b => !b.mStarted, b => {
+				b.mStarted = true;
+				object result = Send (b, "Start", null, false);
+				if (result is IEnumerator)
+					StartCoroutine (b, (IEnumerator)result, null);
+			});
 		}
 
 		public static void Frames (int pCount)

@@ -82,6 +82,25 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void MicrophoneControllerGetsThroughItsStartAndGoesOnReadingTheLevel ()
+		{
+			EngineLoop.Reset ();
+			GameObject go = new GameObject ("mic");
+			go.AddComponent<AudioSource> ();
+			MicrophoneController mic = go.AddComponent<MicrophoneController> ();
+			System.Reflection.FieldInfo readPosition = typeof(MicrophoneController).GetField ("lastReadPositio", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+
+			EngineLoop.Frames (14);
+			int first = (int)readPosition.GetValue (mic);
+			System.Threading.Thread.Sleep (5);
+			EngineLoop.Frames (12);
+
+			Assert.InRange (first, 1, int.MaxValue);
+			Assert.InRange ((int)readPosition.GetValue (mic), first + 1, int.MaxValue);
+			Assert.Empty ((IEnumerable)typeof(MicrophoneController).GetField ("recordData", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue (mic));
+		}
+
+		[Fact]
 		public void PlayerPrefsSurviveAReload ()
 		{
 			EngineLoop.Reset ();

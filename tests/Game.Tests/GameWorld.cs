@@ -74,13 +74,19 @@ public static class GameWorld
 		GameObject tUIObj = (tUI != null) ? tUI.gameObject : Child(tPrefab, "UI");
 		for (int i = 0; i < pButtonIds.Length; i++)
 		{
-			GameObject tButton = Child(tUIObj, pButtonIds[i].ToString());
-			tButton.transform.localPosition = new Vector3(2f + i * 2f, 0f, 10f);
-			tButton.AddComponent<BoxCollider>();
-			tButton.AddComponent<UISprite>();
-			tButton.AddComponent<GameUISpriteIDButton>().buttonId = pButtonIds[i];
+			UIButton(tUIObj, pButtonIds[i].ToString(), new Vector3(2f + i * 2f, 0f, 10f)).AddComponent<GameUISpriteIDButton>().buttonId = pButtonIds[i];
 		}
 		return tUIObj;
+	}
+
+	/// <summary>A button's object under pParent: a sprite with a collider at pLocalPosition.</summary>
+	public static GameObject UIButton(GameObject pParent, string pName, Vector3 pLocalPosition)
+	{
+		GameObject tButton = Child(pParent, pName);
+		tButton.transform.localPosition = pLocalPosition;
+		tButton.AddComponent<BoxCollider>();
+		tButton.AddComponent<UISprite>();
+		return tButton;
 	}
 
 	/// <summary>
@@ -116,7 +122,13 @@ public static class GameWorld
 	/// <summary>A tap on the scene's button with this id, where the UI camera shows it, then pFrames frames.</summary>
 	public static void Tap(GameButtonId pButtonId, int pFrames)
 	{
-		Transform tButton = GameObject.Find(pButtonId.ToString()).transform;
+		Tap(pButtonId.ToString(), pFrames);
+	}
+
+	/// <summary>A tap on the object named pName, where the UI camera shows it, then pFrames frames.</summary>
+	public static void Tap(string pName, int pFrames)
+	{
+		Transform tButton = GameObject.Find(pName).transform;
 		Tap(GameObject.Find("Camera - Main UI").camera.WorldToScreenPoint(tButton.position));
 		EngineLoop.Frames(pFrames);
 	}
