@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// The cover, the first scene: Start leads to the Map (to Select on a first open), the app shelf
+/// The cover, the first scene: Start leads to the Map, the app shelf
 /// shows, and the back key ends the game.
 /// </summary>
 [AddComponentMenu("Game/Global/Scene Manager - Main")]
@@ -38,8 +38,8 @@ public class GameMainSceneManager : GameUISceneManagerBase
 		switch (pButton.ButtonId)
 		{
 		case GameButtonId.Main_Start:
-			// the kitty is chosen first; Select ends the first open
-			EnterGameScene(GameData.SharedData.IsFirstOpenGame ? GameSceneId.Select : GameSceneId.Map);
+			// on a first open the map guides the player to Select
+			EnterGameScene(GameSceneId.Map);
 			return true;
 		default:
 			return base.ProcessButtonClick(pButton);

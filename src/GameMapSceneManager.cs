@@ -3,8 +3,8 @@ using System.Collections;
 
 /// <summary>
 /// The map: its buttons lead to the scenes (the race with three tickets only), the home popup to
-/// the rooms. On entry it shows the race tickets, then the invitation to the park and the rate
-/// popup. The map pans and zooms under the fingers unless a popup or tip holds it.
+/// the rooms. On entry it shows the guide to Select on a first open; else the race tickets, then
+/// the invitation to the park and the rate popup. The map pans and zooms under the fingers unless a popup or tip holds it.
 /// </summary>
 [AddComponentMenu("Game/Global/Scene Manager - Map")]
 public class GameMapSceneManager : GameUISceneManagerBase
@@ -17,11 +17,15 @@ public class GameMapSceneManager : GameUISceneManagerBase
 	// the invitation widget and the rate popup
 	public GameObject invitationObjectPrefab;
 	public GameObject rateUsObjectPrefab;
+	// the first open's guide to Select
+	public GameObject selectFaceGuideObjectPrefab;
 
 	// pan and zoom are held while popups or tips are up
 	private static bool mMapGestureActive = true;
 
 	private GameHomePopup mHomePopup = new GameHomePopup();
+	// the invitation or the rate popup, while it shows
+	private GamePopupBase mShownPopup;
 	#endregion
 
 	#region lifecycle
@@ -62,6 +66,11 @@ public class GameMapSceneManager : GameUISceneManagerBase
 		if (mHomePopup.IsOpen)
 		{
 			CloseHomePopup();
+			return true;
+		}
+		if (mShownPopup != null && mShownPopup.PopupIsProcessing)
+		{
+			mShownPopup.ProcessBackEvent();
 			return true;
 		}
 		return base.ProcessBackEvent();
@@ -130,13 +139,25 @@ public class GameMapSceneManager : GameUISceneManagerBase
 	#endregion
 
 	#region widgets
-	// after the transition: the ticket count and a new ticket's flight, then the invitation and
-	// the rate popup, one after the other
+	// after the transition: on a first open the guide to Select; else the ticket count and a new
+	// ticket's flight, then the invitation and the rate popup, one after the other
 	private IEnumerator ShowMapWidgets()
 	{
 		while (!mGameMainController.SceneSwitchTransitionFinished)
 		{
 			yield return new WaitForEndOfFrame();
+		}
+
+		if (GameData.SharedData.IsFirstOpenGame)
+		{
+			GameSelectFaceGuide guide = AddDynamicChildObject<GameSelectFaceGuide>(mUiRootTrans.gameObject, selectFaceGuideObjectPrefab);
+			if (guide != null)
+			{
+				// the popup's Start resets it, so it shows from the next frame
+				yield return null;
+				guide.StartCoroutine(guide.ShowPopup());
+				yield break;
+			}
 		}
 
 		GameTicketManger ticketManager = GameTicketManger.Instance();
@@ -154,6 +175,7 @@ public class GameMapSceneManager : GameUISceneManagerBase
 			invitation.InitInvitationData();
 			if (invitation.IsInvitationEnable)
 			{
+				mShownPopup = invitation;
 				bool popupShowing = true;
 				invitation.onPopupFinished += delegate() { popupShowing = false; };
 				SetMapGestureActive(false);
@@ -176,6 +198,7 @@ public class GameMapSceneManager : GameUISceneManagerBase
 			GameRetaus rateUs = AddDynamicChildObject<GameRetaus>(mUiRootTrans.gameObject, rateUsObjectPrefab);
 			if (rateUs != null)
 			{
+				mShownPopup = rateUs;
 				mGameMainController.mHaveShowedRateUs = true;
 				SetMapGestureActive(false);
 				rateUs.onPopupFinished += delegate() { SetMapGestureActive(true); };

@@ -29,15 +29,69 @@ public class MainMapSceneTests
 		return controller;
 	}
 
+	/// <summary>The map's guide to Select, whose popup holds a button that plays its show animation.</summary>
+	static void GuideParts()
+	{
+		GameObject tPopup = GameWorld.Asset("Popup - Guide");
+		GameObject tButton = GameWorld.UIButton(tPopup, "Guide_Select", new Vector3(2f, -2f, 10f));
+		tButton.AddComponent<GameUISpriteIDButton>();
+		tButton.AddComponent<Animation>().AddClip(new AnimationClip(), "FirstSelectButtonShow");
+		GameObject tGuide = GameWorld.Asset("Guide");
+		tGuide.AddComponent<GameSelectFaceGuide>().mPopupObjectPrefabs = tPopup;
+		((GameObject)Resources.Load("scene_manager_map")).GetComponent<GameMapSceneManager>().selectFaceGuideObjectPrefab = tGuide;
+	}
+
+	/// <summary>The map's ticket count and its invitation to the park, with a button to put it off.</summary>
+	static void InvitationParts(GameObject pMapUI)
+	{
+		GameWorld.Child<UISprite>(pMapUI, "Ticke01");
+		GameWorld.Child<UISprite>(pMapUI, "Ticke02");
+		GameWorld.Child<UISprite>(pMapUI, "Ticke03");
+		GameWorld.Child<UILabel>(pMapUI, "Label - TickeNum");
+		GameWorld.Child(pMapUI, "Panel - Sprite Buttons");
+		GameWorld.Child(GameWorld.Child<UILabel>(GameWorld.Asset("InvatationPrefab"), "Label_Invitation_Time").gameObject, "Sprite");
+		GameObject tPopup = GameWorld.Asset("Popup - Invitation");
+		GameWorld.UIButton(tPopup, "Later", new Vector3(2f, -2f, 10f)).AddComponent<GameUISpriteIDButton>().buttonId = GameButtonId.Race_Pause_Close;
+		GameObject tInvitation = GameWorld.Asset("Invitation");
+		tInvitation.AddComponent<GameInvitationController>().mPopupObjectPrefabs = tPopup;
+		((GameObject)Resources.Load("scene_manager_map")).GetComponent<GameMapSceneManager>().invitationObjectPrefab = tInvitation;
+		GameTicketManger.needShowTicketAnim = false;
+	}
+
 	[Fact]
-	public void MainStartLeadsToSelectOnFirstOpenThenToMap()
+	public void FirstOpenMainStartLeadsToTheMapWhoseGuideLeadsToSelect()
 	{
 		GameMainController controller = StartGame();
-		Assert.Equal(GameSceneId.Main, controller.CurSceneId);
-		GameWorld.Tap(GameButtonId.Main_Start, 150);
+		GuideParts();
+		GameWorld.Tap(GameButtonId.Main_Start, 80);
+		Assert.Equal(GameSceneId.Map, controller.CurSceneId);
+		Assert.NotNull(GameObject.Find("Guide_Select"));
+		EngineLoop.Frames(60);
 		Assert.Equal(GameSceneId.Select, controller.CurSceneId);
 
-		Assert.Equal(GameSceneId.Map, StartLaterOpening().CurSceneId);
+		controller = StartGame();
+		GuideParts();
+		GameWorld.Tap(GameButtonId.Main_Start, 80);
+		// a tap goes before the animation's end
+		GameWorld.Tap("Guide_Select", 2);
+		Assert.Null(GameObject.Find("Guide_Select"));
+
+		// once Select's OK has ended the first open: the map with no guide; a day's invitation, granted
+		// on the first visit, shows on the next, and the back key closes it
+		controller = StartGame();
+		GuideParts();
+		InvitationParts(GameWorld.UIPart("scene_manager_map"));
+		GameData.SharedData.IsFirstOpenGame = false;
+		GameWorld.Tap(GameButtonId.Main_Start, 150);
+		Assert.Equal(GameSceneId.Map, controller.CurSceneId);
+		Assert.Null(GameObject.Find("Guide_Select"));
+		GameWorld.Enter(GameSceneId.Dress);
+		GameWorld.Enter(GameSceneId.Map);
+		Assert.NotNull(GameObject.Find("Later"));
+		EngineLoop.KeyDown(KeyCode.Escape);
+		EngineLoop.Frames(30);
+		Assert.Null(GameObject.Find("Later"));
+		Assert.Equal(GameSceneId.Map, controller.CurSceneId);
 	}
 
 	/// <summary>The tip popup's parts: its Go and Close buttons, the puppy sprite, the text and the kitty behind.</summary>
