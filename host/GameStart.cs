@@ -24,28 +24,39 @@ public static class GameStart
 		maskObj.AddComponent<BoxCollider>();
 		maskObj.AddComponent<TallenorUIScreenMask>();
 
+		// NGUI's 2D UI on its own layer: the root, its camera (drawing that layer alone) and the UI under the camera.
 		GameObject uiRoot = new GameObject("UI Root (2D)");
 		uiRoot.AddComponent<UIRoot>();
-		Tagged("UI", "UI_Root", uiRoot.transform);
 		GameObject uiCamera = new GameObject("Camera - Main UI");
 		uiCamera.transform.parent = uiRoot.transform;
-		uiCamera.AddComponent<Camera>();
+		Camera uiCameraCam = uiCamera.AddComponent<Camera>();
+		uiCameraCam.orthographicSize = 1f;
+		uiCameraCam.nearClipPlane = -10f;
+		uiCameraCam.cullingMask = 1 << (int)GameLayer.UI;
 		uiCamera.AddComponent<UICamera>();
-		Tagged("UIPanel - GestureIcon", "UIPanel_GestureIcon", uiRoot.transform).AddComponent<GameGesturePanel>();
+		Tagged("UI", "UI_Root", uiCamera.transform);
+		Tagged("UIPanel - GestureIcon", "UIPanel_GestureIcon", uiCamera.transform).AddComponent<GameGesturePanel>();
+		foreach (Transform uiTrans in uiRoot.GetComponentsInChildren<Transform>())
+		{
+			uiTrans.gameObject.layer = (int)GameLayer.UI;
+		}
 
 		GameObject sceneRoot = Tagged("Scene Root", "Scene_Root", null);
 		Tagged("Scene Content", "Scene_Content_Root", sceneRoot.transform);
 		Tagged("Scene Background", "Scene_Background_Root", sceneRoot.transform);
 		GameObject characterRoot = Tagged("Scene Character", "Scene_Character_Root", sceneRoot.transform);
-		// The pet's tap collider; off until a scene turns it on, so that it does not cover the UI in the host.
-		characterRoot.AddComponent<BoxCollider>().enabled = false;
+		// The pet's tap collider, which the rooms switch off and on.
+		characterRoot.AddComponent<CapsuleCollider>();
 		GameObject player = Tagged("Character", "Player", characterRoot.transform);
 		player.AddComponent<Animation>();
 		player.AddComponent<TallenorRoleIdleAnimationPlayer>();
 		new GameObject("Bip001 Pelvis").transform.parent = player.transform;
 		new GameObject("Shadow").AddComponent<TallenorSceneObjectShadow>().transform.parent = player.transform;
 		Tagged("Character Effect", "Scene_Character_ParticleEffect", characterRoot.transform).AddComponent<ParticleSystem>();
-		Tagged("Camera - Main", "MainCamera", sceneRoot.transform).AddComponent<Camera>();
+		// The main camera stands back from the pet, looking at it, and draws all but the UI.
+		GameObject mainCamera = Tagged("Camera - Main", "MainCamera", sceneRoot.transform);
+		mainCamera.transform.position = new Vector3(0f, 1f, -10f);
+		mainCamera.AddComponent<Camera>().cullingMask = ~(1 << (int)GameLayer.UI);
 		new GameObject("Camera - Screen").AddComponent<Camera>();
 
 		GameObject controllerObj = new GameObject("Game Main Controller");

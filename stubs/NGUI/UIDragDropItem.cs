@@ -35,11 +35,15 @@ public class UIDragDropItem : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// The touch's movement in screen pixels, in the root's virtual pixels (NGUI's pixelSizeAdjustment).
+	/// </summary>
 	void OnDrag (Vector2 pDelta)
 	{
 		if (enabled && this .mDragging)
 		{
-			OnDragDropMove (pDelta);
+			UIRoot pRoot = GetComponentInParent<UIRoot> ();
+			OnDragDropMove ((pRoot != null) ? pDelta * ((float)pRoot.activeHeight / Screen.height) : pDelta);
 		}
 	}
 

@@ -198,7 +198,8 @@ public class UIPanel : UIRect
 }
 
 /// <summary>
-/// The root of a UI: its height in virtual pixels.
+/// The root of a UI: its height in virtual pixels, which it keeps by scaling itself to 2 / activeHeight, so that a UI
+/// camera of orthographic size 1 shows activeHeight of them.
 /// </summary>
 public class UIRoot : MonoBehaviour
 {
@@ -217,6 +218,12 @@ public class UIRoot : MonoBehaviour
 	public int activeHeight
 	{
 		get{ return (this .scalingStyle == Scaling.FixedSize) ? this .manualHeight : Screen.height; }
+	}
+
+	void Update ()
+	{
+		float pSize = 2f / this .activeHeight;
+		transform.localScale = new Vector3 (pSize, pSize, pSize);
 	}
 }
 

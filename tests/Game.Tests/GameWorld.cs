@@ -50,10 +50,12 @@ public static class GameWorld
 		return tAsset;
 	}
 
+	/// <summary>A blank child on its parent's layer.</summary>
 	public static GameObject Child(GameObject pParent, string pName)
 	{
 		GameObject tChild = new GameObject(pName);
 		tChild.transform.parent = pParent.transform;
+		tChild.layer = pParent.layer;
 		return tChild;
 	}
 
@@ -63,8 +65,8 @@ public static class GameWorld
 	}
 
 	/// <summary>
-	/// The UI part of the prefab pPrefabName (made if missing), which its scene manager brings under
-	/// the UI root; one button per id is added to it, named by its id, side by side in front of the
+	/// The UI part of the prefab pPrefabName (made if missing, on the UI layer), which its scene
+	/// manager brings under the UI root; one button per id is added to it, named by its id, side by side in front of the
 	/// UI camera.
 	/// </summary>
 	public static GameObject UIPart(string pPrefabName, params GameButtonId[] pButtonIds)
@@ -72,6 +74,7 @@ public static class GameWorld
 		GameObject tPrefab = (GameObject)Resources.Load(pPrefabName);
 		Transform tUI = tPrefab.transform.Find("UI");
 		GameObject tUIObj = (tUI != null) ? tUI.gameObject : Child(tPrefab, "UI");
+		tUIObj.layer = (int)GameLayer.UI;
 		for (int i = 0; i < pButtonIds.Length; i++)
 		{
 			GameObject tButton = Child(tUIObj, pButtonIds[i].ToString());

@@ -423,8 +423,8 @@ namespace RenreRia.DressOrganization
 		}
 
 		/// <summary>
-		/// Binds the model's skinned meshes to the character's bones of the same names and moves
-		/// them under the character; the rest of the model is destroyed.
+		/// Binds the model's skinned meshes to the character's bones of the same names and places
+		/// them on the character; the rest of the model is destroyed.
 		/// </summary>
 		private bool PutOnStyleItem(DressCharacter pCharacter, WillAddedStyleItem pItem)
 		{
@@ -465,6 +465,8 @@ namespace RenreRia.DressOrganization
 				}
 				tRenderer.bones = tNewBones;
 				tRenderer.transform.parent = pCharacter.character;
+				tRenderer.transform.localPosition = Vector3.zero;
+				tRenderer.transform.localRotation = Quaternion.identity;
 				tRenderer.gameObject.SetActive(true);
 				tModelRootIsKept |= tRenderer.gameObject == tModel;
 				tDressedItem.renderers.Add(tRenderer);
