@@ -24,16 +24,16 @@ public static class GameStart
 		maskObj.AddComponent<BoxCollider>();
 		maskObj.AddComponent<TallenorUIScreenMask>();
 
-		// NGUI's 2D UI on its own layer: the root, its camera (drawing that layer alone) and the UI under the camera.
+		// NGUI's 2D UI on its own layer: the root, its camera (drawing that layer alone, orthographic size 1,
+		// as NGUI makes it) and the UI under the camera.
 		GameObject uiRoot = new GameObject("UI Root (2D)");
 		uiRoot.AddComponent<UIRoot>();
-		GameObject uiCamera = new GameObject("Camera - Main UI");
+		Camera uiCamera = new GameObject("Camera - Main UI").AddComponent<Camera>();
 		uiCamera.transform.parent = uiRoot.transform;
-		Camera uiCameraCam = uiCamera.AddComponent<Camera>();
-		uiCameraCam.orthographicSize = 1f;
-		uiCameraCam.nearClipPlane = -10f;
-		uiCameraCam.cullingMask = 1 << (int)GameLayer.UI;
-		uiCamera.AddComponent<UICamera>();
+		uiCamera.orthographicSize = 1f;
+		uiCamera.nearClipPlane = -10f;
+		uiCamera.cullingMask = 1 << (int)GameLayer.UI;
+		uiCamera.gameObject.AddComponent<UICamera>();
 		Tagged("UI", "UI_Root", uiCamera.transform);
 		Tagged("UIPanel - GestureIcon", "UIPanel_GestureIcon", uiCamera.transform).AddComponent<GameGesturePanel>();
 		foreach (Transform uiTrans in uiRoot.GetComponentsInChildren<Transform>())
@@ -55,7 +55,8 @@ public static class GameStart
 		Tagged("Character Effect", "Scene_Character_ParticleEffect", characterRoot.transform).AddComponent<ParticleSystem>();
 		// The main camera stands back from the pet, looking at it, and draws all but the UI.
 		GameObject mainCamera = Tagged("Camera - Main", "MainCamera", sceneRoot.transform);
-		mainCamera.transform.position = new Vector3(0f, 1f, -10f);
+		mainCamera.transform.position = new Vector3(0f, 10f, -10f);
+		mainCamera.transform.LookAt(characterRoot.transform);
 		mainCamera.AddComponent<Camera>().cullingMask = ~(1 << (int)GameLayer.UI);
 		new GameObject("Camera - Screen").AddComponent<Camera>();
 

@@ -87,6 +87,29 @@ public static class GameWorld
 	}
 
 	/// <summary>
+	/// The room prefab pPrefabName's UI part (see UIPart) with what every room's star meter takes:
+	/// the star a used tool drops, the meter it flies to and the Map button; and the effect of a
+	/// completed tool.
+	/// </summary>
+	public static GameObject RoomUIPart(string pPrefabName, params GameButtonId[] pButtonIds)
+	{
+		GameObject tStar = Asset("StatusValue_Star");
+		GameUIStatusValueButton tStarButton = tStar.AddComponent<GameUIStatusValueButton>();
+		tStarButton.shineParticle = Child<ParticleSystem>(tStar, "Shine");
+		tStarButton.mStatusValueSpr = Child(tStar, "Sprite");
+		tStarButton.mPath = Asset("star_path");
+		tStarButton.mStrengthStarEffectPerfab = Asset("star_effect");
+		GameObject tStarLabel = Child<UILabel>(tStarButton.mStrengthStarEffectPerfab, "Label").gameObject;
+		tStarButton.mStrengthStarEffectPerfab.AddComponent<GameStrengthStarEffect>().pLabel = tStarLabel;
+		Asset("Particle_star_BigComplete");
+		GameObject tUI = UIPart(pPrefabName, pButtonIds);
+		Child(tUI, "UI - Sprite Button (Id) - Map");
+		Child(tUI, "Status Icon").tag = "Scene_StatusIcon";
+		Child(tUI, "Status").tag = "Scene_StatusObj";
+		return tUI;
+	}
+
+	/// <summary>
 	/// A UI camera whose units are screen pixels, and at pPosition in front of it an object with a
 	/// sprite and a collider, for a button.
 	/// </summary>
@@ -112,6 +135,25 @@ public static class GameWorld
 		EngineLoop.SetTouches(new Touch(0, pScreenPos, TouchPhase.Began));
 		EngineLoop.Step();
 		EngineLoop.SetTouches(new Touch(0, pScreenPos, TouchPhase.Ended));
+		EngineLoop.Step();
+		EngineLoop.SetTouches();
+	}
+
+	/// <summary>
+	/// A finger down on the object pItemName where the UI camera shows it, moved to pTo over ten
+	/// frames and lifted there.
+	/// </summary>
+	public static void Drag(string pItemName, Vector2 pTo)
+	{
+		Vector2 tFrom = GameObject.Find("Camera - Main UI").camera.WorldToScreenPoint(GameObject.Find(pItemName).transform.position);
+		EngineLoop.SetTouches(new Touch(0, tFrom, TouchPhase.Began));
+		EngineLoop.Step();
+		for (int i = 1; i <= 10; i++)
+		{
+			EngineLoop.SetTouches(new Touch(0, tFrom + (pTo - tFrom) * (i / 10f), TouchPhase.Moved));
+			EngineLoop.Step();
+		}
+		EngineLoop.SetTouches(new Touch(0, pTo, TouchPhase.Ended));
 		EngineLoop.Step();
 		EngineLoop.SetTouches();
 	}

@@ -17,29 +17,18 @@ public class StatusSceneTests
 
 	/// <summary>
 	/// The game started with empty records; the Bedroom prefab carries the tools, one button
-	/// (pButtonId), the star meter, the hint panel and the Map button. Runs until the cover plays.
+	/// (pButtonId), the star meter and Map button (RoomUIPart) and the hint panel. Runs until the
+	/// cover plays.
 	/// </summary>
 	static GameMainController StartGame(GameButtonId pButtonId)
 	{
 		GameMainController controller = GameWorld.Start();
-		GameObject star = GameWorld.Asset("StatusValue_Star");
-		GameUIStatusValueButton starButton = star.AddComponent<GameUIStatusValueButton>();
-		starButton.shineParticle = GameWorld.Child<ParticleSystem>(star, "Shine");
-		starButton.mStatusValueSpr = GameWorld.Child(star, "Sprite");
-		starButton.mPath = GameWorld.Asset("star_path");
-		starButton.mStrengthStarEffectPerfab = GameWorld.Asset("star_effect");
-		GameObject starLabel = GameWorld.Child<UILabel>(starButton.mStrengthStarEffectPerfab, "Label").gameObject;
-		starButton.mStrengthStarEffectPerfab.AddComponent<GameStrengthStarEffect>().pLabel = starLabel;
-
 		((GameObject)Resources.Load("scene_manager_bedroom")).GetComponent<GameBedroomSceneManager>().mFireWorkPrefab = GameWorld.Asset("firework");
-		GameObject ui = GameWorld.UIPart("scene_manager_bedroom", pButtonId);
+		GameObject ui = GameWorld.RoomUIPart("scene_manager_bedroom", pButtonId);
 		ui.transform.Find(pButtonId.ToString()).gameObject.AddComponent<GameUISlectSceneButton>();
 		GameWorld.Child(ui, "Bedroom_Sprite_ToolShield");
 		GameWorld.Child(ui, "GiftPanel");
-		GameWorld.Child(ui, "UI - Sprite Button (Id) - Map");
 		GameWorld.Child<GameTipController>(ui, "Tip");
-		GameWorld.Child(ui, "Status Icon").tag = "Scene_StatusIcon";
-		GameWorld.Child(ui, "Status").tag = "Scene_StatusObj";
 		GameObject promptPanel = GameWorld.Child(ui, "Prompt Panel");
 		promptPanel.tag = "UIPanel_FeedPrompt";
 		GameWorld.Child<GamePrompt>(promptPanel, "Prompt").categorySprite = GameWorld.Child<UISprite>(promptPanel, "Category");
