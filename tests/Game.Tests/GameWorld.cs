@@ -50,10 +50,12 @@ public static class GameWorld
 		return tAsset;
 	}
 
+	/// <summary>A blank child on its parent's layer.</summary>
 	public static GameObject Child(GameObject pParent, string pName)
 	{
 		GameObject tChild = new GameObject(pName);
 		tChild.transform.parent = pParent.transform;
+		tChild.layer = pParent.layer;
 		return tChild;
 	}
 
@@ -63,8 +65,8 @@ public static class GameWorld
 	}
 
 	/// <summary>
-	/// The UI part of the prefab pPrefabName (made if missing), which its scene manager brings under
-	/// the UI root; one button per id is added to it, named by its id, side by side in front of the
+	/// The UI part of the prefab pPrefabName (made if missing, on the UI layer), which its scene
+	/// manager brings under the UI root; one button per id is added to it, named by its id, side by side in front of the
 	/// UI camera.
 	/// </summary>
 	public static GameObject UIPart(string pPrefabName, params GameButtonId[] pButtonIds)
@@ -72,6 +74,7 @@ public static class GameWorld
 		GameObject tPrefab = (GameObject)Resources.Load(pPrefabName);
 		Transform tUI = tPrefab.transform.Find("UI");
 		GameObject tUIObj = (tUI != null) ? tUI.gameObject : Child(tPrefab, "UI");
+		tUIObj.layer = (int)GameLayer.UI;
 		for (int i = 0; i < pButtonIds.Length; i++)
 		{
 			UIButton(tUIObj, pButtonIds[i].ToString(), new Vector3(2f + i * 2f, 0f, 10f)).AddComponent<GameUISpriteIDButton>().buttonId = pButtonIds[i];
@@ -87,6 +90,29 @@ public static class GameWorld
 		tButton.AddComponent<BoxCollider>();
 		tButton.AddComponent<UISprite>();
 		return tButton;
+	}
+
+	/// <summary>
+	/// The room prefab pPrefabName's UI part (see UIPart) with what every room's star meter takes:
+	/// the star a used tool drops, the meter it flies to and the Map button; and the effect of a
+	/// completed tool.
+	/// </summary>
+	public static GameObject RoomUIPart(string pPrefabName, params GameButtonId[] pButtonIds)
+	{
+		GameObject tStar = Asset("StatusValue_Star");
+		GameUIStatusValueButton tStarButton = tStar.AddComponent<GameUIStatusValueButton>();
+		tStarButton.shineParticle = Child<ParticleSystem>(tStar, "Shine");
+		tStarButton.mStatusValueSpr = Child(tStar, "Sprite");
+		tStarButton.mPath = Asset("star_path");
+		tStarButton.mStrengthStarEffectPerfab = Asset("star_effect");
+		GameObject tStarLabel = Child<UILabel>(tStarButton.mStrengthStarEffectPerfab, "Label").gameObject;
+		tStarButton.mStrengthStarEffectPerfab.AddComponent<GameStrengthStarEffect>().pLabel = tStarLabel;
+		Asset("Particle_star_BigComplete");
+		GameObject tUI = UIPart(pPrefabName, pButtonIds);
+		Child(tUI, "UI - Sprite Button (Id) - Map");
+		Child(tUI, "Status Icon").tag = "Scene_StatusIcon";
+		Child(tUI, "Status").tag = "Scene_StatusObj";
+		return tUI;
 	}
 
 	/// <summary>
@@ -115,6 +141,25 @@ public static class GameWorld
 		EngineLoop.SetTouches(new Touch(0, pScreenPos, TouchPhase.Began));
 		EngineLoop.Step();
 		EngineLoop.SetTouches(new Touch(0, pScreenPos, TouchPhase.Ended));
+		EngineLoop.Step();
+		EngineLoop.SetTouches();
+	}
+
+	/// <summary>
+	/// A finger down on the object pItemName where the UI camera shows it, moved to pTo over ten
+	/// frames and lifted there.
+	/// </summary>
+	public static void Drag(string pItemName, Vector2 pTo)
+	{
+		Vector2 tFrom = GameObject.Find("Camera - Main UI").camera.WorldToScreenPoint(GameObject.Find(pItemName).transform.position);
+		EngineLoop.SetTouches(new Touch(0, tFrom, TouchPhase.Began));
+		EngineLoop.Step();
+		for (int i = 1; i <= 10; i++)
+		{
+			EngineLoop.SetTouches(new Touch(0, tFrom + (pTo - tFrom) * (i / 10f), TouchPhase.Moved));
+			EngineLoop.Step();
+		}
+		EngineLoop.SetTouches(new Touch(0, pTo, TouchPhase.Ended));
 		EngineLoop.Step();
 		EngineLoop.SetTouches();
 	}
