@@ -17,29 +17,24 @@ public static class GameStart
 		EngineLoop.Reset();
 		RegisterPrefabs();
 
+		// NGUI's 2D UIs on their own layer, each a root with its camera (drawing that layer alone,
+		// orthographic size 1, as NGUI makes it): the screen's (popups, tips and the mask), set apart
+		// so that neither camera meets the other's widgets, and the scenes', with the UI under its camera.
 		GameObject screenRoot = Tagged("Screen Root", "Screen_Root", null);
+		screenRoot.transform.position = new Vector3(100f, 0f, 0f);
+		UICameraOf(screenRoot, "Camera - Screen");
 		GameObject maskObj = new GameObject("Screen Mask");
 		maskObj.transform.parent = screenRoot.transform;
 		maskObj.AddComponent<UISprite>();
 		maskObj.AddComponent<BoxCollider>();
 		maskObj.AddComponent<TallenorUIScreenMask>();
 
-		// NGUI's 2D UI on its own layer: the root, its camera (drawing that layer alone, orthographic size 1,
-		// as NGUI makes it) and the UI under the camera.
 		GameObject uiRoot = new GameObject("UI Root (2D)");
-		uiRoot.AddComponent<UIRoot>();
-		Camera uiCamera = new GameObject("Camera - Main UI").AddComponent<Camera>();
-		uiCamera.transform.parent = uiRoot.transform;
-		uiCamera.orthographicSize = 1f;
-		uiCamera.nearClipPlane = -10f;
-		uiCamera.cullingMask = 1 << (int)GameLayer.UI;
-		uiCamera.gameObject.AddComponent<UICamera>();
+		Camera uiCamera = UICameraOf(uiRoot, "Camera - Main UI");
 		Tagged("UI", "UI_Root", uiCamera.transform);
 		Tagged("UIPanel - GestureIcon", "UIPanel_GestureIcon", uiCamera.transform).AddComponent<GameGesturePanel>();
-		foreach (Transform uiTrans in uiRoot.GetComponentsInChildren<Transform>())
-		{
-			uiTrans.gameObject.layer = (int)GameLayer.UI;
-		}
+		OnUILayer(screenRoot);
+		OnUILayer(uiRoot);
 
 		GameObject sceneRoot = Tagged("Scene Root", "Scene_Root", null);
 		Tagged("Scene Content", "Scene_Content_Root", sceneRoot.transform);
@@ -58,12 +53,32 @@ public static class GameStart
 		mainCamera.transform.position = new Vector3(0f, 10f, -10f);
 		mainCamera.transform.LookAt(characterRoot.transform);
 		mainCamera.AddComponent<Camera>().cullingMask = ~(1 << (int)GameLayer.UI);
-		new GameObject("Camera - Screen").AddComponent<Camera>();
 
 		GameObject controllerObj = new GameObject("Game Main Controller");
 		controllerObj.AddComponent<AudioSource>();
 		new GameObject("FingerGestures").AddComponent<FingerGestures>().transform.parent = controllerObj.transform;
 		return controllerObj.AddComponent<GameMainController>();
+	}
+
+	private static Camera UICameraOf(GameObject pRoot, string pName)
+	{
+		pRoot.AddComponent<UIRoot>();
+		Camera camera = new GameObject(pName).AddComponent<Camera>();
+		camera.transform.parent = pRoot.transform;
+		camera.transform.localPosition = Vector3.zero;
+		camera.orthographicSize = 1f;
+		camera.nearClipPlane = -10f;
+		camera.cullingMask = 1 << (int)GameLayer.UI;
+		camera.gameObject.AddComponent<UICamera>();
+		return camera;
+	}
+
+	private static void OnUILayer(GameObject pObject)
+	{
+		foreach (Transform trans in pObject.GetComponentsInChildren<Transform>(true))
+		{
+			trans.gameObject.layer = (int)GameLayer.UI;
+		}
 	}
 
 	private static GameObject Tagged(string pName, string pTag, Transform pParent)
@@ -101,7 +116,9 @@ public static class GameStart
 		GameObject transition = Prefab<UIRoot>("UI Root (2D) - Transition").gameObject;
 		Child<UISlider>(transition, "Slider");
 		Child<UILabel>(transition, "Label");
-		Child<GameDialogController>(Prefab<UIPanel>("Popup - Obj - GameTip").gameObject, "Dialog");
+		GameObject tip = Prefab<UIPanel>("Popup - Obj - GameTip").gameObject;
+		Child<GameDialogController>(tip, "Dialog");
+		OnUILayer(tip);
 	}
 
 	private static T Prefab<T>(string pName) where T : Component

@@ -146,12 +146,12 @@ public static class GameWorld
 	}
 
 	/// <summary>
-	/// A finger down on the object pItemName where the UI camera shows it, moved to pTo over ten
+	/// A finger down on the object pItemName where its UI's camera shows it, moved to pTo over ten
 	/// frames and lifted there.
 	/// </summary>
 	public static void Drag(string pItemName, Vector2 pTo)
 	{
-		Vector2 tFrom = GameObject.Find("Camera - Main UI").camera.WorldToScreenPoint(GameObject.Find(pItemName).transform.position);
+		Vector2 tFrom = OnScreen(GameObject.Find(pItemName).transform);
 		EngineLoop.SetTouches(new Touch(0, tFrom, TouchPhase.Began));
 		EngineLoop.Step();
 		for (int i = 1; i <= 10; i++)
@@ -170,12 +170,17 @@ public static class GameWorld
 		Tap(pButtonId.ToString(), pFrames);
 	}
 
-	/// <summary>A tap on the object named pName, where the UI camera shows it, then pFrames frames.</summary>
+	/// <summary>A tap on the object named pName, where its UI's camera shows it, then pFrames frames.</summary>
 	public static void Tap(string pName, int pFrames)
 	{
-		Transform tButton = GameObject.Find(pName).transform;
-		Tap(GameObject.Find("Camera - Main UI").camera.WorldToScreenPoint(tButton.position));
+		Tap(OnScreen(GameObject.Find(pName).transform));
 		EngineLoop.Frames(pFrames);
+	}
+
+	/// <summary>Where the camera of pTrans's UI (the scenes' or the screen's) shows it.</summary>
+	static Vector2 OnScreen(Transform pTrans)
+	{
+		return pTrans.root.GetComponentInChildren<Camera>().WorldToScreenPoint(pTrans.position);
 	}
 
 	#endregion

@@ -33,6 +33,7 @@ public class MainMapSceneTests
 	static void GuideParts()
 	{
 		GameObject tPopup = GameWorld.Asset("Popup - Guide");
+		tPopup.layer = (int)GameLayer.UI;
 		GameObject tButton = GameWorld.UIButton(tPopup, "Guide_Select", new Vector3(2f, -2f, 10f));
 		tButton.AddComponent<GameUISpriteIDButton>();
 		tButton.AddComponent<Animation>().AddClip(new AnimationClip(), "FirstSelectButtonShow");

@@ -1,4 +1,5 @@
 using System.Reflection;
+using Billing;
 using RenreRia.GlobalCommon;
 using UnityEngine;
 using Xunit;
@@ -26,11 +27,16 @@ public class RoomSceneTests
 		return tool;
 	}
 
-	/// <summary>Runs until the cover plays; the room pProductId is sold.</summary>
+	/// <summary>Runs until the cover plays; the room pProductId is bought, paid by the store's test-only call.</summary>
 	static void Buy(GameStoreProductId pProductId)
 	{
 		EngineLoop.Frames(30);
-		GameData.SharedData.PurchaseStoreProduct(GamePluginManager.ShareManager.StoreProductBundleIdentifier(pProductId));
+		GamePluginManager tPlugin = GamePluginManager.ShareManager;
+		string tBundleId = tPlugin.StoreProductBundleIdentifier(pProductId);
+		AppStore.AddProduct(tBundleId, "0.99", "$");
+		AppStore.MarkPaidForTest(tBundleId);
+		tPlugin.StartCoroutine(tPlugin.StoreKitPurchaseProduct(tBundleId));
+		EngineLoop.Frames(3);
 	}
 
 	[Fact]
