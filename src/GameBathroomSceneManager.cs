@@ -619,13 +619,13 @@ public class GameBathroomSceneManager : GameStatusSceneManagerBase
         // The analytics event name is the scene name followed by "_Completed".
         TallenorAdRewardController.SharedController.ActivitiesNumberCount(mData.mSceneName[mGameMainController.CurSceneId] + "_Completed", pCompletedEvent);
 
-        mUIToolShieldObj.SetActive(true);
-
         // A tool still in hand is returned before the shield and fireworks take over.
         if (mCurSelectItem != null)
         {
             MoveToOriginalPoint(mCurSelectItem);
         }
+
+        mUIToolShieldObj.SetActive(true);
 
         AllowShowPrompt = false;
         StartCoroutine(HidePrompt());

@@ -267,6 +267,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
         mGetGiftPrefab = null;
         mFireWorkPrefab = null;
 
+        Destroy(kittyWaterMater);
         kittyWaterMater = null;
         // This puts back the single original body material so the water layer does not show
         // outside this scene.
@@ -373,7 +374,8 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
     {
         base.PlayUpdate();
 
-        if (Input.GetKeyDown(KeyCode.Q))
+#if UNITY_EDITOR
+        if (Input.GetKeyDown(KeyCode.Q) && mPlayStatus == PlayStatus.Play)
         {
             mCurStatusValue = 100;
             mPlayStatus = PlayStatus.None;
@@ -382,6 +384,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
             AllowShowPrompt = false;
             StartCoroutine(StartEndGameProgress());
         }
+#endif
         switch (mPuppyStatus)
         {
             case PuppyStatus.Idle:
@@ -1124,6 +1127,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
                     {
                         yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharacterAnimData_Basic_StandToSit));
                     }
+                    Destroy(octopusWater);
                     ResetStatusAndToolItem(pToolItem);
                     break;
                 }

@@ -216,7 +216,7 @@ namespace RenreRia
                 {
                     mStatus = CharacterPlayStatus.Basic_Stand;
                 }
-                if (Input.GetKeyDown(KeyCode.F1))
+                if (Input.GetKeyDown(KeyCode.F2))
                 {
                     mStatus =  CharacterPlayStatus.Basic_Sit;
                 }

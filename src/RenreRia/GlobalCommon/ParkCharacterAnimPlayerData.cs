@@ -283,7 +283,7 @@ namespace RenreRia.GlobalCommon
             {
                 mStatus = CharacterPlayStatus.Basic_Stand;
             }
-            if (Input.GetKeyDown(KeyCode.F1))
+            if (Input.GetKeyDown(KeyCode.F2))
             {
                 mStatus = CharacterPlayStatus.Basic_Sit;
             }
