@@ -65,6 +65,7 @@ public class GameInvitationController : GamePopupBase
 
         if (mRemainingTimeLabel != null)
         {
+            mRemainingTimeLabel.gameObject.SetActive(true);
             mRemainingTimeLabel.gameObject.transform.FindChild("Sprite").gameObject.SetActive(true);
         }
         mIsShouldShowRemainingTime = true;

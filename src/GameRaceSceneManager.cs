@@ -942,7 +942,7 @@ public class GameRaceSceneManager : GameSceneManagerBase
 	{
 		base.InitSceneGestureTypes();
 		
-		mValidGestureTypes |= TallenorGestureType.Tap | TallenorGestureType.Down | TallenorGestureType.Up;
+		mValidGestureTypes |= TallenorGestureType.Tap | TallenorGestureType.Drag | TallenorGestureType.Down | TallenorGestureType.Up;
 	}
 
 	protected override void InitSceneGestureMaps()

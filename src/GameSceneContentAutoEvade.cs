@@ -23,11 +23,8 @@ public class GameSceneContentAutoEvade : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
-		if (evadedRootTrans == null)
-		{
-			// Goes through the setter so the origin position and camera are recorded.
-			EvadedRootTrans = this.transform;
-		}
+		// Goes through the setter so the origin position and camera are recorded.
+		EvadedRootTrans = (evadedRootTrans != null) ? evadedRootTrans : this.transform;
 	}
 
 	public Transform EvadedRootTrans

@@ -417,8 +417,8 @@ public abstract class GameSceneManagerBase : TallenorSceneManagerBase
             case GameButtonId.Store_Mini_BuySucceed:    // set SceneStatus
 				mSceneIsLocking = false;
                 OnStoreSuccessful();
-			    mSceneName = GameData.SharedData.mSceneName[SceneId];
-			    if (mSceneName != string.Empty)
+			    GameData.SharedData.mSceneName.TryGetValue(SceneId, out mSceneName);
+			    if (!string.IsNullOrEmpty(mSceneName))
 			    {
 				    mSceneName = GameData.SharedData.mSceneName[SceneId]+"_duration_locked";
                     TallenorAdRewardController.SharedController.EndActivitiesTimeCountNotWithPara(mSceneName);
@@ -640,7 +640,6 @@ public abstract class GameSceneManagerBase : TallenorSceneManagerBase
 		mGameMainController.ShowScreenMask(true);
 		// enter store
 		bool canEntered = false;
-        canEntered = true;
         yield return StartCoroutine(
 			GameSceneLockMask.CheckStoreLimit(
 		delegate(bool pResult)

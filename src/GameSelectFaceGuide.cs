@@ -24,10 +24,10 @@ public class GameSelectFaceGuide : GamePopupBase
         if (pSpriteButton != null)
         {
             pSpriteButton.animation.Play("FirstSelectButtonShow");
+            // The coroutine waits the length of the button show animation before entering selection.
+            animationLength = pSpriteButton.animation["FirstSelectButtonShow"].length;
         }
 
-        // The coroutine waits the length of the button show animation before entering selection.
-        animationLength = pSpriteButton.animation["FirstSelectButtonShow"].length;
         StartCoroutine(EnterScene());
     }
 

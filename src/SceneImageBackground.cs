@@ -15,6 +15,8 @@ class SceneImageBackground {
 	private LinkedListNode<CocoAssetRefData> mLinkedAssetDataNode;
 
 	private bool mIsCleaned;
+	// counts the loads started, so only the latest one may show its texture
+	private int mLoadCount;
 	// for back ground image
 	public SceneImageBackground(GamePhotoSceneBgController pPhotoBgController, UITexture pUiBackground, LinkedListNode<CocoAssetRefData> pLinkedAssetDataNode)
 	{
@@ -34,6 +36,7 @@ class SceneImageBackground {
 		// A background with no texture set is treated as already released, so a second call
 		// returns early and does not release the asset twice.
 		if(mUiBackground.mainTexture == null){
+			mIsCleaned = true;
 			return;
 		}
 		Debug.Log("mUiBackground.mainTexture.name--"+mUiBackground.mainTexture.name);
@@ -103,6 +106,7 @@ class SceneImageBackground {
 	
 	private IEnumerator LoadBackgroundTexture()
 	{
+		int loadId = ++mLoadCount;
 		if (mLinkedAssetDataNode == null)
 		{
 			yield break;
@@ -122,7 +126,7 @@ class SceneImageBackground {
 			yield return new WaitForEndOfFrame();
 		}
 		
-		if (!mIsCleaned)
+		if (!mIsCleaned && loadId == mLoadCount)
 		{
 			UpdateBackgroundTexture();	
 		}

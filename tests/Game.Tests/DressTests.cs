@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using RenreRia.DressOrganization;
 using RenreRia.GlobalCommon;
 using UnityEngine;
@@ -145,5 +146,36 @@ public class DressTests
 
 		StepUntil(() => tAnimation.IsPlaying("pose_002"));
 		Assert.False(tAnimation.IsPlaying("pose_001"));
+	}
+
+	[Fact]
+	public void IdlePlayerOnTwoAnimatedPartsWaitsOnceForAClipAndCleansAllItsEffects()
+	{
+		EngineLoop.Reset();
+		GameObject tRole = new GameObject("kitty");
+		GameObject tBody = GameWorld.Child(tRole, "body");
+		tBody.AddComponent<Animation>().AddClip(new AnimationClip(), "wave");
+		Transform tHand = GameWorld.Child(tBody, "hand").transform;
+		GameWorld.Child(tRole, "head").AddComponent<Animation>().AddClip(new AnimationClip(), "wave");
+		GameWorld.Asset("spark");
+		TallenorRoleIdleAnimAppendContentData tSpark = new TallenorRoleIdleAnimAppendContentData();
+		tSpark.ResourceName = "spark";
+		tSpark.AppendTargets = new Dictionary<string, string[]> { { "body", new[] { "hand" } } };
+		TallenorRoleIdleAnimData tWave = new TallenorRoleIdleAnimData("wave");
+		tWave.AppendContents = new List<TallenorRoleIdleAnimAppendContentData> { tSpark };
+		TallenorRoleIdleAnimationPlayer tPlayer = tRole.AddComponent<TallenorRoleIdleAnimationPlayer>();
+		EngineLoop.Step();
+
+		// A listed one-second clip is over after a second, however many parts play it.
+		tPlayer.StartCoroutine(tPlayer.InsertTargetAnimations(new List<TallenorRoleIdleAnimData> { tWave }));
+		EngineLoop.Frames(40);
+		Assert.True(tPlayer.AutoSwitch);
+
+		// Replayed as the standby clip, each play's effects are cleaned when it ends, so they do not pile up.
+		TallenorRoleIdleAnimPlayerData tData = new TallenorRoleIdleAnimPlayerData();
+		tData.SetStanbyData(tWave);
+		tPlayer.UpdateAnimationDatas(tData);
+		EngineLoop.Frames(100);
+		Assert.Equal(2, tHand.childCount);
 	}
 }

@@ -95,6 +95,36 @@ public class MainMapSceneTests
 		Assert.Equal(GameSceneId.Map, controller.CurSceneId);
 	}
 
+	[Fact]
+	public void GuideWithoutAButtonStillLeadsToSelect()
+	{
+		GameMainController controller = StartGame();
+		GameObject tPopup = GameWorld.Asset("Popup - Guide");
+		tPopup.layer = (int)GameLayer.UI;
+		GameObject tGuide = GameWorld.Asset("Guide");
+		tGuide.AddComponent<GameSelectFaceGuide>().mPopupObjectPrefabs = tPopup;
+		((GameObject)Resources.Load("scene_manager_map")).GetComponent<GameMapSceneManager>().selectFaceGuideObjectPrefab = tGuide;
+		GameWorld.Tap(GameButtonId.Main_Start, 140);
+		Assert.Equal(GameSceneId.Select, controller.CurSceneId);
+	}
+
+	[Fact]
+	public void InvitationCountdownShowsAgainOnceTheInvitationsAreUsedUp()
+	{
+		StartGame();
+		InvitationParts(GameWorld.UIPart("scene_manager_map"));
+		GameData.SharedData.IsFirstOpenGame = false;
+		GameWorld.Tap(GameButtonId.Main_Start, 150);
+		GameObject tLabel = GameObject.Find("Panel - Sprite Buttons").GetComponentsInChildren<UILabel>(true)[0].gameObject;
+
+		// the day's invitation, granted on the map, hides the countdown; once used up, as the park does, it shows again
+		Assert.False(tLabel.activeSelf);
+		GameData.SharedData.InvitationAddRemainingTimes(-1);
+		EngineLoop.Frames(2);
+		Assert.True(tLabel.activeSelf);
+		Assert.NotEqual(string.Empty, tLabel.GetComponent<UILabel>().text);
+	}
+
 	/// <summary>The tip popup's parts: its Go and Close buttons, the puppy sprite, the text and the kitty behind.</summary>
 	static void TipParts()
 	{

@@ -58,6 +58,21 @@ public class SceneBaseTests
 		protected override bool ProcessScenePress(FingerDownEvent pEvent) { log.Add("Press"); return false; }
 	}
 
+	/// <summary>
+	/// The cover scene taking taps and presses, not drags.
+	/// </summary>
+	class PressMainScene : GameMainSceneManager
+	{
+		public static readonly List<string> log = new List<string>();
+
+		protected override void InitSceneGestureTypes()
+		{
+			mValidGestureTypes |= TallenorGestureType.Tap | TallenorGestureType.Down;
+		}
+		protected override bool ProcessSceneDragAfterBase(DragGesture pGesture) { log.Add("Drag"); return false; }
+		protected override bool ProcessScenePress(FingerDownEvent pEvent) { log.Add("Press"); return false; }
+	}
+
 	#endregion
 
 	#region helpers
@@ -135,6 +150,21 @@ public class SceneBaseTests
 		Fingers(100, 100);
 		Fingers();
 		Assert.Empty(tLog);
+	}
+
+	[Fact]
+	public void SceneTakingPressesTakesNoDrag()
+	{
+		GameWorld.Start();
+		GameWorld.Asset("scene_manager_main").AddComponent<PressMainScene>();
+		EngineLoop.Frames(30);
+		PressMainScene.log.Clear();
+
+		Fingers(100, 100);
+		Fingers(150, 100);
+		Fingers(200, 100);
+		Fingers();
+		Assert.Equal(new[] { "Press" }, PressMainScene.log);
 	}
 
 	[Fact]

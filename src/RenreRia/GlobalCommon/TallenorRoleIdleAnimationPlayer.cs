@@ -341,8 +341,7 @@ namespace RenreRia.GlobalCommon
 		}
 
 		/// <summary>
-		/// Plays the list in order with AutoSwitch off. The wait runs once per entry in
-		/// mAnimTargets, e.g. two targets and a 1.5 s clip give 3 s per entry.
+		/// Plays the list in order with AutoSwitch off, waiting for each entry's clip to end.
 		/// </summary>
 		public IEnumerator InsertTargetAnimations(List<TallenorRoleIdleAnimData> pAnimDatas)
 		{
@@ -355,11 +354,8 @@ namespace RenreRia.GlobalCommon
 				mAnimDataList.Remove(pAnimData);	// delete context
 				
 				mCurrAnimData = pAnimData;					// refresh context
-				foreach (TallenorRoleIdleAnimTarget target in mAnimTargets.Values)
-				{
-					float delayTime = PlayAnimationDta(pAnimData);
-					yield return new WaitForSeconds(delayTime);		// wait animation finished.
-				}
+				float delayTime = PlayAnimationDta(pAnimData);
+				yield return new WaitForSeconds(delayTime);		// wait animation finished.
 			}
 			if (mAnimDataList.Count == 0 || mCurrAnimData.mWrapMode != WrapMode.Loop)
 			{
@@ -440,20 +436,23 @@ namespace RenreRia.GlobalCommon
 		#region "Append Diys"
 		/// <summary>
 		/// Places one copy of each content's Resources prefab under every named joint, keeping the
-		/// prefab's local pose. mAppendedObjects then holds only this call's objects; Update cleans
+		/// prefab's local pose. mAppendedObjects keeps them with those not yet cleaned; Update cleans
 		/// before switching.
 		/// </summary>
 		private void AddAppendObjectToTargets(List<TallenorRoleIdleAnimAppendContentData> pAppendContentDatas)
 		{
 			if (pAppendContentDatas == null) { return; }
 			{
-				mAppendedObjects = new List<GameObject>();
+				if (mAppendedObjects == null)
+				{
+					mAppendedObjects = new List<GameObject>();
+				}
 				
 				// Add Appended Objects.
 				foreach (TallenorRoleIdleAnimAppendContentData appendContentData in pAppendContentDatas)
 				{
 					GameObject appendObject = Resources.Load(appendContentData.ResourceName, typeof(GameObject)) as GameObject;
-					if (appendObject == null){ break; }
+					if (appendObject == null){ continue; }
 					
 					foreach (KeyValuePair<string, string[]> appendTarget in appendContentData.AppendTargets)
 					{

@@ -37,12 +37,12 @@ namespace RenreRia.SceneManagement
         /// <summary>
         ///  Finger contact with touch surface, on Pressed / Brush Down state
         /// </summary>
-        Down = Drag | Pinch | 1 << 4,
+        Down = 1 << 5,
 
         /// <summary>
         ///  Finger contact with touch surface, on Released / Brush up state
         /// </summary>
-        Up = Drag | 1 << 4 | 1 << 5,
+        Up = 1 << 6,
 
         /// <summary>
         /// Drag using two fingers
