@@ -52,6 +52,7 @@ public class CCAudioPlayer : MonoBehaviour
 					lAudioSource.Play();
 				}
 			}
+			return ;
 		}
         if (lAudioSource.clip != null)
         {

@@ -34,7 +34,7 @@ public class CCPlaySound : MonoBehaviour
 	AudioClip audioClip;
 
 	// Use this for initialization
-	void Start ()   
+	void Awake ()   
     {
         audioClip = GameAudioData.LoadAudioClip(mAudioType);
 

@@ -14,7 +14,7 @@ public class CCSpawn : MonoBehaviour
     /// </summary>
     public static CCSpawn Create(params CCItemAniData[] paraDatas)
     {
-        CCSpawn player = new CCSpawn();
+        CCSpawn player = new GameObject("CCSpawn").AddComponent<CCSpawn>();
 
         player.InitItems(paraDatas);
 

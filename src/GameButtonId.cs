@@ -80,7 +80,7 @@ public enum GameButtonId
     Store_GodMode,
     Store_Mini_BuySucceed,
     Store_Reset,
-    Store_RemoveAds = 72,
+    Store_RemoveAds,
     // Store
 
     // Share

@@ -76,54 +76,60 @@ public class GameUIEffectController : MonoBehaviour {
 		// 0, left -10, right 10 and to 0 gives 40 in total, so a 1 s duration becomes 0.25 s, 0.5
 		// s and 0.25 s.
 		float mTotalX = Mathf.Abs(fromX - leftLimitX) + Mathf.Abs(leftLimitX - rightLimitX) + Mathf.Abs(rightLimitX - toX);
-		float mDurationXTime1 = Mathf.Abs(fromX - leftLimitX) / mTotalX * durationTime;
-		//先到左边
-		iTween.ValueTo(gameObject,iTween.Hash("from", fromX, "to", leftLimitX
-		                                      , "time", mDurationXTime1 
-		                                      ,"easetype", iTween.EaseType.easeOutQuad
-		                                      ,"onupdate","SetPosX"
-		                                      ,"onupdatetarget",gameObject));
+		if (mTotalX > 0)
+		{
+			float mDurationXTime1 = Mathf.Abs(fromX - leftLimitX) / mTotalX * durationTime;
+			//先到左边
+			iTween.ValueTo(gameObject,iTween.Hash("from", fromX, "to", leftLimitX
+			                                      , "time", mDurationXTime1 
+			                                      ,"easetype", iTween.EaseType.easeOutQuad
+			                                      ,"onupdate","SetPosX"
+			                                      ,"onupdatetarget",gameObject));
 		
-		float mDurationXTime2 = Mathf.Abs(leftLimitX - rightLimitX) / mTotalX * durationTime;
-		//再到右边
-		iTween.ValueTo(gameObject,iTween.Hash("from",leftLimitX,"to",rightLimitX
-		                                      ,"time", mDurationXTime2
-		                                      ,"delay", mDurationXTime1
-		                                      ,"easetype", iTween.EaseType.easeInOutQuad
-		                                      ,"onupdate","SetPosX"
-		                                      ,"onupdatetarget",gameObject));
-		float mDurationXTime3 = Mathf.Abs(rightLimitX - toX) / mTotalX * durationTime;
-		//再回到原点
-		iTween.ValueTo(gameObject,iTween.Hash("from",rightLimitX,"to",toX
-		                                      ,"time",mDurationXTime3
-		                                      ,"delay" , mDurationXTime1 + mDurationXTime2
-		                                      ,"easetype", iTween.EaseType.easeInQuad
-		                                      ,"onupdate","SetPosX"
-		                                      ,"onupdatetarget",gameObject));
+			float mDurationXTime2 = Mathf.Abs(leftLimitX - rightLimitX) / mTotalX * durationTime;
+			//再到右边
+			iTween.ValueTo(gameObject,iTween.Hash("from",leftLimitX,"to",rightLimitX
+			                                      ,"time", mDurationXTime2
+			                                      ,"delay", mDurationXTime1
+			                                      ,"easetype", iTween.EaseType.easeInOutQuad
+			                                      ,"onupdate","SetPosX"
+			                                      ,"onupdatetarget",gameObject));
+			float mDurationXTime3 = Mathf.Abs(rightLimitX - toX) / mTotalX * durationTime;
+			//再回到原点
+			iTween.ValueTo(gameObject,iTween.Hash("from",rightLimitX,"to",toX
+			                                      ,"time",mDurationXTime3
+			                                      ,"delay" , mDurationXTime1 + mDurationXTime2
+			                                      ,"easetype", iTween.EaseType.easeInQuad
+			                                      ,"onupdate","SetPosX"
+			                                      ,"onupdatetarget",gameObject));
+		}
 		
 		//y方向一样处理
 		float mTotalY = Mathf.Abs(fromY - upLimtY) + Mathf.Abs(upLimtY - downLimitY) + Mathf.Abs(toY - downLimitY);
-		// The Y legs share the same durationTime and run at the same time as the X legs.
-		float mDurationYTime1 = Mathf.Abs(fromY - upLimtY) / mTotalY * durationTime;
-		iTween.ValueTo(gameObject,iTween.Hash("from",fromY,"to",upLimtY
-		                                      ,"time",mDurationYTime1
-		                                      ,"easetype", iTween.EaseType.easeOutQuad
-		                                      ,"onupdate","SetPosY"
-		                                      ,"onupdatetarget",gameObject));
+		if (mTotalY > 0)
+		{
+			// The Y legs share the same durationTime and run at the same time as the X legs.
+			float mDurationYTime1 = Mathf.Abs(fromY - upLimtY) / mTotalY * durationTime;
+			iTween.ValueTo(gameObject,iTween.Hash("from",fromY,"to",upLimtY
+			                                      ,"time",mDurationYTime1
+			                                      ,"easetype", iTween.EaseType.easeOutQuad
+			                                      ,"onupdate","SetPosY"
+			                                      ,"onupdatetarget",gameObject));
 		
-		float mDurationYTime2 = Mathf.Abs(upLimtY - downLimitY) / mTotalY * durationTime;
-		iTween.ValueTo(gameObject,iTween.Hash("from",upLimtY,"to",downLimitY
-		                                      ,"time", mDurationYTime2
-		                                      ,"delay", mDurationYTime1
-		                                      ,"easetype", iTween.EaseType.easeInOutQuad
-		                                      ,"onupdate","SetPosY"
-		                                      ,"onupdatetarget",gameObject));
-		float mDurationYTime3 = Mathf.Abs(toY - downLimitY) / mTotalY * durationTime;
-		iTween.ValueTo(gameObject,iTween.Hash("from",downLimitY,"to",toY
-		                                      ,"time", mDurationYTime3
-		                                      ,"delay" , mDurationYTime1 + mDurationYTime2
-		                                      ,"easetype" , iTween.EaseType.easeInQuad
-		                                      ,"onupdate","SetPosY"
-		                                      ,"onupdatetarget",gameObject));
+			float mDurationYTime2 = Mathf.Abs(upLimtY - downLimitY) / mTotalY * durationTime;
+			iTween.ValueTo(gameObject,iTween.Hash("from",upLimtY,"to",downLimitY
+			                                      ,"time", mDurationYTime2
+			                                      ,"delay", mDurationYTime1
+			                                      ,"easetype", iTween.EaseType.easeInOutQuad
+			                                      ,"onupdate","SetPosY"
+			                                      ,"onupdatetarget",gameObject));
+			float mDurationYTime3 = Mathf.Abs(toY - downLimitY) / mTotalY * durationTime;
+			iTween.ValueTo(gameObject,iTween.Hash("from",downLimitY,"to",toY
+			                                      ,"time", mDurationYTime3
+			                                      ,"delay" , mDurationYTime1 + mDurationYTime2
+			                                      ,"easetype" , iTween.EaseType.easeInQuad
+			                                      ,"onupdate","SetPosY"
+			                                      ,"onupdatetarget",gameObject));
+		}
 	}
 }

@@ -69,9 +69,9 @@ public class GameUnlockItemController : MonoBehaviour {
             effectObj.transform.localScale = Vector3.one;
         }
 
-        // The search runs again because Destroy is deferred, so a destroyed old effect could still
-        // be found first.
-        ParticleSystem unlockEffect = gameObject.GetComponentInChildren<ParticleSystem>();
+        // Searched in the new effect, because Destroy is deferred, so a destroyed old effect could
+        // still be found first among this object's children.
+        ParticleSystem unlockEffect = (effectObj != null) ? effectObj.GetComponentInChildren<ParticleSystem>() : null;
 
         if (unlockEffect == null)
         {

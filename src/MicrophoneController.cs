@@ -42,12 +42,13 @@ public class MicrophoneController : MonoBehaviour
     {
         recordData.Clear();
         isRecordingMic = false;
+        lastReadPositio = 0;
 
         //開始錄音
         microphoneClip = Microphone.Start(null, true, 600, 44100);
 
         //檢查是否有麥克風
-        while (Microphone.GetPosition(null) <= 0)
+        while (microphoneClip != null && Microphone.GetPosition(null) <= 0)
         {
         }
 
@@ -67,11 +68,11 @@ public class MicrophoneController : MonoBehaviour
         // Negative when the looping 600 s buffer wraps, and then the chunk is skipped rather than
         // read.
         int sz = currentPosition - lastReadPositio;
-        if (sz > 1)
+        if (sz > 0)
         {
-            // One sample short of the gap, so the sample at currentPosition is never read; at
-            // 44100 Hz a 0.4 s wait gives about 17640 samples.
-            float[] micSamples = new float[sz - 1];
+            // The whole gap, up to the sample before currentPosition, which is the next one the
+            // device writes; at 44100 Hz a 0.4 s wait gives about 17640 samples.
+            float[] micSamples = new float[sz];
             microphoneClip.GetData(micSamples, lastReadPositio);
 
             float maxValue = 0;

@@ -174,7 +174,7 @@ public class GameUIStatusValueButton : MonoBehaviour
             float posx = 0;
             // The control point sits at the midpoint, moved 0.2 toward the screen's side, at a
             // fixed world y of -0.4.
-            if(mEndPathObj.transform.position.x < 100)
+            if(mEndPathObj.transform.localPosition.x < 100)
             {
                 posx = (mEndPathObj.transform.position.x + gameObject.transform.position.x) / 2 - 0.2f;
             }

@@ -81,4 +81,11 @@ public class StoreTests
 		Assert.Equal(before, GameData.SharedData.StoreProductDatas.Select(p => p.IsContentsObtained).ToArray());
 		Assert.False(GameData.SharedData.AdsIsRemoved);
 	}
+
+	[Fact]
+	public void RemoveAdsButtonIsNotTakenForThePreviewBuyButton()
+	{
+		Assert.NotEqual(GameButtonId.Store_Preview_Buy, GameButtonId.Store_RemoveAds);
+		Assert.Equal("Store_RemoveAds", GameButtonId.Store_RemoveAds.ToString());
+	}
 }
