@@ -77,7 +77,7 @@ public class ClinicAnimationThermometer : ClinicAnimationBtnManager
 		mStartButton.SelfToolTipController.ShowOrStopTips(false);
 
 		ConsumeItemData pItemDate = GameData.SharedData.getConsumeItemData (pToolItem.mItemId);		
-		mCharacterAnimationPlayer.InsertTargetAnimations(mGameData.mCharaterAni_Clinic_Standby);
+		StartCoroutine(mCharacterAnimationPlayer.InsertTargetAnimations(mGameData.mCharaterAni_Clinic_Standby));
 		ThermometerTop.SetActive (false);
 		iTween.MoveTo (pToolItem.gameObject, iTween.Hash (
 			"position", pItemData.transform.TransformPoint (new Vector3 (37.7f, -37.4f, 0)), 

@@ -17,9 +17,9 @@ public class ClinicAnimationXrayMachine : ClinicAnimationBtnManager  {
 		}
 	}
 	/// <summary>
-	/// Overwritten in LoadInitResource with the index actually shown.
+	/// Set in LoadInitResource to the index actually shown.
 	/// </summary>
-	int mRandomBreakBoneIndex = Random.Range(0,3);
+	int mRandomBreakBoneIndex;
 	Transform mXRayMachineTrans;
 	UIPanel mXRayBonesPanel;
 	GameObject mSpliceBoneGameParentObj;

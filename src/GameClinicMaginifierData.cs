@@ -13,6 +13,7 @@ public class GameClinicMaginifierData : MonoBehaviour {
     float mTime;
     public bool isMagnifierOpen = false;
     RenderTexture pDefaultTexture;
+    Texture2D mTargetTexture;
     public UITexture targetMagDefaultTex;
     // Use this for initialization
     void Start()
@@ -43,7 +44,8 @@ public class GameClinicMaginifierData : MonoBehaviour {
 
     void SetMagUITextures()
     {        
-		// A new Texture2D is made on every capture and assigned to the display texture.
+		// A new Texture2D is made on every capture and assigned to the display texture; the one it
+		// replaces is destroyed.
 		Texture2D pTargetTexture = new Texture2D(mTexWide, mTexHeigh, TextureFormat.RGB24, false);
         pDefaultTexture = new RenderTexture(mTexWide, mTexHeigh, 24);
         mMainCamera.targetTexture = pDefaultTexture;
@@ -58,6 +60,8 @@ public class GameClinicMaginifierData : MonoBehaviour {
         pDefaultTexture.Release();
         Destroy(pDefaultTexture);
         pTargetTexture.Apply();        
+        Destroy(mTargetTexture);
+        mTargetTexture = pTargetTexture;
         targetMagDefaultTex.mainTexture = pTargetTexture;
     
     }

@@ -588,11 +588,10 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
     bool IsUpState { get; set; }
     /// <summary>
     /// Sliding up moves the tool parent to local y = 768 and down back to zero, both over 0.4 s.
-    /// IsUpState is set to the opposite of pIsUp, so it is false after sliding up and true after
-    /// sliding down.
+    /// IsUpState follows pIsUp, so it is true after sliding up and false while the tray is down.
     /// </summary>
     public void SlideToolBarArraw(bool pIsUp) {
-      IsUpState = !pIsUp;
+      IsUpState = pIsUp;
       if (pIsUp) {
         iTween.MoveTo (mClinicToolsParentObj, 
           iTween.Hash ("position", Vector3.up * 768f, "islocal", true,
@@ -717,14 +716,14 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
         pItem.mItemId == GameItemId.Clinic_XrayMachine ||
         pItem.mItemId == GameItemId.Clinic_Thermometer) {
         // The four tools listed above sit in the set shown after sliding up, so they need
-        // IsUpState false. The 0.4 returned equals the slide tween time, and 0 means the tray did
+        // IsUpState true. The 0.4 returned equals the slide tween time, and 0 means the tray did
         // not move.
-        if (IsUpState) {
+        if (!IsUpState) {
           this.SlideToolBarArraw (true);
           return 0.4f;
         }
       } else {
-        if (!IsUpState) {
+        if (IsUpState) {
           this.SlideToolBarArraw (false);
           return 0.4f;
         }

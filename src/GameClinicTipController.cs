@@ -69,6 +69,8 @@ public class GameClinicTipController : MonoBehaviour
         {
             for (int arr = 0; arr < targetArrows.Length; arr++)
             {
+                if (targetArrows[arr] == null)
+                    continue;
                 targetArrows[arr].SetActive(true);
                 targetArrows[arr].transform.localPosition = initArrowsPos;
             }
