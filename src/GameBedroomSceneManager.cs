@@ -219,10 +219,9 @@ public class GameBedroomSceneManager : GameStatusSceneManagerBase
             GameButtonAnimationManager pButtonAniManager = pFoodItem.GetComponent<GameButtonAnimationManager>();
             if (pButtonAniManager == null)
             {
-                // Returns rather than skipping, so the first item without an animation manager
-                // stops registration for every item after it, and their positions and star
-                // callbacks are never set.
-                return;
+                // An item without an animation manager is skipped; the items after it are still
+                // registered.
+                continue;
             }
 
             // Dictionary.Add throws on a duplicate id, so each drag item in the UI must carry a
@@ -376,8 +375,9 @@ public class GameBedroomSceneManager : GameStatusSceneManagerBase
         CCAudioPlayer.PlayAudio(GameAudioType.common_GiftEffect);
 
         // Restores Play because the status may have been changed while the item was in use;
-        // without it AllowUITouch stays false.
-        mPlayStatus = PlayStatus.Play;
+        // without it AllowUITouch stays false. None means the end flow or leaving has begun, and
+        // is kept.
+        if (mPlayStatus != PlayStatus.None) { mPlayStatus = PlayStatus.Play; }
         if (mUIToolShieldObj.activeSelf) { mUIToolShieldObj.SetActive(false); }
     }
 
@@ -554,9 +554,10 @@ public class GameBedroomSceneManager : GameStatusSceneManagerBase
         if (!AllowUITouch) { return; }
 
         // A locked item never becomes the current selection, so no drag, collision or animation
-        // follows.
-        if (!this.isButtonEnable(pItem))
+        // follows; its free-unlock or store flow starts once, on release, in OnItemPressed.
+        if (pItem.GetComponent<GameFeedButtonData>().isLock)
         {
+            pItem.StopDraging();
             return;
         }
         
@@ -684,8 +685,8 @@ public class GameBedroomSceneManager : GameStatusSceneManagerBase
         if (mCurSelectItem != null)
         {
             
-            // Throws if the selected item's id was never added to the dictionary, for example when
-            // InitUIAniData stopped early.
+            // Throws if the selected item's id was never added to the dictionary, for example an
+            // item without an animation manager, which InitUIAniData skips.
             mButtonAniManagerDict[mCurSelectItem.mItemId].PlayTap();
         }
 

@@ -396,6 +396,8 @@ public class GameRaceSceneManager : GameSceneManagerBase
 		{
 			for (int i = 0; i < RoleNum; i++)
 			{
+				// An AI puppy not yet created when the scene is left has no entry.
+				if (mAIController[i] == null) { continue; }
 				mAIController[i].endRace();
 				mAIController[i].onTriggerPuppy -= OnPuppyTriggerAI;
 				if (TallenorDressController.SharedController != null)
@@ -649,12 +651,11 @@ public class GameRaceSceneManager : GameSceneManagerBase
 			hidePausePopup (false);
 			break;
 		case GameButtonId.Race_Finish_Close:
-			// Both Close and OK credit the popup's gift count before leaving for the map.
-			mData.GiftAdd(mRaceFinishObj.GetComponent<GameUIRaceFinishePopup>().mGifeNum);
+			// Both Close and OK leave for the map; the popup's gift count is credited once the
+			// popup has shrunk.
 			hideFinishPopup ();
 			break;
 		case GameButtonId.Race_Finish_OK:
-			mData.GiftAdd(mRaceFinishObj.GetComponent<GameUIRaceFinishePopup>().mGifeNum);
 			hideFinishPopup ();
 			break;
 		case GameButtonId.Race_Finish_Reset:
@@ -769,8 +770,8 @@ public class GameRaceSceneManager : GameSceneManagerBase
 		GameUIRaceFinishePopup pPopup = mRaceFinishObj.GetComponent<GameUIRaceFinishePopup>();
 		pPopup.onPlayAudio -= PlayAddScoreAudio;
 		
-		// "HideFinishPopupComplete" is called by name when the shrink ends, and it always leaves
-		// for the map.
+		// "HideFinishPopupComplete" is called by name when the shrink ends, and it always credits
+		// the gifts and leaves for the map.
 		iTween.ScaleTo(mRaceFinishObj, iTween.Hash("scale", Vector3.one*0.01f
 		                                                  , "time", 0.5f
 		                                                  , "easetype", iTween.EaseType.easeInBack
@@ -780,6 +781,7 @@ public class GameRaceSceneManager : GameSceneManagerBase
 	
 	private void HideFinishPopupComplete() 
 	{
+		mData.GiftAdd(mRaceFinishObj.GetComponent<GameUIRaceFinishePopup>().mGifeNum);
 		mMaskObj.SetActive(false);
 		mRaceFinishObj.SetActive(false);
 	
@@ -918,7 +920,7 @@ public class GameRaceSceneManager : GameSceneManagerBase
 			{
 				showReadyGOPopup(false);
 			}
-			else if(mPlayStatus == PlayStatus.Race_Start)
+			else
 			{
 				Time.timeScale = 1;
 			}

@@ -1,3 +1,5 @@
+using System.IO;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -28,7 +30,7 @@ public class StatusSceneTests
 		ui.transform.Find(pButtonId.ToString()).gameObject.AddComponent<GameUISlectSceneButton>();
 		GameWorld.Child(ui, "Bedroom_Sprite_ToolShield");
 		GameWorld.Child(ui, "GiftPanel");
-		GameWorld.Child<GameTipController>(ui, "Tip");
+		GameWorld.Child<GameTipController>(ui, "Tip").fingerObj = GameWorld.Child(ui, "Finger");
 		GameObject promptPanel = GameWorld.Child(ui, "Prompt Panel");
 		promptPanel.tag = "UIPanel_FeedPrompt";
 		GameWorld.Child<GamePrompt>(promptPanel, "Prompt").categorySprite = GameWorld.Child<UISprite>(promptPanel, "Category");
@@ -76,6 +78,41 @@ public class StatusSceneTests
 		GameWorld.Tap(pButtonId, 150);
 
 		Assert.Equal(pSceneId, controller.CurSceneId);
+	}
+
+	[Fact]
+	public void LockedToolDraggedOpensTheStoreOnce()
+	{
+		StartGame(GameButtonId.Common_Scene_Bedroom);
+		// the second radio, locked until bought, low on the left of the UI
+		foreach (GameUIDragDropItem tool in ((GameObject)Resources.Load("scene_manager_bedroom")).GetComponentsInChildren<GameUIDragDropItem>())
+		{
+			if (tool.mItemId == GameItemId.Bedroom_Radio_2)
+			{
+				tool.transform.parent.localPosition = new Vector3(-400f, -250f, 0f);
+				tool.gameObject.AddComponent<BoxCollider>().size = new Vector3(100f, 100f, 1f);
+				GameFeedButtonData data = tool.gameObject.AddComponent<GameFeedButtonData>();
+				data.mConsumeID = tool.mItemId;
+				data.mSpriteLock = GameWorld.Child<UISprite>(tool.gameObject, "Lock");
+				data.mSpriteGetFree = GameWorld.Child<UISprite>(tool.gameObject, "Free");
+			}
+		}
+		GameWorld.Enter(GameSceneId.Bedroom);
+
+		TextWriter console = System.Console.Out;
+		StringWriter log = new StringWriter();
+		System.Console.SetOut(log);
+		try
+		{
+			GameWorld.Drag("Bedroom_Radio_2", new Vector2(Screen.width / 2f, Screen.height / 2f));
+			EngineLoop.Frames(30);
+		}
+		finally
+		{
+			System.Console.SetOut(console);
+		}
+
+		Assert.Single(Regex.Matches(log.ToString(), "Got_to_Store"));
 	}
 
 	[Fact]
