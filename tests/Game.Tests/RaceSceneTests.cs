@@ -38,8 +38,8 @@ public class RaceSceneTests
 		manager.mPopupRaceReadyGOPrefab.AddComponent<UIPlayTween>();
 		manager.mPopupRaceReadyGOPrefab.AddComponent<GameUIRaceReadyGO>().mNumberSprObj = GameWorld.Child<UISprite>(manager.mPopupRaceReadyGOPrefab, "Number");
 		manager.mPopupRacePausePrefab = GameWorld.Asset("pause");
-		GameWorld.UIButton(manager.mPopupRacePausePrefab, "Continue", new Vector3(-2f, 0f, 10f)).AddComponent<GameUISpriteIDButton>().buttonId = GameButtonId.Race_Pause_Continue;
-		GameWorld.UIButton(manager.mPopupRacePausePrefab, "Map", new Vector3(2f, 0f, 10f)).AddComponent<GameUISpriteIDButton>().buttonId = GameButtonId.Race_Pause_Map;
+		manager.mPopupRacePausePrefab.layer = (int)GameLayer.UI;
+		GameWorld.UIButton(manager.mPopupRacePausePrefab, "Continue", new Vector3(-2f, 0f, -1f)).AddComponent<GameUISpriteIDButton>().buttonId = GameButtonId.Race_Pause_Continue;
 
 		GameObject content = GameWorld.Child(prefab, "Content");
 		GameWorld.Child<RaceCurvedTool>(content, "Speedway").gameObject.tag = "Race_SpeedWay";
@@ -105,5 +105,26 @@ public class RaceSceneTests
 
 		Assert.Equal(GameSceneId.Map, controller.CurSceneId);
 		Assert.Equal(gifts + 3, GameData.SharedData.GiftCount);
+	}
+
+	[Fact]
+	public void PauseWhileTheRaceLoadsAndContinueStartsIt()
+	{
+		GameMainController controller = StartGame();
+		controller.mCurrSceneManager.EnterGameScene(GameSceneId.Race);
+		while (!(controller.mCurrSceneManager is GameRaceSceneManager))
+		{
+			EngineLoop.Step();
+		}
+		// the loading bar still runs, and the race waits for it before its start
+		EngineLoop.Frames(5);
+		Assert.False(controller.SceneSwitchTransitionFinished);
+
+		GameWorld.Tap(GameButtonId.Race_Pause, 60);
+		GameWorld.Tap("Continue", 60);
+		EngineLoop.Frames(300);
+
+		Assert.Equal(1f, Time.timeScale);
+		Assert.True(controller.SceneSwitchTransitionFinished);
 	}
 }
