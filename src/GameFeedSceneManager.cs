@@ -263,8 +263,10 @@ public class GameFeedSceneManager : GameStatusSceneManagerBase
             return;
         }
 
-        // A locked item never starts a drag. The depth is raised only for items that pass.
-        if (isButtonEnable(pItem) == false) {
+        // A locked item never starts a drag; its free-unlock or store flow starts once, on
+        // release, in OnItemPressed. The depth is raised only for items that pass.
+        if (pItem.GetComponent<GameFeedButtonData>().isLock) {
+            pItem.StopDraging();
             return;
         }
         base.OnItemDragDorpStart(pItem);

@@ -724,9 +724,10 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
         {
             return;
         }
-        // Locked items are sent to the unlock flow and never start a drag.
-        if (!isButtonEnable(pItem))
+        // Locked items never start a drag; the release sends them to the unlock flow once.
+        if (pItem.GetComponent<GameFeedButtonData>().isLock)
         {
+            pItem.StopDraging();
             return;
         }
         base.OnItemDragDorpStart(pItem);
