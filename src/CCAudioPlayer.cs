@@ -33,9 +33,11 @@ public class CCAudioPlayer : MonoBehaviour
 		{
 			return ;
 		}
-		if(lAudioSource.clip != null && lAudioSource.clip.name == lAudioName)
+		if(lAudioSource.clip != null && lAudioSource.clip.name == lAudioName && lAudioSource.isPlaying)
 		{
 			//音频是原来的音效
+			// Asked again while it still plays, as while dragging, it goes on in a loop; once it has
+			// ended it starts again below.
 			if(lAudioSource.loop == true)
 			{
 				//do nothing

@@ -26,6 +26,13 @@ public class SoundAndEffectTests
 
 		CCAudioPlayer.StopAudio(tBrush);
 		Assert.Null(tSource.clip);
+
+		// Played again once it has ended, as a toy's sound on its next use, it plays once more, not in a loop.
+		CCAudioPlayer.PlayAudio(tBrush, GameAudioType.Bathroom_BrushMove, false);
+		EngineLoop.Frames(60);
+		CCAudioPlayer.PlayAudio(tBrush, GameAudioType.Bathroom_BrushMove, false);
+		Assert.False(tSource.loop);
+		Assert.True(tSource.isPlaying);
 	}
 
 	[Fact]
