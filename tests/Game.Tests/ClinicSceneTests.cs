@@ -1,4 +1,3 @@
-using Billing;
 using RenreRia.GlobalCommon;
 using UnityEngine;
 using Xunit;
@@ -56,13 +55,7 @@ public class ClinicSceneTests
 		tool.AddComponent<GameClinicTipController>();
 		tool.AddComponent<T>();
 
-		EngineLoop.Frames(30);
-		GamePluginManager plugin = GamePluginManager.ShareManager;
-		string bundleId = plugin.StoreProductBundleIdentifier(GameStoreProductId.SceneLimitation_Clinic);
-		AppStore.AddProduct(bundleId, "0.99", "$");
-		AppStore.MarkPaidForTest(bundleId);
-		plugin.StartCoroutine(plugin.StoreKitPurchaseProduct(bundleId));
-		EngineLoop.Frames(3);
+		GameWorld.Buy(GameStoreProductId.SceneLimitation_Clinic);
 		return ui;
 	}
 

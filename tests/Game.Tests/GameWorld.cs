@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Billing;
 using UnityEngine;
 using Xunit;
 
@@ -36,6 +37,18 @@ public static class GameWorld
 		GameMainController.SharedController.mCurrSceneManager.EnterGameScene(pSceneId);
 		EngineLoop.Frames(150);
 		Assert.Equal(pSceneId, GameMainController.SharedController.CurSceneId);
+	}
+
+	/// <summary>Runs until the cover plays; the room pProductId is bought, paid by the store's test-only call.</summary>
+	public static void Buy(GameStoreProductId pProductId)
+	{
+		EngineLoop.Frames(30);
+		GamePluginManager tPlugin = GamePluginManager.ShareManager;
+		string tBundleId = tPlugin.StoreProductBundleIdentifier(pProductId);
+		AppStore.AddProduct(tBundleId, "0.99", "$");
+		AppStore.MarkPaidForTest(tBundleId);
+		tPlugin.StartCoroutine(tPlugin.StoreKitPurchaseProduct(tBundleId));
+		EngineLoop.Frames(3);
 	}
 
 	#endregion

@@ -1,5 +1,4 @@
 using System.Reflection;
-using Billing;
 using RenreRia.GlobalCommon;
 using UnityEngine;
 using Xunit;
@@ -25,18 +24,6 @@ public class RoomSceneTests
 		tool.AddComponent<GameFeedButtonData>().mConsumeID = pItemId;
 		bar.transform.localPosition = new Vector3(-400f, -250f, 0f);
 		return tool;
-	}
-
-	/// <summary>Runs until the cover plays; the room pProductId is bought, paid by the store's test-only call.</summary>
-	static void Buy(GameStoreProductId pProductId)
-	{
-		EngineLoop.Frames(30);
-		GamePluginManager tPlugin = GamePluginManager.ShareManager;
-		string tBundleId = tPlugin.StoreProductBundleIdentifier(pProductId);
-		AppStore.AddProduct(tBundleId, "0.99", "$");
-		AppStore.MarkPaidForTest(tBundleId);
-		tPlugin.StartCoroutine(tPlugin.StoreKitPurchaseProduct(tBundleId));
-		EngineLoop.Frames(3);
 	}
 
 	[Fact]
@@ -67,7 +54,7 @@ public class RoomSceneTests
 		tip.fingerObj = GameWorld.Child(ui, "Finger");
 		tip.targetTipObj = GameWorld.Child(ui, "Target");
 		ToolBar(ui, "Tools", GameItemId.Bathroom_Sponge).AddComponent<BathAnimationSpongeManager>();
-		Buy(GameStoreProductId.SceneLimitation_Bath);
+		GameWorld.Buy(GameStoreProductId.SceneLimitation_Bath);
 		GameWorld.Enter(GameSceneId.Bathroom);
 
 		// the kitty in the tub wears its body
@@ -108,7 +95,7 @@ public class RoomSceneTests
 		GameWorld.Child<GameClinicTipController>(ui, "Tip");
 		GameWorld.Child<UITexture>(GameWorld.Child(ui, "FingerTip"), "Finger");
 		ToolBar(ui, "UI - Obj - Toys", GameItemId.Park_Ball).AddComponent<GameUIChangeWidgetDepth>();
-		Buy(GameStoreProductId.SceneLimitation_Park);
+		GameWorld.Buy(GameStoreProductId.SceneLimitation_Park);
 		// the ball's stars fill the meter
 		GameData.SharedData.SetStatusCount(GameSceneId.Park, 100 - GameData.SharedData.getConsumeItemData(GameItemId.Park_Ball).Profit);
 		GameWorld.Enter(GameSceneId.Park);
