@@ -17,7 +17,7 @@ namespace RenreRia.EmbeddedAdvertising
 		/// <summary>
 		/// Builds the index from a parsed object; null when there is none.
 		/// </summary>
-		public static TallenorDanceButtonIndexData PhaseData(JSONObject pJson)
+		public static TallenorDanceButtonIndexData ParseData(JSONObject pJson)
 		{
 			if (pJson == null)
 			{

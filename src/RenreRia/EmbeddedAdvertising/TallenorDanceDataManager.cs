@@ -43,7 +43,7 @@ namespace RenreRia.EmbeddedAdvertising
 						}
 						else
 						{
-							indexData = TallenorDanceButtonIndexData.PhaseData(jo);
+							indexData = TallenorDanceButtonIndexData.ParseData(jo);
 							if (indexData == null)
 							{
 			            		Debug.LogWarning(this.GetType() + "->DownloadIndexData: index data parse failed.");
@@ -63,7 +63,7 @@ namespace RenreRia.EmbeddedAdvertising
 				}
 				else
 				{
-					indexData = TallenorDanceButtonIndexData.PhaseData(jo);
+					indexData = TallenorDanceButtonIndexData.ParseData(jo);
 					if (indexData == null)
 					{
 	            		Debug.LogWarning(this.GetType() + "->DownloadIndexData: index data parse failed.");
