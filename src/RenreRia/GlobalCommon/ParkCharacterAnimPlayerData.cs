@@ -18,18 +18,18 @@ namespace RenreRia.GlobalCommon
 
         public ParkCharacterAnimPlayerData()
         {
-            List<bool> pList = new List<bool>();
-            pList.Add(true);
-            pList.Add(false);
-            pList.Add(false);
-            pList.Add(true);
-            pList.Add(false);
-            pList.Add(true);
-            pList.Add(false);
-            pList.Add(true);
-            pList.Add(true);
-            pList.Add(false);
-            randList = pList;
+            List<bool> list = new List<bool>();
+            list.Add(true);
+            list.Add(false);
+            list.Add(false);
+            list.Add(true);
+            list.Add(false);
+            list.Add(true);
+            list.Add(false);
+            list.Add(true);
+            list.Add(true);
+            list.Add(false);
+            randList = list;
 
             // The first idle after a basic clip may switch pose.
             NeedSwitch = true;
@@ -222,8 +222,8 @@ namespace RenreRia.GlobalCommon
                     }
                     mStatus = CharacterPlayStatus.Special_Sit;
                     // SpecialAnimDatas_Sit must not be empty here.
-                    var num = Random.Range(0, SpecialAnimDatas_Sit.Count);
-                    return SpecialAnimDatas_Sit[num];
+                    var index = Random.Range(0, SpecialAnimDatas_Sit.Count);
+                    return SpecialAnimDatas_Sit[index];
 
                 case CharacterPlayStatus.Basic_StandToSit:
                     IsEnableSound = false;
