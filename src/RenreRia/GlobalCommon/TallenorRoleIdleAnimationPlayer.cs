@@ -349,12 +349,12 @@ namespace RenreRia.GlobalCommon
 			mAnimDataList.Clear();
 			mAnimDataList.AddRange(pAnimDatas.ToArray());
 			
-			foreach (TallenorRoleIdleAnimData pAnimData in pAnimDatas)
+			foreach (TallenorRoleIdleAnimData tAnimData in pAnimDatas)
 			{
-				mAnimDataList.Remove(pAnimData);	// delete context
+				mAnimDataList.Remove(tAnimData);	// delete context
 				
-				mCurrAnimData = pAnimData;					// refresh context
-				float delayTime = PlayAnimationDta(pAnimData);
+				mCurrAnimData = tAnimData;					// refresh context
+				float delayTime = PlayAnimationDta(tAnimData);
 				yield return new WaitForSeconds(delayTime);		// wait animation finished.
 			}
 			if (mAnimDataList.Count == 0 || mCurrAnimData.mWrapMode != WrapMode.Loop)
@@ -572,8 +572,8 @@ namespace RenreRia.GlobalCommon
 		/// </summary>
 		public IEnumerator InsertTouchAnimation(CharacterTapPart part = CharacterTapPart.Character_Non)
 		{
-			TallenorRoleIdleAnimData pData = mCurrAnimPlayerData.GetTouchData(part);
-			yield return StartCoroutine(InsertTargetAnimations(pData));
+			TallenorRoleIdleAnimData tData = mCurrAnimPlayerData.GetTouchData(part);
+			yield return StartCoroutine(InsertTargetAnimations(tData));
 		}
 		#endregion
 		
