@@ -63,12 +63,12 @@ namespace RenreRia.GlobalCommon
 		#region override functions
 		protected override void UpdateLook()
 		{
-			string pSpriteName = this .contentData.normalSprite;
+			string tSpriteName = this .contentData.normalSprite;
 			if (this .Pressed && !string.IsNullOrEmpty(this .contentData.secondSprite))
 			{
-				pSpriteName = this .contentData.secondSprite;
+				tSpriteName = this .contentData.secondSprite;
 			}
-			ShowSprite(this .target, pSpriteName);
+			ShowSprite(this .target, tSpriteName);
 		}
 		#endregion
 	}
