@@ -40,7 +40,7 @@ namespace RenreRia.GlobalCommon
 			{
 				pivotPos += roleTran.position;
 			}
-			pivotPos /= (float)rolePivotTranses.Length;
+			pivotPos /= rolePivotTranses.Length;
 			pivotPos.y = emittPosY;
 			transform.position = pivotPos;
 		}
