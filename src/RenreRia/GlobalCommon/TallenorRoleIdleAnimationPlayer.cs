@@ -535,7 +535,7 @@ namespace RenreRia.GlobalCommon
 		    Destroy(pGo);
 		}
 		
-		private IEnumerator PrintTransPosition(Transform pTrans)
+		private IEnumerator WaitUntilNoParticleSystem(Transform pTrans)
 		{
 			while (pTrans.GetComponentInChildren<ParticleSystem>() != null)
 			{
