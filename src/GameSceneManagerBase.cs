@@ -189,33 +189,33 @@ public abstract class GameSceneManagerBase : TallenorSceneManagerBase
 	protected virtual bool ProcessButtonClick(IGameUIButtonIdentifier pButton)
 	{
 		bool res = true;
-        Dictionary<string, string> pMap;		
+        Dictionary<string, string> clickEvent;		
 		GameButtonId buttonId = pButton.ButtonId;
 		switch (buttonId)
 		{
 			
 		case GameButtonId.Common_Music:
 			mMainController.MusicIsOn = !mMainController.MusicIsOn;
-			  string click1 = "Sound_Off";
+			  string clickName = "Sound_Off";
                 if (mMainController.MusicIsOn)
                 {
-                    click1 = "Sound_On";
+                    clickName = "Sound_On";
                 }
-                string scene2 = "Map";
+                string eventName = "Map";
                 switch (mGameMainController.CurSceneId)
                 {
                     case GameSceneId.Main:
-                        scene2 = "Cover_Page";
+                        eventName = "Cover_Page";
                         break;
                     case GameSceneId.Map:
-                        scene2 = "Map";
+                        eventName = "Map";
                         break;
                     default:
                         break;
                 }
-                  pMap = new Dictionary<string, string>();
-                pMap.Add("Clicks", click1);
-                TallenorAdRewardController.SharedController.ActivitiesNumberCount(scene2, pMap);
+                  clickEvent = new Dictionary<string, string>();
+                clickEvent.Add("Clicks", clickName);
+                TallenorAdRewardController.SharedController.ActivitiesNumberCount(eventName, clickEvent);
 
 			break;
 		default:
@@ -462,8 +462,7 @@ public abstract class GameSceneManagerBase : TallenorSceneManagerBase
         GameObject childObject = TallenorGlobalDefs.AddChild(pParent, null, pPrefab);
         mDynamicGenerateObjects.Add(childObject);
         
-        T retClass = childObject.GetComponent<T>();        
-        return retClass;
+        return childObject.GetComponent<T>();
     }
     
     protected void RemoveDynamicChildObject(GameObject pObject)
@@ -771,33 +770,33 @@ public abstract class GameSceneManagerBase : TallenorSceneManagerBase
 			{
 				mGameMainController.tipLabel = Localization.Get("txt_tip_ticket_race_notfull");
 			}
-			Dictionary<string, string> pRaceToFeedEvent = new Dictionary<string, string>();
-			pRaceToFeedEvent.Add("Clicks", "Popup_Opened");
-			TallenorAdRewardController.SharedController.ActivitiesNumberCount("Popup_RaceClick_to_Feeding", pRaceToFeedEvent);
+			Dictionary<string, string> raceToFeedEvent = new Dictionary<string, string>();
+			raceToFeedEvent.Add("Clicks", "Popup_Opened");
+			TallenorAdRewardController.SharedController.ActivitiesNumberCount("Popup_RaceClick_to_Feeding", raceToFeedEvent);
 			break;
 		case GameSceneId.Clinic:
 			mGameMainController.tipLabel = Localization.Get("txt_tip_goClinic");
-			Dictionary<string, string> pRaceEndToDoctorEvent = new Dictionary<string, string>();
-			pRaceEndToDoctorEvent.Add("Clicks", "Popup_Opened");
-			TallenorAdRewardController.SharedController.ActivitiesNumberCount("Popup_RaceEnd_to_Doctor", pRaceEndToDoctorEvent);
+			Dictionary<string, string> raceEndToDoctorEvent = new Dictionary<string, string>();
+			raceEndToDoctorEvent.Add("Clicks", "Popup_Opened");
+			TallenorAdRewardController.SharedController.ActivitiesNumberCount("Popup_RaceEnd_to_Doctor", raceEndToDoctorEvent);
 			break;
 		case GameSceneId.Bathroom:
 			mGameMainController.tipLabel = Localization.Get("txt_tip_goSpa");
-			Dictionary<string, string> pRaceEndToShowerEvent = new Dictionary<string, string>();
-			pRaceEndToShowerEvent.Add("Clicks", "Popup_Opened");
-			TallenorAdRewardController.SharedController.ActivitiesNumberCount("Popup_RaceEnd_to_Shower", pRaceEndToShowerEvent);
+			Dictionary<string, string> raceEndToShowerEvent = new Dictionary<string, string>();
+			raceEndToShowerEvent.Add("Clicks", "Popup_Opened");
+			TallenorAdRewardController.SharedController.ActivitiesNumberCount("Popup_RaceEnd_to_Shower", raceEndToShowerEvent);
 			break;
 		case GameSceneId.Bedroom:
 			mGameMainController.tipLabel = Localization.Get("txt_tip_goBedroom");
-			Dictionary<string, string> pRaceEndToBedRoomEvent = new Dictionary<string, string>();
-			pRaceEndToBedRoomEvent.Add("Clicks", "Popup_Opened");
-			TallenorAdRewardController.SharedController.ActivitiesNumberCount("Popup_RaceEnd_to_BedRoom", pRaceEndToBedRoomEvent);
+			Dictionary<string, string> raceEndToBedRoomEvent = new Dictionary<string, string>();
+			raceEndToBedRoomEvent.Add("Clicks", "Popup_Opened");
+			TallenorAdRewardController.SharedController.ActivitiesNumberCount("Popup_RaceEnd_to_BedRoom", raceEndToBedRoomEvent);
 			break;
 		case GameSceneId.Race:
 			mGameMainController.tipLabel = Localization.Get("txt_tip_goRace");
-			Dictionary<string, string> pFeedEndToRaceEvent = new Dictionary<string, string>();
-			pFeedEndToRaceEvent.Add("Clicks", "Popup_Opened");
-			TallenorAdRewardController.SharedController.ActivitiesNumberCount("Popup_FeedingEnd_to_Race", pFeedEndToRaceEvent);
+			Dictionary<string, string> feedEndToRaceEvent = new Dictionary<string, string>();
+			feedEndToRaceEvent.Add("Clicks", "Popup_Opened");
+			TallenorAdRewardController.SharedController.ActivitiesNumberCount("Popup_FeedingEnd_to_Race", feedEndToRaceEvent);
 			break;
 		case GameSceneId.Dress:
 			mGameMainController.tipLabel = Localization.Get("txt_novice_teach_tip01");
@@ -822,11 +821,11 @@ public abstract class GameSceneManagerBase : TallenorSceneManagerBase
 		{
 			yield return new WaitForEndOfFrame();
 		}
-        string mButtonName = "Close";
+        string buttonName = "Close";
         // check if need enter target scene
         if (mGameMainController.ShouldGoNewScene)
         {
-            mButtonName = "Go";
+            buttonName = "Go";
             mGameMainController.ShowOrHideAppShelf(false);
 			
 			// play enter next scene animation
@@ -836,29 +835,29 @@ public abstract class GameSceneManagerBase : TallenorSceneManagerBase
 		switch (pTargetSceneId)
 		{
 		case GameSceneId.Feed:
-			Dictionary<string, string> pRaceToFeedEvent = new Dictionary<string, string>();
-			pRaceToFeedEvent.Add("Clicks", mButtonName);
-			TallenorAdRewardController.SharedController.ActivitiesNumberCount("Popup_RaceClick_to_Feeding", pRaceToFeedEvent);
+			Dictionary<string, string> raceToFeedEvent = new Dictionary<string, string>();
+			raceToFeedEvent.Add("Clicks", buttonName);
+			TallenorAdRewardController.SharedController.ActivitiesNumberCount("Popup_RaceClick_to_Feeding", raceToFeedEvent);
     		break;
     	case GameSceneId.Clinic:
-			Dictionary<string, string> pRaceEndToDoctorEvent = new Dictionary<string, string>();
-			pRaceEndToDoctorEvent.Add("Clicks", mButtonName);
-			TallenorAdRewardController.SharedController.ActivitiesNumberCount("Popup_RaceEnd_to_Doctor", pRaceEndToDoctorEvent);
+			Dictionary<string, string> raceEndToDoctorEvent = new Dictionary<string, string>();
+			raceEndToDoctorEvent.Add("Clicks", buttonName);
+			TallenorAdRewardController.SharedController.ActivitiesNumberCount("Popup_RaceEnd_to_Doctor", raceEndToDoctorEvent);
     		break;
     	case GameSceneId.Bathroom:
-			Dictionary<string, string> pRaceEndToShowerEvent = new Dictionary<string, string>();
-			pRaceEndToShowerEvent.Add("Clicks", mButtonName);
-			TallenorAdRewardController.SharedController.ActivitiesNumberCount("Popup_RaceEnd_to_Shower", pRaceEndToShowerEvent);
+			Dictionary<string, string> raceEndToShowerEvent = new Dictionary<string, string>();
+			raceEndToShowerEvent.Add("Clicks", buttonName);
+			TallenorAdRewardController.SharedController.ActivitiesNumberCount("Popup_RaceEnd_to_Shower", raceEndToShowerEvent);
     		break;
     	case GameSceneId.Bedroom:
-			Dictionary<string, string> pRaceEndToBedRoomEvent = new Dictionary<string, string>();
-			pRaceEndToBedRoomEvent.Add("Clicks", mButtonName);
-			TallenorAdRewardController.SharedController.ActivitiesNumberCount("Popup_RaceEnd_to_BedRoom", pRaceEndToBedRoomEvent);
+			Dictionary<string, string> raceEndToBedRoomEvent = new Dictionary<string, string>();
+			raceEndToBedRoomEvent.Add("Clicks", buttonName);
+			TallenorAdRewardController.SharedController.ActivitiesNumberCount("Popup_RaceEnd_to_BedRoom", raceEndToBedRoomEvent);
     		break;
     	case GameSceneId.Race:
-			Dictionary<string, string> pFeedEndToRaceEvent = new Dictionary<string, string>();
-			pFeedEndToRaceEvent.Add("Clicks", mButtonName);
-			TallenorAdRewardController.SharedController.ActivitiesNumberCount("Popup_FeedingEnd_to_Race", pFeedEndToRaceEvent);
+			Dictionary<string, string> feedEndToRaceEvent = new Dictionary<string, string>();
+			feedEndToRaceEvent.Add("Clicks", buttonName);
+			TallenorAdRewardController.SharedController.ActivitiesNumberCount("Popup_FeedingEnd_to_Race", feedEndToRaceEvent);
     		break;
     	case GameSceneId.Dress:
 		default:
