@@ -46,17 +46,17 @@ public class GameUIEffectController : MonoBehaviour {
 	{
 		// Called by name from iTween's onupdate, so the name must match the strings used in
 		// PlayTargetEffect.
-		Vector3 mTargetPosition = targetObj.transform.localPosition;
-		mTargetPosition.x = pValue;
-		targetObj.transform.localPosition = mTargetPosition;
+		Vector3 targetPosition = targetObj.transform.localPosition;
+		targetPosition.x = pValue;
+		targetObj.transform.localPosition = targetPosition;
 	}
 	
 	//设置属性Y
 	void SetPosY(float pValue)
 	{
-		Vector3 mTargetPosition = targetObj.transform.localPosition;
-		mTargetPosition.y = pValue;
-		targetObj.transform.localPosition = mTargetPosition;
+		Vector3 targetPosition = targetObj.transform.localPosition;
+		targetPosition.y = pValue;
+		targetObj.transform.localPosition = targetPosition;
 	}
 	
 	/// <summary>
@@ -75,58 +75,58 @@ public class GameUIEffectController : MonoBehaviour {
 		// durationTime is split among the legs in proportion to their distance. For example, from
 		// 0, left -10, right 10 and to 0 gives 40 in total, so a 1 s duration becomes 0.25 s, 0.5
 		// s and 0.25 s.
-		float mTotalX = Mathf.Abs(fromX - leftLimitX) + Mathf.Abs(leftLimitX - rightLimitX) + Mathf.Abs(rightLimitX - toX);
-		if (mTotalX > 0)
+		float totalX = Mathf.Abs(fromX - leftLimitX) + Mathf.Abs(leftLimitX - rightLimitX) + Mathf.Abs(rightLimitX - toX);
+		if (totalX > 0)
 		{
-			float mDurationXTime1 = Mathf.Abs(fromX - leftLimitX) / mTotalX * durationTime;
+			float durationXTime1 = Mathf.Abs(fromX - leftLimitX) / totalX * durationTime;
 			//先到左边
 			iTween.ValueTo(gameObject,iTween.Hash("from", fromX, "to", leftLimitX
-			                                      , "time", mDurationXTime1 
+			                                      , "time", durationXTime1 
 			                                      ,"easetype", iTween.EaseType.easeOutQuad
 			                                      ,"onupdate","SetPosX"
 			                                      ,"onupdatetarget",gameObject));
 		
-			float mDurationXTime2 = Mathf.Abs(leftLimitX - rightLimitX) / mTotalX * durationTime;
+			float durationXTime2 = Mathf.Abs(leftLimitX - rightLimitX) / totalX * durationTime;
 			//再到右边
 			iTween.ValueTo(gameObject,iTween.Hash("from",leftLimitX,"to",rightLimitX
-			                                      ,"time", mDurationXTime2
-			                                      ,"delay", mDurationXTime1
+			                                      ,"time", durationXTime2
+			                                      ,"delay", durationXTime1
 			                                      ,"easetype", iTween.EaseType.easeInOutQuad
 			                                      ,"onupdate","SetPosX"
 			                                      ,"onupdatetarget",gameObject));
-			float mDurationXTime3 = Mathf.Abs(rightLimitX - toX) / mTotalX * durationTime;
+			float durationXTime3 = Mathf.Abs(rightLimitX - toX) / totalX * durationTime;
 			//再回到原点
 			iTween.ValueTo(gameObject,iTween.Hash("from",rightLimitX,"to",toX
-			                                      ,"time",mDurationXTime3
-			                                      ,"delay" , mDurationXTime1 + mDurationXTime2
+			                                      ,"time",durationXTime3
+			                                      ,"delay" , durationXTime1 + durationXTime2
 			                                      ,"easetype", iTween.EaseType.easeInQuad
 			                                      ,"onupdate","SetPosX"
 			                                      ,"onupdatetarget",gameObject));
 		}
 		
 		//y方向一样处理
-		float mTotalY = Mathf.Abs(fromY - upLimtY) + Mathf.Abs(upLimtY - downLimitY) + Mathf.Abs(toY - downLimitY);
-		if (mTotalY > 0)
+		float totalY = Mathf.Abs(fromY - upLimtY) + Mathf.Abs(upLimtY - downLimitY) + Mathf.Abs(toY - downLimitY);
+		if (totalY > 0)
 		{
 			// The Y legs share the same durationTime and run at the same time as the X legs.
-			float mDurationYTime1 = Mathf.Abs(fromY - upLimtY) / mTotalY * durationTime;
+			float durationYTime1 = Mathf.Abs(fromY - upLimtY) / totalY * durationTime;
 			iTween.ValueTo(gameObject,iTween.Hash("from",fromY,"to",upLimtY
-			                                      ,"time",mDurationYTime1
+			                                      ,"time",durationYTime1
 			                                      ,"easetype", iTween.EaseType.easeOutQuad
 			                                      ,"onupdate","SetPosY"
 			                                      ,"onupdatetarget",gameObject));
 		
-			float mDurationYTime2 = Mathf.Abs(upLimtY - downLimitY) / mTotalY * durationTime;
+			float durationYTime2 = Mathf.Abs(upLimtY - downLimitY) / totalY * durationTime;
 			iTween.ValueTo(gameObject,iTween.Hash("from",upLimtY,"to",downLimitY
-			                                      ,"time", mDurationYTime2
-			                                      ,"delay", mDurationYTime1
+			                                      ,"time", durationYTime2
+			                                      ,"delay", durationYTime1
 			                                      ,"easetype", iTween.EaseType.easeInOutQuad
 			                                      ,"onupdate","SetPosY"
 			                                      ,"onupdatetarget",gameObject));
-			float mDurationYTime3 = Mathf.Abs(toY - downLimitY) / mTotalY * durationTime;
+			float durationYTime3 = Mathf.Abs(toY - downLimitY) / totalY * durationTime;
 			iTween.ValueTo(gameObject,iTween.Hash("from",downLimitY,"to",toY
-			                                      ,"time", mDurationYTime3
-			                                      ,"delay" , mDurationYTime1 + mDurationYTime2
+			                                      ,"time", durationYTime3
+			                                      ,"delay" , durationYTime1 + durationYTime2
 			                                      ,"easetype" , iTween.EaseType.easeInQuad
 			                                      ,"onupdate","SetPosY"
 			                                      ,"onupdatetarget",gameObject));
