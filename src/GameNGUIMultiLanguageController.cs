@@ -41,15 +41,15 @@ public class GameNGUIMultiLanguageController : MonoBehaviour
     /// </summary>
     private void SetTargetLangeuageRes()
     {
-        GameLanguage pGameLanguage = GamePluginManager.ShareManager.Language;
+        GameLanguage language = GamePluginManager.ShareManager.Language;
         // For a language with no entry the texture set in the editor stays.
-        if (!selfResData.ContainsKey(pGameLanguage))
+        if (!selfResData.ContainsKey(language))
         {
             return;
         }
-        string pTargetResName = selfResData[pGameLanguage];
+        string targetResName = selfResData[language];
         // Each name is loaded from Resources as a Texture2D.
-        selfUITexture.mainTexture = Resources.Load(pTargetResName, typeof(Texture2D)) as Texture;
+        selfUITexture.mainTexture = Resources.Load(targetResName, typeof(Texture2D)) as Texture;
         selfUITexture.MakePixelPerfect();
 		transform.localScale = selfRecordScale;
     }

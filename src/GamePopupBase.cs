@@ -57,12 +57,12 @@ public class GamePopupBase : MonoBehaviour
 
 		PopupIsProcessing = true;
 
-		GameMainController pMainController = GameMainController.SharedController;
+		GameMainController mainController = GameMainController.SharedController;
 
-		pMainController.ShowScreenMask(true);
+		mainController.ShowScreenMask(true);
 
 		// 1. add child
-		mPopupObject = TallenorGlobalDefs.AddChild(pMainController.ScreenRootTrans.gameObject, mPopupObjectPrefabs);
+		mPopupObject = TallenorGlobalDefs.AddChild(mainController.ScreenRootTrans.gameObject, mPopupObjectPrefabs);
 
 		// 2. register button events
 		GameUISpriteIDButton[] buttons = mPopupObject.GetComponentsInChildren<GameUISpriteIDButton>();
@@ -112,7 +112,7 @@ public class GamePopupBase : MonoBehaviour
 			button.onWidgetPressed -= OnPopupButtonPressed;
 		}
 
-		pMainController.ShowScreenMask(false);
+		mainController.ShowScreenMask(false);
 
 		PopupEnd(mPopupObject);
 

@@ -23,8 +23,8 @@ public class GameStrengthStarEffect : MonoBehaviour {
     /// later, so it lives about 0.8 s.
     /// </summary>
     IEnumerator MoveUp() {
-        Vector3 pTargetPosition = pLabel.transform.localPosition + new Vector3(0, 50, 0);
-        iTween.MoveTo(pLabel, iTween.Hash("position", pTargetPosition, "time", animDuration, "islocal", true));
+        Vector3 targetPosition = pLabel.transform.localPosition + new Vector3(0, 50, 0);
+        iTween.MoveTo(pLabel, iTween.Hash("position", targetPosition, "time", animDuration, "islocal", true));
        
         yield return new WaitForSeconds(0.3f);
         

@@ -48,28 +48,28 @@ public class GameTipController : MonoBehaviour
             yield break;
         }
         mIsNeedStopTipEffect = false;
-        int pFlashNum = 0;
+        int flashNum = 0;
         arrowTip.SetActive(true);
 
         if (targetTipObj != null)
         {
-            while (!mIsNeedStopTipEffect && pFlashNum < 3)
+            while (!mIsNeedStopTipEffect && flashNum < 3)
             {
                 targetTipObj.SetActive(true);
                 yield return new WaitForSeconds(0.25f);
                 targetTipObj.SetActive(false);
                 yield return new WaitForSeconds(0.25f);
-                pFlashNum++;
+                flashNum++;
             }
             targetTipObj.SetActive(false);
         }
         else
         {
-            while (!mIsNeedStopTipEffect && pFlashNum < 5)
+            while (!mIsNeedStopTipEffect && flashNum < 5)
             {
                 arrowTip.SetActive(true);
                 yield return new WaitForSeconds(0.3f);
-                pFlashNum++;
+                flashNum++;
             }
 
         }
@@ -107,24 +107,24 @@ public class GameTipController : MonoBehaviour
         fingerObj.SetActive(true);
         while (i>0)
         {
-            float pDuration = 0.8f;
+            float duration = 0.8f;
             // Each pass restarts from just left of and below the start point.
             fingerObj.transform.position = pStartPos - new Vector3(0.2f, 0.05f, 0);
             if (GameMainController.SharedController.CurSceneId == GameSceneId.Feed)
             {
-                iTween.MoveTo(fingerObj, iTween.Hash("position", mEndPos, "islocal", false, "time", pDuration, "easetype", iTween.EaseType.linear));
+                iTween.MoveTo(fingerObj, iTween.Hash("position", mEndPos, "islocal", false, "time", duration, "easetype", iTween.EaseType.linear));
             }
             else
             {
                 // In other scenes the time grows with distance at 1.6 units per second: a 3.2 unit
                 // gap takes 2s.
                 var distance = targetTipObj.transform.position - pStartPos;
-                pDuration = distance.magnitude/1.6f;
-                iTween.MoveTo(fingerObj, iTween.Hash("position", targetTipObj.transform.position, "islocal", false, "time", pDuration, "easetype", iTween.EaseType.linear));
+                duration = distance.magnitude/1.6f;
+                iTween.MoveTo(fingerObj, iTween.Hash("position", targetTipObj.transform.position, "islocal", false, "time", duration, "easetype", iTween.EaseType.linear));
             }
 
             // Waits for the move plus a 0.5s pause before the next pass.
-            yield return new WaitForSeconds(pDuration + 0.5f);
+            yield return new WaitForSeconds(duration + 0.5f);
             i--;
         }
 

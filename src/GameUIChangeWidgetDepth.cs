@@ -32,17 +32,17 @@ public class GameUIChangeWidgetDepth : MonoBehaviour
     public void ChangeUIDepth(bool pIsChangeOrResume)
     {
         // targetUIDepths and resumeUIDepths need at least as many entries as targetUIWidgets.
-        int pLength = targetUIWidgets.Length;
+        int length = targetUIWidgets.Length;
         if (pIsChangeOrResume)
         {
-            for (int i = 0; i < pLength;i++ )
+            for (int i = 0; i < length;i++ )
             {
                 targetUIWidgets[i].depth = targetUIDepths[i];
             }
         }
         else
         {
-            for (int i = 0; i < pLength; i++)
+            for (int i = 0; i < length; i++)
             {
                 targetUIWidgets[i].depth = resumeUIDepths[i];
             }

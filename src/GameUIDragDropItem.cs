@@ -126,10 +126,10 @@ public class GameUIDragDropItem : UIDragDropItem
 
             if (isNeedOffSetPos)
             {
-                Vector3 pScreenPos = new Vector3(UICamera.currentTouch.pos.x, UICamera.currentTouch.pos.y, 0.0f);
+                Vector3 screenPos = new Vector3(UICamera.currentTouch.pos.x, UICamera.currentTouch.pos.y, 0.0f);
                 // Puts the item under the touch point, then moves it by offSetLocalPos in its own
                 // local space.
-                mTrans.position = mUICamera.ScreenToWorldPoint(pScreenPos);
+                mTrans.position = mUICamera.ScreenToWorldPoint(screenPos);
                 mTrans.position = mTrans.TransformPoint(offSetLocalPos);
             }
         }
