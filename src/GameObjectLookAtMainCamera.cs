@@ -27,10 +27,10 @@ public class GameObjectLookAtMainCamera : MonoBehaviour
         this.transform.Translate(Vector3.up * this.mMoveSpeed * Time.deltaTime);
         Vector3 targetDir = mCameraTrans.position - this.transform.position;
 
-        float lookSqrtMagnitude = targetDir.sqrMagnitude;
+        float lookSqrMagnitude = targetDir.sqrMagnitude;
         // Rotation is skipped within 0.1 units, because LookRotation of a near-zero vector has no
         // direction.
-        if (lookSqrtMagnitude > 0.01f)
+        if (lookSqrMagnitude > 0.01f)
         {
             Quaternion lookRotation = Quaternion.LookRotation(targetDir);
             // The clamp makes a long frame snap fully to the target instead of overshooting.
