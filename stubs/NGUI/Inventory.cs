@@ -1,4 +1,5 @@
-// Stand-in for the NGUI plug-in: the inventory example classes the game's copies in Mochi.cs build on
+// Stand-in for the NGUI plug-in: the inventory example classes that the game's copies of the examples (EquipItems,
+// EquipRandomItem, UIEquipmentSlot, UIStorageSlot, InvAttachmentPoint) build on
 // (InvBaseItem, InvGameItem, InvDatabase, InvEquipment, UIItemSlot, UIItemStorage).
 using System.Collections.Generic;
 using UnityEngine;
