@@ -6,7 +6,7 @@ public class CCAniData {
 	/// <summary>
 	/// A sound type of 0 is the default value of the enum.
 	/// </summary>
-	public CCAniData(string pAniName, GameAudioType pSoundType = 0)
+	public CCAniData(string pAniName, GameAudioType pSoundType = GameAudioType.None)
     {
         mAniName = pAniName;
         mSoundType = pSoundType;

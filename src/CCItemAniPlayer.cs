@@ -53,7 +53,7 @@ public class CCItemAniPlayer : MonoBehaviour
     public IEnumerator PlayItenmAnimaton()
     {
         float waitLength = 0.0f;
-        GameObject pCharacter = GameMainController.SharedController.SceneCharacterTrans.gameObject;
+        GameObject character = GameMainController.SharedController.SceneCharacterTrans.gameObject;
         foreach (var itemAniData in mItemList)
         {
             itemAniData.PlayAnimation();
