@@ -40,7 +40,6 @@ public class CCTool : MonoBehaviour
     /// </summary>
     public static Vector3 GetUIToScreenPos(Vector3 position)
     {
-        Vector3 screenPosition = GameMainController.SharedController.SceneUICamera.WorldToScreenPoint(position);
-        return screenPosition;
+        return GameMainController.SharedController.SceneUICamera.WorldToScreenPoint(position);
     }
 }
