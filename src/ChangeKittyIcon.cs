@@ -6,9 +6,9 @@ public class ChangeKittyIcon : MonoBehaviour {
 	// Use this for initialization
 
 	void Start () {
-        var pUISprite = GetComponent<UISprite>();
+        var uiSprite = GetComponent<UISprite>();
         // The selected index goes through KittysOrder before it picks the button sprite name.
-        pUISprite.spriteName = GameData.SharedData.SelectKittyButtonNames[GameData.SharedData.KittysOrder[GameData.SharedData.CurSelectKittyIndex]];
+        uiSprite.spriteName = GameData.SharedData.SelectKittyButtonNames[GameData.SharedData.KittysOrder[GameData.SharedData.CurSelectKittyIndex]];
 	}
 
     void Update()

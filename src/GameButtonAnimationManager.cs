@@ -102,16 +102,16 @@ public class GameButtonAnimationManager : MonoBehaviour
         if (mItemGameObject == null)
             return;
 
-        Collider pCollider = mItemGameObject.GetComponent<Collider>();
-        if (pCollider == null)
+        Collider itemCollider = mItemGameObject.GetComponent<Collider>();
+        if (itemCollider == null)
             return;
 
-        Ray pRay = Camera.main.ScreenPointToRay(Input.mousePosition);
-        RaycastHit pHit;
+        Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+        RaycastHit hit;
 
         // The ray is tested only against the item's own collider, up to 1000 units, so other
         // colliders cannot block it.
-        if (pCollider.Raycast(pRay, out pHit, 1000))
+        if (itemCollider.Raycast(ray, out hit, 1000))
         {
             PlayTouchAnimation();
         }

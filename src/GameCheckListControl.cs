@@ -67,11 +67,11 @@ public class GameCheckListControl : MonoBehaviour
     }
 
 
-    public void ActiveCureStepFinishedObj(GameUIDragDropItem pType)
+    public void ActiveCureStepFinishedObj(GameUIDragDropItem pItem)
     {
-        if (mListDict.ContainsKey(pType.mItemId))
+        if (mListDict.ContainsKey(pItem.mItemId))
         {
-            mListDict[pType.mItemId].SetActive(true);
+            mListDict[pItem.mItemId].SetActive(true);
             UpdateProcess();
         }
     }

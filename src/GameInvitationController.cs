@@ -8,7 +8,7 @@ public class GameInvitationController : GamePopupBase
     private UILabel mRemainingTimeLabel;
     private GameObject mInvitationParentObj;
     private bool mIsShouldShowRemainingTime;
-    private float mTimeDuration;
+    private float mNextRefreshTime;
     private string mInvitationPrefabResName = "InvatationPrefab";
     /// <summary>
     /// Static, so the shown state is shared by every instance and kept across scene loads.
@@ -34,14 +34,14 @@ public class GameInvitationController : GamePopupBase
     public void InitInvitationData()
     {
         mData = GameData.SharedData;
-        GameObject pObj = Resources.Load(mInvitationPrefabResName, typeof(GameObject)) as GameObject;
-        if (pObj == null)
+        GameObject invitationPrefab = Resources.Load(mInvitationPrefabResName, typeof(GameObject)) as GameObject;
+        if (invitationPrefab == null)
         {
             Debug.LogWarning("GameInvitationController -> invitation prefab is null !!!");
             return;
         }
 
-        mInvitationParentObj = Instantiate(pObj, Vector3.zero, Quaternion.identity) as GameObject;
+        mInvitationParentObj = Instantiate(invitationPrefab, Vector3.zero, Quaternion.identity) as GameObject;
         mRemainingTimeLabel = GameObject.Find("Label_Invitation_Time").GetComponent<UILabel>();
         mInvitationParentObj.transform.parent = GameObject.Find("Panel - Sprite Buttons").transform;
         mInvitationParentObj.transform.localPosition = Vector3.zero;
@@ -70,22 +70,22 @@ public class GameInvitationController : GamePopupBase
         }
         mIsShouldShowRemainingTime = true;
 
-        // mTimeDuration holds the next refresh time, one second ahead of the last one.
-        if (mIsShouldShowRemainingTime && mTimeDuration < Time.time)
+        // The next refresh comes one second after the last one.
+        if (mIsShouldShowRemainingTime && mNextRefreshTime < Time.time)
         {
             SetRemaingDateTimeData();
-            mTimeDuration = Time.time + 1.0f;
+            mNextRefreshTime = Time.time + 1.0f;
         }
     }
 
     private void SetRemaingDateTimeData()
     {
         // Time left until local midnight: at 21:15:30 the label shows 02:44:30.
-        DateTime pTomorrow = DateTime.Today.AddDays(1);
-        TimeSpan pDateValue = pTomorrow - DateTime.Now;
+        DateTime tomorrow = DateTime.Today.AddDays(1);
+        TimeSpan remainingTime = tomorrow - DateTime.Now;
 
-        mRemainingTimeLabel.text = string.Format("{0:D2}:{1:D2}:{2:D2}", pDateValue.Hours, pDateValue.Minutes,
-            pDateValue.Seconds);
+        mRemainingTimeLabel.text = string.Format("{0:D2}:{1:D2}:{2:D2}", remainingTime.Hours, remainingTime.Minutes,
+            remainingTime.Seconds);
     }
 
     private void StopRemaingTime()
