@@ -82,11 +82,11 @@ public class GameData
 		set
 		{
 			mSessionNumber = value;
-			savemSessionNumber();
+			saveSessionNumber();
 		}
 	}
 
-	void savemSessionNumber()
+	void saveSessionNumber()
 	{
 		PlayerPrefs.SetInt( mSessionNumberKey, mSessionNumber );
 		SaveRecord();
@@ -175,15 +175,15 @@ public class GameData
 	{
 		if (count > 0) {
 			for (int i=0; i < count; ++i) {
-				Dictionary<string, string> mDictionary = new Dictionary<string, string> ();
-				mDictionary.Add ("Earned", "Earned");
-				TallenorAdRewardController.SharedController.ActivitiesNumberCount ("Gift_Earned", mDictionary);
+				Dictionary<string, string> parameters = new Dictionary<string, string> ();
+				parameters.Add ("Earned", "Earned");
+				TallenorAdRewardController.SharedController.ActivitiesNumberCount ("Gift_Earned", parameters);
 			}
 		} else {
 			for (int i=0; i<Mathf.Abs(count);++i) {
-				Dictionary<string, string> mDictionary = new Dictionary<string, string> ();
-				mDictionary.Add ("Click", "Click");
-				TallenorAdRewardController.SharedController.ActivitiesNumberCount( "Gift_Used", mDictionary );
+				Dictionary<string, string> parameters = new Dictionary<string, string> ();
+				parameters.Add ("Click", "Click");
+				TallenorAdRewardController.SharedController.ActivitiesNumberCount( "Gift_Used", parameters );
 			}
 		}
 		mGiftCount = GiftCount + count;
@@ -983,7 +983,7 @@ public class GameData
 	{
 		get
 		{
-			// None means not loaded yet. The saved value is read once, with A as the default when
+			// None means not loaded yet. The saved value is read once, with Face1 as the default when
 			// no record exists.
 			if (mFaceType == GameSelectFaceType.None)
 			{
