@@ -1117,54 +1117,54 @@ public class GameData
 		GameData data = SharedData;
 		mFeedAniData = new Dictionary<GameItemId, CCButtonAniData>();
 		
-		CCButtonAniData abc = new CCButtonAniData();
-		abc.mAnimation_Charactor = data.CharaterAni_Feed_Catfood;
-		abc.mAnimation_Container = new CCAniData("catfood_container", GameAudioType.Feed_Pour_Carfood);
-		abc.mAnimation_Prepare = new CCAniData("catfood_prepare", GameAudioType.Character_Feed_Expect);
-		abc.mAnimation = new CCAniData("catfood", GameAudioType.None);
-		abc.ContainerName = "feed@catfood_container_prefabs";
-		abc.GameObjectName = "feed@catfood";
+		CCButtonAniData aniData = new CCButtonAniData();
+		aniData.mAnimation_Charactor = data.CharaterAni_Feed_Catfood;
+		aniData.mAnimation_Container = new CCAniData("catfood_container", GameAudioType.Feed_Pour_Carfood);
+		aniData.mAnimation_Prepare = new CCAniData("catfood_prepare", GameAudioType.Character_Feed_Expect);
+		aniData.mAnimation = new CCAniData("catfood", GameAudioType.None);
+		aniData.ContainerName = "feed@catfood_container_prefabs";
+		aniData.GameObjectName = "feed@catfood";
 		// Item ids and asset names differ here (Feed_DogFood with catfood, Feed_Beef with chicken,
 		// Feed_Egg with fash). The pairing is what the feed scene looks up, so change both sides
 		// together.
-		mFeedAniData.Add(GameItemId.Feed_DogFood, abc);
+		mFeedAniData.Add(GameItemId.Feed_DogFood, aniData);
 		
-		abc = new CCButtonAniData();
-		abc.mAnimation_Charactor = data.CharaterAni_Feed_Chicken;
-		abc.mAnimation_Container = new CCAniData("chicken_container", GameAudioType.Feed_Pour_Chicken);
-		abc.mAnimation_Prepare = new CCAniData("chicken_prepare", GameAudioType.Character_Feed_Expect);
-		abc.mAnimation = new CCAniData("chicken", GameAudioType.None);
-		abc.ContainerName = "feed@chicken_container";
-		abc.GameObjectName = "feed@chicken";
-		mFeedAniData.Add(GameItemId.Feed_Beef, abc);
+		aniData = new CCButtonAniData();
+		aniData.mAnimation_Charactor = data.CharaterAni_Feed_Chicken;
+		aniData.mAnimation_Container = new CCAniData("chicken_container", GameAudioType.Feed_Pour_Chicken);
+		aniData.mAnimation_Prepare = new CCAniData("chicken_prepare", GameAudioType.Character_Feed_Expect);
+		aniData.mAnimation = new CCAniData("chicken", GameAudioType.None);
+		aniData.ContainerName = "feed@chicken_container";
+		aniData.GameObjectName = "feed@chicken";
+		mFeedAniData.Add(GameItemId.Feed_Beef, aniData);
 		
-		abc = new CCButtonAniData();
-		abc.mAnimation_Charactor = data.CharaterAni_Feed_Fish;
-		abc.mAnimation_Container = new CCAniData("fash_container", GameAudioType.Feed_Pour_Fish);
-		abc.mAnimation_Prepare = new CCAniData("fash_prepare", GameAudioType.Character_Feed_Expect);
-		abc.mAnimation = new CCAniData("fash", GameAudioType.None);
-		abc.ContainerName = "feed@fash_container";
-		abc.GameObjectName = "feed@fash";
-		mFeedAniData.Add(GameItemId.Feed_Egg, abc);
+		aniData = new CCButtonAniData();
+		aniData.mAnimation_Charactor = data.CharaterAni_Feed_Fish;
+		aniData.mAnimation_Container = new CCAniData("fash_container", GameAudioType.Feed_Pour_Fish);
+		aniData.mAnimation_Prepare = new CCAniData("fash_prepare", GameAudioType.Character_Feed_Expect);
+		aniData.mAnimation = new CCAniData("fash", GameAudioType.None);
+		aniData.ContainerName = "feed@fash_container";
+		aniData.GameObjectName = "feed@fash";
+		mFeedAniData.Add(GameItemId.Feed_Egg, aniData);
 		
-		abc = new CCButtonAniData();
-		abc.mAnimation_Charactor = data.CharaterAni_Feed_Milk;
-		abc.mAnimation_Container = new CCAniData("milk_container", GameAudioType.Feed_Pour_Milk);
-		abc.mAnimation_Prepare = new CCAniData("milk_prepare", GameAudioType.Character_Feed_Expect);
-		abc.mAnimation = new CCAniData("milk", GameAudioType.None);
-		abc.ContainerName = "feed@milk_container";
-		abc.GameObjectName = "feed@milk";
-		mFeedAniData.Add(GameItemId.Feed_Milk, abc);
+		aniData = new CCButtonAniData();
+		aniData.mAnimation_Charactor = data.CharaterAni_Feed_Milk;
+		aniData.mAnimation_Container = new CCAniData("milk_container", GameAudioType.Feed_Pour_Milk);
+		aniData.mAnimation_Prepare = new CCAniData("milk_prepare", GameAudioType.Character_Feed_Expect);
+		aniData.mAnimation = new CCAniData("milk", GameAudioType.None);
+		aniData.ContainerName = "feed@milk_container";
+		aniData.GameObjectName = "feed@milk";
+		mFeedAniData.Add(GameItemId.Feed_Milk, aniData);
 		
-		abc = new CCButtonAniData();
-		abc.mAnimation_Charactor = data.CharaterAni_Feed_Sausage;
-		abc.mAnimation_Container = new CCAniData("sausage_container", GameAudioType.Feed_Pour_Sausage);
-		abc.mAnimation_Prepare = new CCAniData("sausage_prepare", GameAudioType.Character_Feed_Expect);
-		abc.mAnimation = new CCAniData("sausage", GameAudioType.None);
-		abc.ContainerName = "feed@sausage_container";
-		abc.GameObjectName = "feed@sausage";
+		aniData = new CCButtonAniData();
+		aniData.mAnimation_Charactor = data.CharaterAni_Feed_Sausage;
+		aniData.mAnimation_Container = new CCAniData("sausage_container", GameAudioType.Feed_Pour_Sausage);
+		aniData.mAnimation_Prepare = new CCAniData("sausage_prepare", GameAudioType.Character_Feed_Expect);
+		aniData.mAnimation = new CCAniData("sausage", GameAudioType.None);
+		aniData.ContainerName = "feed@sausage_container";
+		aniData.GameObjectName = "feed@sausage";
 
-		mFeedAniData.Add(GameItemId.Feed_Sausage, abc);
+		mFeedAniData.Add(GameItemId.Feed_Sausage, aniData);
 	}
 
 	public CCBedroomAniData GetBedroomButtonAniData(GameItemId pID)
@@ -1180,86 +1180,86 @@ public class GameData
 	{
 		mBedRoomAniData = new Dictionary<GameItemId, CCBedroomAniData>();
 
-		CCBedroomAniData abc = new CCBedroomAniData();
-		abc.mAnimation_Appear = new CCAniData("appear", GameAudioType.None);
-		abc.mAnimation_Disappear = new CCAniData("disappear", GameAudioType.None);
-		abc.mAnimation_Touch = new CCAniData("touch", GameAudioType.Button_Normal);
-		abc.mAnimation_Play = new CCAniData("play", GameAudioType.None);
+		CCBedroomAniData aniData = new CCBedroomAniData();
+		aniData.mAnimation_Appear = new CCAniData("appear", GameAudioType.None);
+		aniData.mAnimation_Disappear = new CCAniData("disappear", GameAudioType.None);
+		aniData.mAnimation_Touch = new CCAniData("touch", GameAudioType.Button_Normal);
+		aniData.mAnimation_Play = new CCAniData("play", GameAudioType.None);
 
-		abc.GameObjectName = "bedroom@recorder_001_prefabe";
-		mBedRoomAniData.Add(GameItemId.Bedroom_Radio, abc);
+		aniData.GameObjectName = "bedroom@recorder_001_prefabe";
+		mBedRoomAniData.Add(GameItemId.Bedroom_Radio, aniData);
 
-		abc = new CCBedroomAniData();
-		abc.mAnimation_Appear = new CCAniData("appear", GameAudioType.None);
-		abc.mAnimation_Disappear = new CCAniData("disappear", GameAudioType.None);
-		abc.mAnimation_Touch = new CCAniData("touch", GameAudioType.Button_Normal);
-		abc.mAnimation_Play = new CCAniData("play", GameAudioType.None);
+		aniData = new CCBedroomAniData();
+		aniData.mAnimation_Appear = new CCAniData("appear", GameAudioType.None);
+		aniData.mAnimation_Disappear = new CCAniData("disappear", GameAudioType.None);
+		aniData.mAnimation_Touch = new CCAniData("touch", GameAudioType.Button_Normal);
+		aniData.mAnimation_Play = new CCAniData("play", GameAudioType.None);
 		
-		abc.GameObjectName = "bedroom@recorder_002_prefabe";
-		mBedRoomAniData.Add(GameItemId.Bedroom_Radio_2, abc);
+		aniData.GameObjectName = "bedroom@recorder_002_prefabe";
+		mBedRoomAniData.Add(GameItemId.Bedroom_Radio_2, aniData);
 		
-		abc = new CCBedroomAniData();
-		abc.mAnimation_Appear = new CCAniData("appear", GameAudioType.Bedroom_Item_Down);
-		abc.mAnimation_Disappear = new CCAniData("disappear", GameAudioType.None);
-		abc.mAnimation_GetUp = new CCAniData("getup", GameAudioType.None);
+		aniData = new CCBedroomAniData();
+		aniData.mAnimation_Appear = new CCAniData("appear", GameAudioType.Bedroom_Item_Down);
+		aniData.mAnimation_Disappear = new CCAniData("disappear", GameAudioType.None);
+		aniData.mAnimation_GetUp = new CCAniData("getup", GameAudioType.None);
 
 		// The list reuses the appear clip object, so it is the same instance as mAnimation_Appear.
-		abc.mAnimationList = new List<CCAniData>() {
-			abc.mAnimation_Appear,
+		aniData.mAnimationList = new List<CCAniData>() {
+			aniData.mAnimation_Appear,
 			new CCAniData("toSleep", GameAudioType.None),
 			new CCAniData("sleep", GameAudioType.None)
 		};
 
-		abc.GameObjectName = "bedroom@nipple_001";
-		mBedRoomAniData.Add(GameItemId.Bedroom_Nipple, abc);
+		aniData.GameObjectName = "bedroom@nipple_001";
+		mBedRoomAniData.Add(GameItemId.Bedroom_Nipple, aniData);
 		
 		//MARK:bedroom@clock_001
-		abc = new CCBedroomAniData();
-		abc.mAnimation_Appear = new CCAniData("appear", GameAudioType.Bedroom_Item_Down);
-		abc.mAnimation_Disappear = new CCAniData("disappear", GameAudioType.None);
-		abc.mAnimation_Touch = new CCAniData("touch", GameAudioType.Button_Normal);
-		abc.mAnimation_Play = new CCAniData("play", GameAudioType.Bedroom_Clock_Sound);
+		aniData = new CCBedroomAniData();
+		aniData.mAnimation_Appear = new CCAniData("appear", GameAudioType.Bedroom_Item_Down);
+		aniData.mAnimation_Disappear = new CCAniData("disappear", GameAudioType.None);
+		aniData.mAnimation_Touch = new CCAniData("touch", GameAudioType.Button_Normal);
+		aniData.mAnimation_Play = new CCAniData("play", GameAudioType.Bedroom_Clock_Sound);
 
-		abc.GameObjectName = "bedroom@clock_001_prefab";
-		mBedRoomAniData.Add(GameItemId.Bedroom_Clock, abc);
+		aniData.GameObjectName = "bedroom@clock_001_prefab";
+		mBedRoomAniData.Add(GameItemId.Bedroom_Clock, aniData);
 		
 		//MARK:bedroom@toy_001
-		abc = new CCBedroomAniData();
-		abc.mAnimation_Appear = new CCAniData("appear", GameAudioType.Bedroom_Item_Down);
-		abc.mAnimation_Disappear = new CCAniData("disappear", GameAudioType.None);
-		abc.mAnimation_Touch = new CCAniData("touch", GameAudioType.Button_Normal);
-		abc.mAnimation_Play = new CCAniData("play", GameAudioType.None);
+		aniData = new CCBedroomAniData();
+		aniData.mAnimation_Appear = new CCAniData("appear", GameAudioType.Bedroom_Item_Down);
+		aniData.mAnimation_Disappear = new CCAniData("disappear", GameAudioType.None);
+		aniData.mAnimation_Touch = new CCAniData("touch", GameAudioType.Button_Normal);
+		aniData.mAnimation_Play = new CCAniData("play", GameAudioType.None);
 
-		abc.GameObjectName = "bedroom@toy_001_prefabs";
-		mBedRoomAniData.Add(GameItemId.Bedroom_Cubs, abc);
+		aniData.GameObjectName = "bedroom@toy_001_prefabs";
+		mBedRoomAniData.Add(GameItemId.Bedroom_Cubs, aniData);
 		
-		abc = new CCBedroomAniData();
-		abc.mAnimation_Appear = new CCAniData("appear", GameAudioType.Bedroom_Item_Down);
-		abc.mAnimation_Disappear = new CCAniData("disappear", GameAudioType.None);
-		abc.mAnimation_Touch = new CCAniData("touch", GameAudioType.Button_Normal);
-		abc.mAnimation_Play = new CCAniData("play", GameAudioType.None);
+		aniData = new CCBedroomAniData();
+		aniData.mAnimation_Appear = new CCAniData("appear", GameAudioType.Bedroom_Item_Down);
+		aniData.mAnimation_Disappear = new CCAniData("disappear", GameAudioType.None);
+		aniData.mAnimation_Touch = new CCAniData("touch", GameAudioType.Button_Normal);
+		aniData.mAnimation_Play = new CCAniData("play", GameAudioType.None);
 		
-		abc.GameObjectName = "bedroom@toy_002_prefabs";
-		mBedRoomAniData.Add(GameItemId.Bedroom_Cubs_2, abc);
+		aniData.GameObjectName = "bedroom@toy_002_prefabs";
+		mBedRoomAniData.Add(GameItemId.Bedroom_Cubs_2, aniData);
 
 		//MARK:bedroom@quilt_001
-		abc = new CCBedroomAniData();
-		abc.mAnimation_Appear = new CCAniData("appear", GameAudioType.Bedroom_Item_Down);
-		abc.mAnimation_Disappear = new CCAniData("disappear", GameAudioType.None);
-		abc.mAnimation_Touch = new CCAniData("touch", GameAudioType.Button_Normal);
-		abc.mAnimation_Play = new CCAniData("play", GameAudioType.None);
+		aniData = new CCBedroomAniData();
+		aniData.mAnimation_Appear = new CCAniData("appear", GameAudioType.Bedroom_Item_Down);
+		aniData.mAnimation_Disappear = new CCAniData("disappear", GameAudioType.None);
+		aniData.mAnimation_Touch = new CCAniData("touch", GameAudioType.Button_Normal);
+		aniData.mAnimation_Play = new CCAniData("play", GameAudioType.None);
 
-		abc.GameObjectName = "bedroom@quilt_001_prefabs";
-		mBedRoomAniData.Add(GameItemId.Bedroom_Blankets, abc);
+		aniData.GameObjectName = "bedroom@quilt_001_prefabs";
+		mBedRoomAniData.Add(GameItemId.Bedroom_Blankets, aniData);
 
-		abc = new CCBedroomAniData();
-		abc.mAnimation_Appear = new CCAniData("appear", GameAudioType.Bedroom_Item_Down);
-		abc.mAnimation_Disappear = new CCAniData("disappear", GameAudioType.None);
-		abc.mAnimation_Touch = new CCAniData("touch", GameAudioType.Button_Normal);
-		abc.mAnimation_Play = new CCAniData("play", GameAudioType.None);
+		aniData = new CCBedroomAniData();
+		aniData.mAnimation_Appear = new CCAniData("appear", GameAudioType.Bedroom_Item_Down);
+		aniData.mAnimation_Disappear = new CCAniData("disappear", GameAudioType.None);
+		aniData.mAnimation_Touch = new CCAniData("touch", GameAudioType.Button_Normal);
+		aniData.mAnimation_Play = new CCAniData("play", GameAudioType.None);
 		
-		abc.GameObjectName = "bedroom@quilt_002_prefabs";
-		mBedRoomAniData.Add(GameItemId.Bedroom_Blankets_2, abc);
+		aniData.GameObjectName = "bedroom@quilt_002_prefabs";
+		mBedRoomAniData.Add(GameItemId.Bedroom_Blankets_2, aniData);
 	}
 
 	//MARK:CharacterAnimation
