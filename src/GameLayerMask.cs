@@ -8,6 +8,6 @@ using System;
 public enum GameLayerMask
 {
     None        = 0,
-    Environment = 1 << 12,               // GameLayer.Environment
-    Scene       = (1 << 12) | (1 << 13), // GameLayer.Environment | GameLayer.SceneContent
+    Environment = 1 << (int)GameLayer.Environment,
+    Scene       = (1 << (int)GameLayer.Environment) | (1 << (int)GameLayer.SceneContent),
 }
