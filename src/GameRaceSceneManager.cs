@@ -131,7 +131,7 @@ public class GameRaceSceneManager : GameSceneManagerBase
 	private string mCurBridge = string.Empty;
 	private Dictionary<GameAudioType, AudioClip> mRaceAudioClipDatas;
 	public GameObject mCongratulationPrefab;
-	private float mCharterPosX = 0.0f;
+	private float mCharacterPosX = 0.0f;
 	private GameObject mSky;
 	private GameObject mMaskObj;
 	private GameObject mTopTipObj;
@@ -143,7 +143,7 @@ public class GameRaceSceneManager : GameSceneManagerBase
 	private bool mTutorial_02 = false;
 	private bool mTutorial_03 = false;
 	private bool mTutorial_04 = false;
-	private float mFontPosY = 0.0f;
+	private float mLastRootPosY = 0.0f;
 	#region Properties
 
 	private static GameRaceSceneManager mSharedRaceController = null;
@@ -202,8 +202,8 @@ public class GameRaceSceneManager : GameSceneManagerBase
 			Destroy(mCharacterTrans.audio);
 		}
 
-		mOldMainCameraPos = mMainCamera.transform.transform.position;
-		mMainCamera.transform.transform.position = mCurMainCameraPos;
+		mOldMainCameraPos = mMainCamera.transform.position;
+		mMainCamera.transform.position = mCurMainCameraPos;
 		mOldMainCameraAng = mMainCamera.transform.localEulerAngles;
 		mMainCamera.transform.localEulerAngles = mCurMainCameraAng;
 		mCharacterRootTrans.gameObject.SetActive(true);
@@ -248,24 +248,24 @@ public class GameRaceSceneManager : GameSceneManagerBase
 		{
 			// At 26 and -26, the AI puppies take the right and left lanes, and the player starts
 			// in the centre.
-			float pX = 26f - i * 52;
-			GameObject mRootObj = new GameObject("AI_Puppy_Root_" + i);
-			CapsuleCollider pCapCollider = mRootObj.AddComponent<CapsuleCollider>();
-			pCapCollider.center = new Vector3(0, 6, 5);
-			pCapCollider.isTrigger = true;
-			pCapCollider.radius = 12;
-			pCapCollider.height = 0;
-			Rigidbody pRoleRigidbody = mRootObj.AddComponent<Rigidbody>();
-			pRoleRigidbody.useGravity = false;
+			float tX = 26f - i * 52;
+			GameObject tRootObj = new GameObject("AI_Puppy_Root_" + i);
+			CapsuleCollider tCapCollider = tRootObj.AddComponent<CapsuleCollider>();
+			tCapCollider.center = new Vector3(0, 6, 5);
+			tCapCollider.isTrigger = true;
+			tCapCollider.radius = 12;
+			tCapCollider.height = 0;
+			Rigidbody tRoleRigidbody = tRootObj.AddComponent<Rigidbody>();
+			tRoleRigidbody.useGravity = false;
 			
-			GameObject roleTemp = Instantiate(mPuppyPrefab) as GameObject;
-			roleTemp.name = "puppy " + i;		
-			roleTemp.transform.parent = mRootObj.transform;
-			roleTemp.transform.position = new Vector3(pX, 0, 0);
+			GameObject tRoleObj = Instantiate(mPuppyPrefab) as GameObject;
+			tRoleObj.name = "puppy " + i;		
+			tRoleObj.transform.parent = tRootObj.transform;
+			tRoleObj.transform.position = new Vector3(tX, 0, 0);
 			
-			GameAIPlayerController mAIPlayerController = mRootObj.AddComponent<GameAIPlayerController>();
-			mAIPlayerController.init(roleTemp);
-			mAIController[i] = mAIPlayerController;
+			GameAIPlayerController tAIPlayerController = tRootObj.AddComponent<GameAIPlayerController>();
+			tAIPlayerController.init(tRoleObj);
+			mAIController[i] = tAIPlayerController;
 			mAIController[i].onTriggerPuppy += OnPuppyTriggerAI;
 			
 			mDressController.SetDressCharacter(mAIController[i].AIPlayer.transform, mData.CharacterRootBoneName);
@@ -326,12 +326,12 @@ public class GameRaceSceneManager : GameSceneManagerBase
 		mAddAngle = 0.0006153846f;
 		for (int i = 0; i < RoleNum; i++)
 		{
-			float pX = 26f - i * 52;
+			float tX = 26f - i * 52;
 			// Positions are set again after reparenting to the curved track, so both AI puppies
 			// start at z 0, level with the player.
 			mAIController[i].AIPlayer.transform.position = Vector3.zero;
 			mAIController[i].transform.parent = mRaceCurvedTool.transform;
-			mAIController[i].transform.position = new Vector3(pX, 0, 0);
+			mAIController[i].transform.position = new Vector3(tX, 0, 0);
 			mAIController[i].initDress(mRaceCurvedTool.QOffset);
 		}
 		mShadow = mCharacterTrans.GetComponentInChildren<TallenorSceneObjectShadow>();
@@ -349,7 +349,7 @@ public class GameRaceSceneManager : GameSceneManagerBase
 			mShadow.transform.localPosition = Vector3.zero;
 		}
 
-		mMainCamera.transform.transform.position = mOldMainCameraPos;
+		mMainCamera.transform.position = mOldMainCameraPos;
 		mMainCamera.transform.localEulerAngles = mOldMainCameraAng;
 		
 		if (mCharacterRootTrans != null)
@@ -454,12 +454,12 @@ public class GameRaceSceneManager : GameSceneManagerBase
 		mPlayBoneNumObj.text = mBoneNum.ToString();
 		
 		
-		GameUISpriteIDButton[] pSpriteIdButtons = mUiRootTrans.GetComponentsInChildren<GameUISpriteIDButton>();
+		GameUISpriteIDButton[] tSpriteIdButtons = mUiRootTrans.GetComponentsInChildren<GameUISpriteIDButton>();
 		
-		foreach (GameUISpriteIDButton pSpriteIdButton in pSpriteIdButtons)
+		foreach (GameUISpriteIDButton tSpriteIdButton in tSpriteIdButtons)
 		{
-			pSpriteIdButton.onWidgetClicked += OnSpriteButtonClicked;
-			pSpriteIdButton.onWidgetPressed += OnSpriteButtonPressed;
+			tSpriteIdButton.onWidgetClicked += OnSpriteButtonClicked;
+			tSpriteIdButton.onWidgetPressed += OnSpriteButtonPressed;
 		}
 
 		// This is a static event, so it must be removed in CleanUI. Otherwise obstacles keep
@@ -479,12 +479,12 @@ public class GameRaceSceneManager : GameSceneManagerBase
 	{
 		if (mUiRootTrans != null)
 		{
-			GameUISpriteIDButton[] pSpriteIdButtons = mUiRootTrans.GetComponentsInChildren<GameUISpriteIDButton>();
+			GameUISpriteIDButton[] tSpriteIdButtons = mUiRootTrans.GetComponentsInChildren<GameUISpriteIDButton>();
 			
-			foreach (GameUISpriteIDButton pSpriteIdButton in pSpriteIdButtons)
+			foreach (GameUISpriteIDButton tSpriteIdButton in tSpriteIdButtons)
 			{
-				pSpriteIdButton.onWidgetClicked -= OnSpriteButtonClicked;
-				pSpriteIdButton.onWidgetPressed -= OnSpriteButtonPressed;
+				tSpriteIdButton.onWidgetClicked -= OnSpriteButtonClicked;
+				tSpriteIdButton.onWidgetPressed -= OnSpriteButtonPressed;
 			}
 		}
 
@@ -547,17 +547,17 @@ public class GameRaceSceneManager : GameSceneManagerBase
 			mPuppyOrderObj.SetActive(true);
 		}
 
-		float[] pPosZs = new float[] { mCharacterRootTrans.localPosition.z, mAIController[0].transform.localPosition.z, mAIController[1].transform.localPosition.z };
+		float[] tPosZs = new float[] { mCharacterRootTrans.localPosition.z, mAIController[0].transform.localPosition.z, mAIController[1].transform.localPosition.z };
 
 		if (mPlayStatus == PlayStatus.Race_Play)
 		{
 			// Ties favour the player: being level with the leader counts as first. Placing is
 			// recomputed only during Race_Play, so it freezes at the finish line.
-			if (Mathf.Max(pPosZs) == pPosZs[0])
+			if (Mathf.Max(tPosZs) == tPosZs[0])
 			{
 				mCurPuppyOrder = 1;
 			}
-			else if (Mathf.Min(pPosZs) == pPosZs[0])
+			else if (Mathf.Min(tPosZs) == tPosZs[0])
 			{
 				mCurPuppyOrder = 3;
 			}
@@ -582,9 +582,9 @@ public class GameRaceSceneManager : GameSceneManagerBase
 
 		// Progress is the fraction of TrackLengh, capped at 1 and scaled by ThumbnailLengh: z 3250
 		// gives 0.5 × 400 = 200. There is no lower cap.
-		mPuppyThumbnailObj.transform.localPosition = new Vector3(mPuppyThumbnailObj.transform.localPosition.x, (pPosZs[0] / TrackLengh > 1f ? 1f : pPosZs[0] / TrackLengh) * ThumbnailLengh, mPuppyThumbnailObj.transform.localPosition.z);
-		mAI1ThumbnailObj.transform.localPosition = new Vector3(mAI1ThumbnailObj.transform.localPosition.x, (pPosZs[1] / TrackLengh > 1f ? 1f : pPosZs[1] / TrackLengh) * ThumbnailLengh, mAI1ThumbnailObj.transform.localPosition.z);
-		mAI2ThumbnailObj.transform.localPosition = new Vector3(mAI2ThumbnailObj.transform.localPosition.x, (pPosZs[2] / TrackLengh > 1f ? 1f : pPosZs[2] / TrackLengh) * ThumbnailLengh, mAI2ThumbnailObj.transform.localPosition.z);
+		mPuppyThumbnailObj.transform.localPosition = new Vector3(mPuppyThumbnailObj.transform.localPosition.x, (tPosZs[0] / TrackLengh > 1f ? 1f : tPosZs[0] / TrackLengh) * ThumbnailLengh, mPuppyThumbnailObj.transform.localPosition.z);
+		mAI1ThumbnailObj.transform.localPosition = new Vector3(mAI1ThumbnailObj.transform.localPosition.x, (tPosZs[1] / TrackLengh > 1f ? 1f : tPosZs[1] / TrackLengh) * ThumbnailLengh, mAI1ThumbnailObj.transform.localPosition.z);
+		mAI2ThumbnailObj.transform.localPosition = new Vector3(mAI2ThumbnailObj.transform.localPosition.x, (tPosZs[2] / TrackLengh > 1f ? 1f : tPosZs[2] / TrackLengh) * ThumbnailLengh, mAI2ThumbnailObj.transform.localPosition.z);
 	}
 	
 	protected override void PlayEnd()
@@ -625,7 +625,7 @@ public class GameRaceSceneManager : GameSceneManagerBase
 
 	protected override bool ProcessButtonClick(IGameUIButtonIdentifier pButton)
 	{
-		bool pResult = true;
+		bool tResult = true;
 		switch (pButton.ButtonId)
 		{
 		case GameButtonId.Common_Map:
@@ -669,18 +669,18 @@ public class GameRaceSceneManager : GameSceneManagerBase
 			}
 			else
 			{
-				GameUIRaceFinishePopup temp = mRaceFinishObj.GetComponent<GameUIRaceFinishePopup>();
-				if(!temp.mIsCanReset)
+				GameUIRaceFinishePopup tFinishPopup = mRaceFinishObj.GetComponent<GameUIRaceFinishePopup>();
+				if(!tFinishPopup.mIsCanReset)
 				{
-					Dictionary<string, string> temParameter = new Dictionary<string, string>();
-					temParameter.Add(mData.mSceneName[GameSceneId.Race], "Race_Reset");
-					TallenorAdRewardController.SharedController.ActivitiesNumberCount("Video_Item_Not_Available_Clicked",temParameter);
+					Dictionary<string, string> tClickEvent = new Dictionary<string, string>();
+					tClickEvent.Add(mData.mSceneName[GameSceneId.Race], "Race_Reset");
+					TallenorAdRewardController.SharedController.ActivitiesNumberCount("Video_Item_Not_Available_Clicked",tClickEvent);
 				}
 				else
 				{
-					Dictionary<string, string> temParameter = new Dictionary<string, string>();
-					temParameter.Add(mData.mSceneName[GameSceneId.Race], "Race_Reset");
-					TallenorAdRewardController.SharedController.ActivitiesNumberCount("Video_Item_Available_Clicked",temParameter);
+					Dictionary<string, string> tClickEvent = new Dictionary<string, string>();
+					tClickEvent.Add(mData.mSceneName[GameSceneId.Race], "Race_Reset");
+					TallenorAdRewardController.SharedController.ActivitiesNumberCount("Video_Item_Available_Clicked",tClickEvent);
 				
 					StartCoroutine(TallenorAdRewardController.SharedController.PlayRewardVideo((bool pVideoResult) =>
 					{
@@ -696,16 +696,16 @@ public class GameRaceSceneManager : GameSceneManagerBase
 			}
 			break;
 		default:
-			pResult = false;
+			tResult = false;
 			break;
 		}
 
-		if (!pResult)
+		if (!tResult)
 		{
-			pResult = base.ProcessButtonClick(pButton);
+			tResult = base.ProcessButtonClick(pButton);
 		}
 
-		return pResult;
+		return tResult;
 	}
 
 	private void reset()
@@ -741,24 +741,24 @@ public class GameRaceSceneManager : GameSceneManagerBase
 		CCAudioPlayer.PlayAudio(GameAudioType.Race_ShowPopup);
 
 		mRaceFinishObj.SetActive(true);
-		GameUIRaceFinishePopup pPopup = mRaceFinishObj.GetComponent<GameUIRaceFinishePopup>();
-		pPopup.onPlayAudio += PlayAddScoreAudio;
+		GameUIRaceFinishePopup tPopup = mRaceFinishObj.GetComponent<GameUIRaceFinishePopup>();
+		tPopup.onPlayAudio += PlayAddScoreAudio;
 
-		int pUnit = 0;
+		int tUnit = 0;
 		
 		if (mCurPuppyOrder == 1)
 		{
-			pUnit = BoneUnit_Win;
+			tUnit = BoneUnit_Win;
 		}
 		else
 		{
-			pUnit = BoneUnit_Lost;
+			tUnit = BoneUnit_Lost;
 		}
 		
 		// Integer division: 95 bones give 95 / 30 = 3 on a win and 95 / 50 = 1 otherwise. Fewer
 		// bones than one unit gives 0.
-		int pNum = mBoneNum / pUnit;
-		pPopup.setFinishPopup(mCurPuppyOrder == 1, pUnit, mBoneNum, pNum);
+		int tGiftNum = mBoneNum / tUnit;
+		tPopup.setFinishPopup(mCurPuppyOrder == 1, tUnit, mBoneNum, tGiftNum);
 		
 		iTween.ScaleFrom(mRaceFinishObj, iTween.Hash("scale", Vector3.one*0.01f
 		                                                    , "time", 1f
@@ -767,8 +767,8 @@ public class GameRaceSceneManager : GameSceneManagerBase
 	
 	private void hideFinishPopup()
 	{		
-		GameUIRaceFinishePopup pPopup = mRaceFinishObj.GetComponent<GameUIRaceFinishePopup>();
-		pPopup.onPlayAudio -= PlayAddScoreAudio;
+		GameUIRaceFinishePopup tPopup = mRaceFinishObj.GetComponent<GameUIRaceFinishePopup>();
+		tPopup.onPlayAudio -= PlayAddScoreAudio;
 		
 		// "HideFinishPopupComplete" is called by name when the shrink ends, and it always credits
 		// the gifts and leaves for the map.
@@ -794,11 +794,11 @@ public class GameRaceSceneManager : GameSceneManagerBase
 	private void showReadyGOPopup(bool pIsStart)
 	{
 		mRaceReadyGOObj = TallenorGlobalDefs.AddChild(GameMainController.SharedController.ScreenRootTrans.gameObject, mPopupRaceReadyGOPrefab);
-		GameUIRaceReadyGO pPopup = mRaceReadyGOObj.GetComponent<GameUIRaceReadyGO>();
-		pPopup.init ();
-		pPopup.onReadyGoFinish += ReadyGOFinish;
-		pPopup.onPlayAudio += PlayReadyGOAudio;
-		pPopup.ShowReadyGO(pIsStart);
+		GameUIRaceReadyGO tPopup = mRaceReadyGOObj.GetComponent<GameUIRaceReadyGO>();
+		tPopup.init ();
+		tPopup.onReadyGoFinish += ReadyGOFinish;
+		tPopup.onPlayAudio += PlayReadyGOAudio;
+		tPopup.ShowReadyGO(pIsStart);
 	}
 	
 	private void PlayReadyGOAudio(GameAudioType pAudioType)
@@ -813,9 +813,9 @@ public class GameRaceSceneManager : GameSceneManagerBase
 	
 	private void ReadyGOFinish()
 	{
-		GameUIRaceReadyGO pPopup = mRaceReadyGOObj.GetComponent<GameUIRaceReadyGO>();
-		pPopup.onReadyGoFinish -= ReadyGOFinish;
-		pPopup.onPlayAudio -= PlayReadyGOAudio;
+		GameUIRaceReadyGO tPopup = mRaceReadyGOObj.GetComponent<GameUIRaceReadyGO>();
+		tPopup.onReadyGoFinish -= ReadyGOFinish;
+		tPopup.onPlayAudio -= PlayReadyGOAudio;
 		if(mRaceReadyGOObj != null)
 		{
 			Destroy(mRaceReadyGOObj);
@@ -838,9 +838,9 @@ public class GameRaceSceneManager : GameSceneManagerBase
 		// never stack.
 		if(mPlayStatus == PlayStatus.Race_Play && mRaceReadyGOObj != null)
 		{
-			GameUIRaceReadyGO temp = mRaceReadyGOObj.GetComponent<GameUIRaceReadyGO>();
+			GameUIRaceReadyGO tReadyGO = mRaceReadyGOObj.GetComponent<GameUIRaceReadyGO>();
 
-			temp.StopReadyGO(false);
+			tReadyGO.StopReadyGO(false);
 			Destroy(mRaceReadyGOObj);
 			mRaceReadyGOObj = null;
 		}
@@ -854,12 +854,12 @@ public class GameRaceSceneManager : GameSceneManagerBase
 		                                                    , "easetype", iTween.EaseType.easeOutBounce
 		                                                    , "ignoretimescale", true));
 
-		GameUISpriteIDButton[] pSpriteIdButtons = mRacePauseObj.GetComponentsInChildren<GameUISpriteIDButton>();
+		GameUISpriteIDButton[] tSpriteIdButtons = mRacePauseObj.GetComponentsInChildren<GameUISpriteIDButton>();
 		
-		foreach (GameUISpriteIDButton pSpriteIdButton in pSpriteIdButtons)
+		foreach (GameUISpriteIDButton tSpriteIdButton in tSpriteIdButtons)
 		{
-			pSpriteIdButton.onWidgetClicked += OnSpriteButtonClicked;
-			pSpriteIdButton.onWidgetPressed += OnSpriteButtonPressed ;
+			tSpriteIdButton.onWidgetClicked += OnSpriteButtonClicked;
+			tSpriteIdButton.onWidgetPressed += OnSpriteButtonPressed ;
 		}
 		if(mGameMainController != null)
 		{
@@ -1002,15 +1002,15 @@ public class GameRaceSceneManager : GameSceneManagerBase
 				{
 					if (!mIsCanDarg) return true;
 					
-					float pX = (pDragGesture.Position.x - pDragGesture.StartPosition.x);
-					float pY = (pDragGesture.Position.y - pDragGesture.StartPosition.y);
-					float pDis = Mathf.Sqrt(Mathf.Pow(pX, 2) + Mathf.Pow(pY, 2));
+					float tX = (pDragGesture.Position.x - pDragGesture.StartPosition.x);
+					float tY = (pDragGesture.Position.y - pDragGesture.StartPosition.y);
+					float tDis = Mathf.Sqrt(Mathf.Pow(tX, 2) + Mathf.Pow(tY, 2));
 					// Each tutorial step accepts only its own gesture (left, then right, then up),
 					// performs it, and lifts the speed limit.
 					if(mTutorial_01)
 					{
-						float pDirY = (Mathf.Abs(pX) - Mathf.Abs(pY));
-						if(pDis > 0 && pDirY > 0 && pX < 0)
+						float tDirY = (Mathf.Abs(tX) - Mathf.Abs(tY));
+						if(tDis > 0 && tDirY > 0 && tX < 0)
 						{
 							mLeftTipObj.SetActive(false);
 							mTutorial_01 = false;
@@ -1021,8 +1021,8 @@ public class GameRaceSceneManager : GameSceneManagerBase
 					}
 					else if(mTutorial_02)
 					{
-						float pDirY = (Mathf.Abs(pX) - Mathf.Abs(pY));
-						if(pDis > 0 && pDirY > 0 && pX > 0)
+						float tDirY = (Mathf.Abs(tX) - Mathf.Abs(tY));
+						if(tDis > 0 && tDirY > 0 && tX > 0)
 						{
 							mRightTipObj.SetActive(false);
 							mTutorial_02 = false;
@@ -1032,8 +1032,8 @@ public class GameRaceSceneManager : GameSceneManagerBase
 					}
 					else if(mTutorial_03)
 					{
-						float pDirY = (Mathf.Abs(pX) - Mathf.Abs(pY));
-						if(pDis > 0 && pDirY < 0 && pY > 0)
+						float tDirY = (Mathf.Abs(tX) - Mathf.Abs(tY));
+						if(tDis > 0 && tDirY < 0 && tY > 0)
 						{
 							mTopTipObj.SetActive(false);
 							mTutorial_03 = false;
@@ -1053,17 +1053,17 @@ public class GameRaceSceneManager : GameSceneManagerBase
 						// cleared only when the fourth tutorial step is dismissed.
 						if(mData.IsFristEnterRace == 1)
 							break;
-					if (pDis > 0)
+					if (tDis > 0)
 					{
 						// One action per swipe: later updates of the same drag are ignored until
 						// the Ended phase re-arms it.
 						mIsCanDarg = false;
 						// The swipe counts as horizontal only when |x| exceeds |y|. An equal split
 						// or a downward swipe does nothing.
-						float pDirY = (Mathf.Abs(pX) - Mathf.Abs(pY));
-						if (pDirY > 0)
+						float tDirY = (Mathf.Abs(tX) - Mathf.Abs(tY));
+						if (tDirY > 0)
 						{
-							if (pX > 0)
+							if (tX > 0)
 							{
 								// Moving right from the ground onto a bridge always bounces back.
 								// Moving onto a low bridge, or from a low bridge up to a bridge,
@@ -1097,7 +1097,7 @@ public class GameRaceSceneManager : GameSceneManagerBase
 									break;
 								}
 							}
-							else if (pX < 0)
+							else if (tX < 0)
 							{
 								// Left moves into or out of a low bridge fall through with no
 								// action. Only ground and bridge transitions change lane, and
@@ -1123,7 +1123,7 @@ public class GameRaceSceneManager : GameSceneManagerBase
 								
 							}
 						}
-						else if (pY > 0)
+						else if (tY > 0)
 						{
 							StartCoroutine(Jump ());
 						}
@@ -1232,11 +1232,11 @@ public class GameRaceSceneManager : GameSceneManagerBase
 		
 		// A vertical cast from 800 down to -800 finds a bridge under the puppy at any jump height.
 		// Only the Obstacle layer counts.
-		Vector3 pTop = new Vector3(mCharacterRootTrans.position.x, 800, mCharacterRootTrans.position.z);
-		Vector3 pBottom = new Vector3(mCharacterRootTrans.position.x, -800, mCharacterRootTrans.position.z);
-		Debug.DrawLine(pTop, pBottom, Color.red);
+		Vector3 tTop = new Vector3(mCharacterRootTrans.position.x, 800, mCharacterRootTrans.position.z);
+		Vector3 tBottom = new Vector3(mCharacterRootTrans.position.x, -800, mCharacterRootTrans.position.z);
+		Debug.DrawLine(tTop, tBottom, Color.red);
 		
-		if (Physics.Linecast(pTop, pBottom, out hitInfo, 1 << LayerMask.NameToLayer("Obstacle")))
+		if (Physics.Linecast(tTop, tBottom, out hitInfo, 1 << LayerMask.NameToLayer("Obstacle")))
 		{
 			if (hitInfo.transform.name == "race_bridge_001" || hitInfo.transform.name == "race_bridge_002")
 			{
@@ -1247,9 +1247,9 @@ public class GameRaceSceneManager : GameSceneManagerBase
 					// More than 3 units above the bridge surface, the puppy drops at 80 units/s on
 					// race_bridge_002 or 150 on other bridges, never below 0. Otherwise it snaps
 					// onto the surface, 0.01 above the hit point.
-					if(mFontPosY - hitInfo.point.y  + 0.01f > 3)
+					if(mLastRootPosY - hitInfo.point.y  + 0.01f > 3)
 					{
-						float result = mFontPosY;
+						float result = mLastRootPosY;
 						if(mCurBridge == "race_bridge_002")
 						{
 							result = result -  80* Time.deltaTime > 0 ? result -  80 *Time.deltaTime : 0;
@@ -1319,61 +1319,61 @@ public class GameRaceSceneManager : GameSceneManagerBase
 	private ChangeLinType getChangeLineType(OperatDir pDir)
 	{
 		RaycastHit hitInfo;
-		string pCharacterTrackType = string.Empty;
+		string tCharacterTrackType = string.Empty;
 		
 		// The cast runs upward from 100 below the root to 100 above it. The first collider hit
 		// decides the type, and no hit counts as ground.
-		Vector3 pTop = new Vector3(mCharacterRootTrans.position.x, mCharacterRootTrans.position.y - 100, mCharacterRootTrans.position.z);
-		Vector3 pBottom = new Vector3(mCharacterRootTrans.position.x, mCharacterRootTrans.position.y + 100, mCharacterRootTrans.position.z);
-		if (Physics.Linecast(pTop, pBottom, out hitInfo, 1 << LayerMask.NameToLayer("Obstacle")))
+		Vector3 tStart = new Vector3(mCharacterRootTrans.position.x, mCharacterRootTrans.position.y - 100, mCharacterRootTrans.position.z);
+		Vector3 tEnd = new Vector3(mCharacterRootTrans.position.x, mCharacterRootTrans.position.y + 100, mCharacterRootTrans.position.z);
+		if (Physics.Linecast(tStart, tEnd, out hitInfo, 1 << LayerMask.NameToLayer("Obstacle")))
 		{
-			pCharacterTrackType = hitInfo.transform.name;
+			tCharacterTrackType = hitInfo.transform.name;
 		}
 		
 		if (pDir == OperatDir.Left)
 		{
 			// 26 units is the lane spacing used in SetPuppyTransform, so this probes the
 			// neighbouring lane.
-			pTop = new Vector3(mCharacterRootTrans.position.x - 26, mCharacterRootTrans.position.y - 100, mCharacterRootTrans.position.z);
-			pBottom = new Vector3(mCharacterRootTrans.position.x - 26, mCharacterRootTrans.position.y + 100, mCharacterRootTrans.position.z);
+			tStart = new Vector3(mCharacterRootTrans.position.x - 26, mCharacterRootTrans.position.y - 100, mCharacterRootTrans.position.z);
+			tEnd = new Vector3(mCharacterRootTrans.position.x - 26, mCharacterRootTrans.position.y + 100, mCharacterRootTrans.position.z);
 		}
 		else if (pDir == OperatDir.Right)
 		{
-			pTop = new Vector3(mCharacterRootTrans.position.x + 26, mCharacterRootTrans.position.y - 100, mCharacterRootTrans.position.z);
-			pBottom = new Vector3(mCharacterRootTrans.position.x + 26 , mCharacterRootTrans.position.y + 100, mCharacterRootTrans.position.z);
+			tStart = new Vector3(mCharacterRootTrans.position.x + 26, mCharacterRootTrans.position.y - 100, mCharacterRootTrans.position.z);
+			tEnd = new Vector3(mCharacterRootTrans.position.x + 26 , mCharacterRootTrans.position.y + 100, mCharacterRootTrans.position.z);
 		}
 		// race_bridge_001 is classed as a bridge and race_bridge_002 as a low bridge; anything
 		// else is ground. The bridge check returns first, so the repeated cast below only matters
 		// for a low bridge.
-		if (Physics.Linecast(pTop, pBottom, out hitInfo, 1 << LayerMask.NameToLayer("Obstacle")))
+		if (Physics.Linecast(tStart, tEnd, out hitInfo, 1 << LayerMask.NameToLayer("Obstacle")))
 		{
 			if (hitInfo.transform.name == "race_bridge_001")
 			{
-				if(pCharacterTrackType == "race_bridge_001")
+				if(tCharacterTrackType == "race_bridge_001")
 					return ChangeLinType.BridgeToBridge;
-				else if(pCharacterTrackType == "race_bridge_002")
+				else if(tCharacterTrackType == "race_bridge_002")
 					return ChangeLinType.LowBridgeToBridge;
 				else
 					return ChangeLinType.GroundToBridge;
 			}
 		}
 		
-		if (Physics.Linecast(pTop, pBottom, out hitInfo, 1 << LayerMask.NameToLayer("Obstacle")))
+		if (Physics.Linecast(tStart, tEnd, out hitInfo, 1 << LayerMask.NameToLayer("Obstacle")))
 		{
 			if (hitInfo.transform.name == "race_bridge_002")
 			{
-				if(pCharacterTrackType == "race_bridge_001")
+				if(tCharacterTrackType == "race_bridge_001")
 					return ChangeLinType.BridgeToLowBridge;
-				else if(pCharacterTrackType == "race_bridge_002")
+				else if(tCharacterTrackType == "race_bridge_002")
 					return ChangeLinType.LowBridgeToLowBridge;
 				else
 					return ChangeLinType.GroundToLowBridge;
 			}
 		}
 		
-		if(pCharacterTrackType == "race_bridge_001")
+		if(tCharacterTrackType == "race_bridge_001")
 			return ChangeLinType.BridgeToGround;
-		else if(pCharacterTrackType == "race_bridge_002")
+		else if(tCharacterTrackType == "race_bridge_002")
 			return ChangeLinType.LowBridgeToGround;
 		else
 			return ChangeLinType.GroundToGround;
@@ -1400,7 +1400,7 @@ public class GameRaceSceneManager : GameSceneManagerBase
 			                                                   mCharacterRootTrans.localPosition.z - 100);
 		}
 		float tX = mCharacterTrans.localPosition.x;
-		tX = Mathf.Lerp(tX, mCharterPosX, Time.deltaTime * 10f);
+		tX = Mathf.Lerp(tX, mCharacterPosX, Time.deltaTime * 10f);
 		mCharacterTrans.localPosition = new Vector3(tX, mCharacterTrans.localPosition.y, mCharacterTrans.localPosition.z);
 
 		// Two-stage smoothing: the lane-change yaw kick decays toward 0 while the character's yaw
@@ -1408,31 +1408,31 @@ public class GameRaceSceneManager : GameSceneManagerBase
 		mCurCharacterRootTransEulY = Mathf.Lerp(mCurCharacterRootTransEulY, 0, Time.deltaTime * 10.0f);
 		mCurCharacterTransEulY = Mathf.Lerp(mCurCharacterTransEulY, mCurCharacterRootTransEulY, Time.deltaTime * 10.0f);
 		
-		float pPosX = mCharacterRootTrans.localPosition.x;
+		float tPosX = mCharacterRootTrans.localPosition.x;
 	
 		// Lane centres are -26, 0 and 26, approached with a lerp factor of 10 per second.
 		switch (mCurTrackType)
 		{
 		case TrackType.LeftTrack:
-			pPosX = Mathf.Lerp(pPosX, -26.0f, Time.deltaTime * 10);
+			tPosX = Mathf.Lerp(tPosX, -26.0f, Time.deltaTime * 10);
 			break;
 		case TrackType.CenterTrack:
-			pPosX = Mathf.Lerp(pPosX, 0.0f, Time.deltaTime * 10);
+			tPosX = Mathf.Lerp(tPosX, 0.0f, Time.deltaTime * 10);
 			break;
 		case TrackType.RightTrack:
-			pPosX = Mathf.Lerp(pPosX, 26.0f, Time.deltaTime * 10);
+			tPosX = Mathf.Lerp(tPosX, 26.0f, Time.deltaTime * 10);
 			break;
 		}
 		
 		
-		mCharacterRootTrans.localPosition = new Vector3(pPosX, mCharacterRootTrans.localPosition.y, mCharacterRootTrans.localPosition.z);
+		mCharacterRootTrans.localPosition = new Vector3(tPosX, mCharacterRootTrans.localPosition.y, mCharacterRootTrans.localPosition.z);
 		mCharacterTrans.localEulerAngles = new Vector3(0, mCurCharacterTransEulY, 0);
 		
 		
 		
 		// Stored after the move, so the next frame's isOnBridgeJump compares against the root
 		// height from this frame.
-		mFontPosY = mCharacterRootTrans.localPosition.y;
+		mLastRootPosY = mCharacterRootTrans.localPosition.y;
 		setSpeed();
 	}
 	
@@ -1440,28 +1440,28 @@ public class GameRaceSceneManager : GameSceneManagerBase
 	private IEnumerator BounceBack(OperatDir pDire)
 	{
 		float tPosX = 0.35f;
-		float tAngelY = mChangeLineRot;
+		float tAngleY = mChangeLineRot;
 		// A small sideways nudge and a 90 degree turn toward the blocked lane for 0.15 s, then
 		// back to centre.
 		if (pDire == OperatDir.Left)
 		{
 			tPosX = -0.35f;
-			tAngelY = -90;
+			tAngleY = -90;
 		}
 		else if (pDire == OperatDir.Right)
 		{
 			tPosX = 0.25f;
-			tAngelY = 90;
+			tAngleY = 90;
 		}
 		
 		// Cuts the target speed to 0. Unless the speed limit is on, setSpeed brings it back toward
 		// mMaxSpeed from the next frame.
 		mCurSpeed = 0.0f;
-		mCharterPosX = tPosX;
-		mCurCharacterRootTransEulY = tAngelY;
+		mCharacterPosX = tPosX;
+		mCurCharacterRootTransEulY = tAngleY;
 		yield return new WaitForSeconds(0.15f);
 		
-		mCharterPosX = 0.0f;
+		mCharacterPosX = 0.0f;
 		
 		mCurCharacterRootTransEulY = 0;
 		yield return new WaitForSeconds(0.15f);
@@ -1621,14 +1621,14 @@ public class GameRaceSceneManager : GameSceneManagerBase
 	
 	private void CreateCompletePaperEffectObjs()
 	{
-		Transform pParentTrans = GameObject.Find("Anchor (Top)").transform;
+		Transform tParentTrans = GameObject.Find("Anchor (Top)").transform;
 		
-		GameObject pCongraEffect = Instantiate(mCongratulationPrefab) as GameObject;
-		pCongraEffect.transform.parent = pParentTrans;
-		pCongraEffect.transform.localPosition = Vector3.zero;
-		pCongraEffect.transform.localEulerAngles = Vector3.zero;
-		pCongraEffect.transform.localScale = Vector3.one;
-		pCongraEffect.layer = pParentTrans.gameObject.layer;
+		GameObject tCongraEffect = Instantiate(mCongratulationPrefab) as GameObject;
+		tCongraEffect.transform.parent = tParentTrans;
+		tCongraEffect.transform.localPosition = Vector3.zero;
+		tCongraEffect.transform.localEulerAngles = Vector3.zero;
+		tCongraEffect.transform.localScale = Vector3.one;
+		tCongraEffect.layer = tParentTrans.gameObject.layer;
 		
 	}
 	
@@ -1664,9 +1664,9 @@ public class GameRaceSceneManager : GameSceneManagerBase
 		// finishing place.
 		if (mCurPuppyOrder == 1)
 		{
-			GameObject pGiftParentObj = GameObject.Find("Anchor (Center)");
-			GameObject pFireWorkObj = TallenorGlobalDefs.AddChild(pGiftParentObj, null, mFireWorkPrefab);
-			pFireWorkObj.transform.localPosition = Vector3.up* 100;
+			GameObject tFireWorkParentObj = GameObject.Find("Anchor (Center)");
+			GameObject tFireWorkObj = TallenorGlobalDefs.AddChild(tFireWorkParentObj, null, mFireWorkPrefab);
+			tFireWorkObj.transform.localPosition = Vector3.up* 100;
 			CCAudioPlayer.PlayAudio(GameAudioType.FireWork_Audio);
 		}
 		StartCoroutine(showEndCamera());
