@@ -128,7 +128,7 @@ public class GameAIPlayerController : MonoBehaviour
                 // After the finish line the AI keeps running forward while GameOverEffect eases
                 // mRealSpeed toward zero; 115 is the speed at which the "run" clip plays at normal
                 // rate, so 150 plays it about 1.3 times faster.
-                mAIPlayer.animation["run"].speed = mRealSpeed / 115f;
+                mAIPlayer.animation["run"].speed = mRealSpeed / GameRaceSceneManager.Normal_Speed;
                 transform.localPosition += new Vector3(0, 0, mRealSpeed * Time.deltaTime);
 
             break;
@@ -258,13 +258,13 @@ public class GameAIPlayerController : MonoBehaviour
         mShadow.NeedUpdate = false;
         Renderer[] lRenderers 
             = mAIPlayer.GetComponentsInChildren<Renderer>();
-        Shader pRenderShader = Shader.Find("Custom/Curved");
+        Shader lRenderShader = Shader.Find("Custom/Curved");
         foreach (var lRenderer in lRenderers)
         {
             Material[] lMaterials = new Material[lRenderer.materials.Length];
             for (int i = 0; i < lRenderer.materials.Length; i++)
             {
-                Material lMaterial = new Material(pRenderShader);
+                Material lMaterial = new Material(lRenderShader);
                 lMaterial.mainTexture = lRenderer.materials[i].mainTexture;
 
                 lMaterial.SetFloat("_Brightness", 3.2f);
@@ -302,7 +302,7 @@ public class GameAIPlayerController : MonoBehaviour
 
     private void SetAITransform()
     {
-        mAIPlayer.animation["run"].speed = mRealSpeed / 115f;
+        mAIPlayer.animation["run"].speed = mRealSpeed / GameRaceSceneManager.Normal_Speed;
         transform.localPosition += new Vector3(0, 0, mRealSpeed * Time.deltaTime);
         RaycastHit hit;
         // A vertical line from y = 80 down to y = -80 probes for bridge geometry under the AI.

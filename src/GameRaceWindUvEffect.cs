@@ -15,15 +15,15 @@ public class GameRaceWindUvEffect : MonoBehaviour
 
     private void ChangeUvEffect()
     {
-        Vector2 pCurOffset = renderer.material.mainTextureOffset;
+        Vector2 lCurOffset = renderer.material.mainTextureOffset;
         // Scrolls the texture left by mUvChangeSpeed per second, jumping from below 0 back to 1.
-        float pOffsetX = pCurOffset.x - Time.deltaTime * mUvChangeSpeed;
-        if (pOffsetX < 0)
+        float lOffsetX = lCurOffset.x - Time.deltaTime * mUvChangeSpeed;
+        if (lOffsetX < 0)
         {
-            pOffsetX = 1;
+            lOffsetX = 1;
         }
         // The vertical offset is always reset to 0.
-        pCurOffset = new Vector2(pOffsetX, 0);
-        renderer.material.mainTextureOffset = pCurOffset;
+        lCurOffset = new Vector2(lOffsetX, 0);
+        renderer.material.mainTextureOffset = lCurOffset;
     }
 }

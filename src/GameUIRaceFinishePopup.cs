@@ -128,15 +128,15 @@ public class GameUIRaceFinishePopup : MonoBehaviour {
         // name.
         if (mIsCanReset)
 		{
-		    Dictionary<string, string> pVideoItemAvailableImpressionEvent = new Dictionary<string, string>();
-		    pVideoItemAvailableImpressionEvent.Add(GameData.SharedData.mSceneName[GameSceneId.Race], "Race_Reset");
-		    TallenorAdRewardController.SharedController.ActivitiesNumberCount("Video_Item_Available_Impression", pVideoItemAvailableImpressionEvent);
+		    Dictionary<string, string> impressionEvent = new Dictionary<string, string>();
+		    impressionEvent.Add(GameData.SharedData.mSceneName[GameSceneId.Race], "Race_Reset");
+		    TallenorAdRewardController.SharedController.ActivitiesNumberCount("Video_Item_Available_Impression", impressionEvent);
 		}
         else
         {
-            Dictionary<string, string> pVideoItemAvailableImpressionEvent = new Dictionary<string, string>();
-            pVideoItemAvailableImpressionEvent.Add(GameData.SharedData.mSceneName[GameSceneId.Race], "Race_Reset");
-            TallenorAdRewardController.SharedController.ActivitiesNumberCount("Video_Item_Not_Available_Impression", pVideoItemAvailableImpressionEvent);
+            Dictionary<string, string> impressionEvent = new Dictionary<string, string>();
+            impressionEvent.Add(GameData.SharedData.mSceneName[GameSceneId.Race], "Race_Reset");
+            TallenorAdRewardController.SharedController.ActivitiesNumberCount("Video_Item_Not_Available_Impression", impressionEvent);
         }
         mFinalOKUiObj.SetActive(true);
 		mFinalCloseUiObj.SetActive(true);
@@ -156,8 +156,7 @@ public class GameUIRaceFinishePopup : MonoBehaviour {
 			BoneNumObj.text = mCurBoneNum.ToString();
 			// One gift per full mBoneUnit bones. With a unit of 5 and 12 bones, gifts fire at 5
 			// and 10. A unit of zero throws on the modulo.
-			int pTemp = mCurBoneNum % mBoneUnit;
-			if(mCurBoneNum > 0 && pTemp == 0)
+			if(mCurBoneNum > 0 && mCurBoneNum % mBoneUnit == 0)
 			{	
 				// Started without waiting, so gift animations overlap the continuing count.
 				StartCoroutine(GetGiftEffect());

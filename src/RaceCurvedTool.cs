@@ -22,11 +22,11 @@ public class RaceCurvedTool : MonoBehaviour
     {
         // Only the y part changes; x, z and w keep their last values.
         mQOffset = new Vector4(mQOffset.x, pOffsetY, mQOffset.z, mQOffset.w);
-        Renderer[] pRenderers = GetComponentsInChildren<Renderer>();
-        foreach (Renderer pRenderer in pRenderers)
+        Renderer[] lRenderers = GetComponentsInChildren<Renderer>();
+        foreach (Renderer lRenderer in lRenderers)
         {
             // Only the first material of each renderer gets the offset.
-            pRenderer.material.SetVector("_QOffset", mQOffset);
+            lRenderer.material.SetVector("_QOffset", mQOffset);
         }
     }
 
@@ -34,12 +34,12 @@ public class RaceCurvedTool : MonoBehaviour
     {
         // Unlike SetOffsetY, this sets every material on each renderer.
         mQOffset = new Vector4(pOffsetX, mQOffset.y, mQOffset.z, mQOffset.w);
-        Renderer[] pRenderers = GetComponentsInChildren<Renderer>();
-        foreach (Renderer pRenderer in pRenderers)
+        Renderer[] lRenderers = GetComponentsInChildren<Renderer>();
+        foreach (Renderer lRenderer in lRenderers)
         {
-            for (int i = 0; i < pRenderer.materials.Length; i++)
+            for (int i = 0; i < lRenderer.materials.Length; i++)
             {
-                pRenderer.materials[i].SetVector("_QOffset", mQOffset);
+                lRenderer.materials[i].SetVector("_QOffset", mQOffset);
             }
 
         }
