@@ -143,10 +143,10 @@ public class GameDressColorButton {
         if (mCurrSelectedColorButton != null)
         {
             mCurrSelectedColorButton.Pressed = false;
-            Transform pTableLabel = mCurrSelectedColorButton.transform.GetChild(0);
-            if (pTableLabel)
+            Transform tableLabel = mCurrSelectedColorButton.transform.GetChild(0);
+            if (tableLabel)
             {
-                pTableLabel.gameObject.SetActive(false);
+                tableLabel.gameObject.SetActive(false);
             }
         }
 
@@ -155,10 +155,10 @@ public class GameDressColorButton {
         if (mCurrSelectedColorButton != null)
         {
             mCurrSelectedColorButton.Pressed = true;
-            Transform pTableLabel = mCurrSelectedColorButton.transform.GetChild(0);
-            if (pTableLabel)
+            Transform tableLabel = mCurrSelectedColorButton.transform.GetChild(0);
+            if (tableLabel)
             {
-                pTableLabel.gameObject.SetActive(true);
+                tableLabel.gameObject.SetActive(true);
             }
         }
     }
@@ -180,8 +180,8 @@ public class GameDressColorButton {
         // Only changed by known ids; any other button id is still reported as "green".
         string colorName = "green";
 
-        GameButtonId pButtonId = (pButton as IGameUIButtonIdentifier).ButtonId;
-        switch (pButtonId)
+        GameButtonId buttonId = (pButton as IGameUIButtonIdentifier).ButtonId;
+        switch (buttonId)
         {
             case GameButtonId.Dress_Color_Green:
                 {
@@ -216,26 +216,26 @@ public class GameDressColorButton {
                     break;
                 }
         }
-        Dictionary<string, string> dictTemp = new Dictionary<string, string>();
-        dictTemp.Add("Click", colorName);
-        TallenorAdRewardController.SharedController.ActivitiesNumberCount("Dress_up_colors", dictTemp);
+        Dictionary<string, string> clickEvent = new Dictionary<string, string>();
+        clickEvent.Add("Click", colorName);
+        TallenorAdRewardController.SharedController.ActivitiesNumberCount("Dress_up_colors", clickEvent);
 
     }
 
     Color GetDefaultColor()
     {
-        Color pRetColor;
-        pRetColor = new Color();
+        Color defaultColor;
+        defaultColor = new Color();
 
         if (mItemData != null && mStyleItemDefaultColor.ContainsKey(mItemData.itemInfo.name))
         {
-            pRetColor = mStyleItemDefaultColor[mItemData.itemInfo.name];
+            defaultColor = mStyleItemDefaultColor[mItemData.itemInfo.name];
             // Alpha is forced to 0; UpdateButtonState compares against this same value, so both
             // must keep alpha 0 for Default to match.
-            pRetColor.a = 0;
+            defaultColor.a = 0;
         }
 
-        return pRetColor;
+        return defaultColor;
     }
 
     TallenorUIWidget<TallenorUISpriteButtonData> defaultColorButton
@@ -255,44 +255,44 @@ public class GameDressColorButton {
             return false;
         }
 
-        Color pNowColor;
+        Color currentColor;
         // With no stored colour this stays (0,0,0,0), which maps to Default.
-        pNowColor = new Color();
+        currentColor = new Color();
 
         if (mStyleItemSetColor.ContainsKey(mItemData.itemInfo.name))
         {
-            pNowColor = mStyleItemSetColor[mItemData.itemInfo.name];
+            currentColor = mStyleItemSetColor[mItemData.itemInfo.name];
         }
 
-        GameButtonId pDisplayID = GameButtonId.Dress_Color_Default;
+        GameButtonId displayId = GameButtonId.Dress_Color_Default;
 
         // Colour equality is exact, so only the preset values light up their buttons; any other
         // colour falls back to Default.
-        if (pNowColor.Equals(Color.green))
+        if (currentColor.Equals(Color.green))
         {
-            pDisplayID = GameButtonId.Dress_Color_Green;
+            displayId = GameButtonId.Dress_Color_Green;
         }
-        else if (pNowColor.Equals(Color.blue))
+        else if (currentColor.Equals(Color.blue))
         {
-            pDisplayID = GameButtonId.Dress_Color_Blue;
+            displayId = GameButtonId.Dress_Color_Blue;
         }
-        else if(pNowColor.Equals(Color.yellow))
+        else if(currentColor.Equals(Color.yellow))
         {
-            pDisplayID = GameButtonId.Dress_Color_Yellow;
+            displayId = GameButtonId.Dress_Color_Yellow;
         }
-        else if(pNowColor.Equals(Color.red))
+        else if(currentColor.Equals(Color.red))
         {
-            pDisplayID = GameButtonId.Dress_Color_Red;
+            displayId = GameButtonId.Dress_Color_Red;
         }
-        else if(pNowColor.Equals(GetDefaultColor()))
+        else if(currentColor.Equals(GetDefaultColor()))
         {
-            pDisplayID = GameButtonId.Dress_Color_Default;
+            displayId = GameButtonId.Dress_Color_Default;
         }
 
-        GameUISpriteIDButton[] mButtonSet = mDressColorObj.GetComponentsInChildren<GameUISpriteIDButton>();
-        foreach (var button in mButtonSet)
+        GameUISpriteIDButton[] buttonSet = mDressColorObj.GetComponentsInChildren<GameUISpriteIDButton>();
+        foreach (var button in buttonSet)
         {
-            if (button.buttonId == pDisplayID)
+            if (button.buttonId == displayId)
             {
                 SwitchColorButton(button);
             }

@@ -80,17 +80,17 @@ class GameDressUICategoryStepData {
 				return LastStepDressedSlotInfo;
 			}
 			
-			TallenorDressSlotItemInfo pAllSlotInfo = null;
-			TallenorDressController pTallenorDressController = TallenorDressController.SharedController;
-			foreach(TallenorUIDressCategoryData pUICategoryData in AvailableIconItemDatas.Keys) {
-				TallenorDressSlotItemInfo pSlotItemInfo = pTallenorDressController.CollectDressedUICategorySlotInfo(pUICategoryData);
-				if (pAllSlotInfo == null) {
-					pAllSlotInfo = pSlotItemInfo;
+			TallenorDressSlotItemInfo allSlotInfo = null;
+			TallenorDressController dressController = TallenorDressController.SharedController;
+			foreach(TallenorUIDressCategoryData uiCategoryData in AvailableIconItemDatas.Keys) {
+				TallenorDressSlotItemInfo slotItemInfo = dressController.CollectDressedUICategorySlotInfo(uiCategoryData);
+				if (allSlotInfo == null) {
+					allSlotInfo = slotItemInfo;
 				} else {
-					pAllSlotInfo.AddSlotItemInfo(pSlotItemInfo);
+					allSlotInfo.AddSlotItemInfo(slotItemInfo);
 				}
 			}
-			return pAllSlotInfo;
+			return allSlotInfo;
 		}
 	}
 	

@@ -37,10 +37,10 @@ public class GameUIDressCategoryFrameSpriteButton : TallenorUIFrameSpriteButton,
 
             // The cast assumes the category's UI data is frame sprite button data; other data or a
             // null ItemData throws here.
-            TallenorUIFrameSpriteButtonData pButtonData = (TallenorUIFrameSpriteButtonData)mUICategoryData.UIItemData;
-            contentData.sprite = pButtonData.sprite;
-            contentData.frameNormalSprite = pButtonData.frameNormalSprite;
-            contentData.frameSelectedSprite = pButtonData.frameSelectedSprite;
+            TallenorUIFrameSpriteButtonData buttonData = (TallenorUIFrameSpriteButtonData)mUICategoryData.UIItemData;
+            contentData.sprite = buttonData.sprite;
+            contentData.frameNormalSprite = buttonData.frameNormalSprite;
+            contentData.frameSelectedSprite = buttonData.frameSelectedSprite;
 
             target.spriteName = contentData.sprite;
             frameTarget.spriteName = contentData.frameNormalSprite;

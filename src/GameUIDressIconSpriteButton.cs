@@ -118,25 +118,25 @@ public class GameUIDressIconSpriteButton : TallenorUISpriteButton, ITallenorUIDr
         // "select", "lock", "new", "getfree" are checked in that order.
         if(selectTarget == null || lockTarget == null || newTarget == null || getFreeTarget == null)
         {
-            UISprite[] pAllSpr = GetComponentsInChildren<UISprite>(true);
-            foreach(UISprite tSpr in pAllSpr)
+            UISprite[] tAllSpr = GetComponentsInChildren<UISprite>(true);
+            foreach(UISprite tSpr in tAllSpr)
             {
                 if(tSpr == target) continue;
 
-                string tTag = tSpr.name.ToLower();
-                if(selectTarget == null && tTag.Contains("select"))
+                string tName = tSpr.name.ToLower();
+                if(selectTarget == null && tName.Contains("select"))
                 {
                     selectTarget = tSpr;
                 }
-                else if(lockTarget == null && tTag.Contains("lock"))
+                else if(lockTarget == null && tName.Contains("lock"))
                 {
                     lockTarget = tSpr;
                 }
-                else if(newTarget == null && tTag.Contains("new"))
+                else if(newTarget == null && tName.Contains("new"))
                 {
                     newTarget = tSpr;
                 }
-                else if(getFreeTarget == null && tTag.Contains("getfree"))
+                else if(getFreeTarget == null && tName.Contains("getfree"))
                 {
                     getFreeTarget = tSpr;
                 }
