@@ -20,12 +20,12 @@ public class GameSelectFaceGuide : GamePopupBase
     protected override void PopupInit(GameObject pPopupObj)
     {
         GameMapSceneManager.SetMapGestureActive(false);
-        GameUISpriteIDButton pSpriteButton = pPopupObj.GetComponentInChildren<GameUISpriteIDButton>();
-        if (pSpriteButton != null)
+        GameUISpriteIDButton spriteButton = pPopupObj.GetComponentInChildren<GameUISpriteIDButton>();
+        if (spriteButton != null)
         {
-            pSpriteButton.animation.Play("FirstSelectButtonShow");
+            spriteButton.animation.Play("FirstSelectButtonShow");
             // The coroutine waits the length of the button show animation before entering selection.
-            animationLength = pSpriteButton.animation["FirstSelectButtonShow"].length;
+            animationLength = spriteButton.animation["FirstSelectButtonShow"].length;
         }
 
         StartCoroutine(EnterScene());

@@ -14,23 +14,23 @@ public class GameUIPopupPhotoContent : MonoBehaviour
             if(null == mUITexture) mUITexture = GetComponent<UITexture>();
             mUITexture.mainTexture = value;
 
-                float pTextureWidth;
-                float pTextureHeight;
+                float textureWidth;
+                float textureHeight;
             if(value != null) 
             {
-                pTextureWidth = value.width;
-                pTextureHeight = value.height;
+                textureWidth = value.width;
+                textureHeight = value.height;
             }
             else 
             {
                 // With no texture the screen's aspect ratio is used instead.
-                pTextureWidth = Screen.width;
-                pTextureHeight = Screen.height;
+                textureWidth = Screen.width;
+                textureHeight = Screen.height;
             }
 
             // Ratio of texture aspect to widget aspect. A 1000x500 texture in a 400x400 widget
             // gives 400*1000/(400*500) = 2, widening the widget to 800.
-            StretchBorders(mUITexture.height * pTextureWidth / (mUITexture.width * pTextureHeight)) ;
+            StretchBorders(mUITexture.height * textureWidth / (mUITexture.width * textureHeight)) ;
         }
     }
     
@@ -41,8 +41,8 @@ public class GameUIPopupPhotoContent : MonoBehaviour
         if(pStretchRatio == 1.0f) return;
         
         mUITexture.width = (int)(pStretchRatio * mUITexture.width);
-        UIWidget pPhotoBackgroundWidge = photoBackground.transform.GetComponent<UIWidget>();
-        pPhotoBackgroundWidge.width = mUITexture.width + 130;
-        pPhotoBackgroundWidge.height = mUITexture.height + 170;
+        UIWidget photoBackgroundWidget = photoBackground.transform.GetComponent<UIWidget>();
+        photoBackgroundWidget.width = mUITexture.width + 130;
+        photoBackgroundWidget.height = mUITexture.height + 170;
     }
 }

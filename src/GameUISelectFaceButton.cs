@@ -186,9 +186,9 @@ public class GameUISelectFaceButton : GameUISpriteIDButton
 	
 	private void OnSpriteButtonClicked(TallenorUIWidget<TallenorUISpriteButtonData> pButton)
 	{
-		IGameUIButtonIdentifier pButtonIdentifier = (IGameUIButtonIdentifier) pButton;
+		IGameUIButtonIdentifier tButtonIdentifier = (IGameUIButtonIdentifier) pButton;
 
-		switch(pButtonIdentifier.ButtonId)
+		switch(tButtonIdentifier.ButtonId)
 		{
 
 		default:
