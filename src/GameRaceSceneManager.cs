@@ -98,7 +98,7 @@ public class GameRaceSceneManager : GameSceneManagerBase
 	private float mCurCharacterTransEulY = 0.0f;
 	private float mCurCharacterRootTransEulY = 0.0f;
 
-	private bool mIsCanDarg = false;
+	private bool mIsCanDrag = false;
 	private int mBoneNum = 0;
 	private UILabel mPlayBoneNumObj;
 
@@ -1000,7 +1000,7 @@ public class GameRaceSceneManager : GameSceneManagerBase
 			
 			case ContinuousGesturePhase.Updated:
 				{
-					if (!mIsCanDarg) return true;
+					if (!mIsCanDrag) return true;
 					
 					float tX = (pDragGesture.Position.x - pDragGesture.StartPosition.x);
 					float tY = (pDragGesture.Position.y - pDragGesture.StartPosition.y);
@@ -1057,7 +1057,7 @@ public class GameRaceSceneManager : GameSceneManagerBase
 					{
 						// One action per swipe: later updates of the same drag are ignored until
 						// the Ended phase re-arms it.
-						mIsCanDarg = false;
+						mIsCanDrag = false;
 						// The swipe counts as horizontal only when |x| exceeds |y|. An equal split
 						// or a downward swipe does nothing.
 						float tDirY = (Mathf.Abs(tX) - Mathf.Abs(tY));
@@ -1132,7 +1132,7 @@ public class GameRaceSceneManager : GameSceneManagerBase
 					break;
 				}
 			case ContinuousGesturePhase.Ended:
-				mIsCanDarg = true;
+				mIsCanDrag = true;
 				break;
 		}
 		
@@ -1166,7 +1166,7 @@ public class GameRaceSceneManager : GameSceneManagerBase
 		mCharacterTrans.animation["run"].speed = 1;
 		StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharaterAni_Race_Run));
 		// Swipes are armed and the AI puppies start only after the opening camera move finishes.
-		mIsCanDarg = true;
+		mIsCanDrag = true;
 		
 		for (int i = 0; i < RoleNum; i++)
 		{
