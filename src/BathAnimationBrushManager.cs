@@ -39,8 +39,8 @@ public class BathAnimationBrushManager : BathAnimationBtnManager
 
     public override void OnItemDragMove()
     {
-        Vector3 objectICameraoodsScreen = CCTool.GetUIToScreenPos(gameObject.transform.position);
-        Ray ray = Camera.main.ScreenPointToRay(objectICameraoodsScreen);
+        Vector3 tScreenPos = CCTool.GetUIToScreenPos(gameObject.transform.position);
+        Ray ray = Camera.main.ScreenPointToRay(tScreenPos);
 
         RaycastHit tRaycastHit;
         if(!Physics.Raycast(ray, out tRaycastHit, Mathf.Infinity))

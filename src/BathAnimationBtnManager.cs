@@ -130,8 +130,8 @@ public class BathAnimationBtnManager : MonoBehaviour
     /// </summary>
     protected void GetRayCharacterBody(System.Action<RaycastHit, bool> pAction)
     {
-        Vector3 objectICameraoodsScreen = CCTool.GetUIToScreenPos(transform.position);
-        Ray ray = Camera.main.ScreenPointToRay(objectICameraoodsScreen);
+        Vector3 tScreenPos = CCTool.GetUIToScreenPos(transform.position);
+        Ray ray = Camera.main.ScreenPointToRay(tScreenPos);
 
         RaycastHit tRaycastHit;
         if (Physics.Raycast(ray, out tRaycastHit, Mathf.Infinity))

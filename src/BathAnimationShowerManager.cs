@@ -42,16 +42,16 @@ public class BathAnimationShowerManager : BathAnimationBtnManager
 
     public override void OnItemDragMove()
     {
-        Vector3 objectICameraoodsScreen = CCTool.GetUIToScreenPos(transform.position);
+        Vector3 tmpScreenPos = CCTool.GetUIToScreenPos(transform.position);
         // Places the water particles 1.1 units in front of the main camera, under the button's
         // screen position.
-        mWaterParticle.transform.position = Camera.main.ScreenToWorldPoint(new Vector3(objectICameraoodsScreen.x, objectICameraoodsScreen.y, 1.1f));
+        mWaterParticle.transform.position = Camera.main.ScreenToWorldPoint(new Vector3(tmpScreenPos.x, tmpScreenPos.y, 1.1f));
 
         // The ray starts from the nozzle, offset (-135, -150) from the button in local UI units,
         // not from the button centre.
         Vector3 tmpRayBeginPosition = transform.TransformPoint(new Vector3(-135f, -150f, 0f));
-        Vector3 objectICameraoodsScreen2 = CCTool.GetUIToScreenPos(tmpRayBeginPosition);
-        Ray tmpRay = mUICamera.ScreenPointToRay(objectICameraoodsScreen2);
+        Vector3 tmpRayBeginScreenPos = CCTool.GetUIToScreenPos(tmpRayBeginPosition);
+        Ray tmpRay = mUICamera.ScreenPointToRay(tmpRayBeginScreenPos);
 
         RaycastHit tmpRaycastHit;
         if (Physics.SphereCast(tmpRay, 0.2f, out tmpRaycastHit, Mathf.Infinity))
@@ -183,8 +183,8 @@ public class BathAnimationShowerManager : BathAnimationBtnManager
         // Uses the same nozzle offset and 0.2 sphere radius as the bubble check, but casts from
         // the main camera instead of the UI camera.
         Vector3 tmpRayBeginPosition = transform.TransformPoint(new Vector3(-135f, -150f, 0f));
-        Vector3 objectICameraoodsScreen2 = CCTool.GetUIToScreenPos(tmpRayBeginPosition);
-        Ray tmpRay = Camera.main.ScreenPointToRay(objectICameraoodsScreen2);
+        Vector3 tmpRayBeginScreenPos = CCTool.GetUIToScreenPos(tmpRayBeginPosition);
+        Ray tmpRay = Camera.main.ScreenPointToRay(tmpRayBeginScreenPos);
 
         RaycastHit tmpRaycastHit;
         if (Physics.SphereCast(tmpRay, 0.2f, out tmpRaycastHit, Mathf.Infinity))

@@ -103,8 +103,8 @@ public class BathAnimationSpongeManager : BathAnimationBtnManager
         mShapooParticle.transform.forward = pHit.normal;
         // Offsets the particle 0.1 units along the surface normal. Example: a hit at (0,1,0) with
         // normal (0,0,1) puts it at (0,1,0.1).
-        Vector3 pOffset = mShapooParticle.transform.TransformPoint(Vector3.forward * 0.1f);
-        mShapooParticle.transform.position = pOffset;
+        Vector3 tOffsetPosition = mShapooParticle.transform.TransformPoint(Vector3.forward * 0.1f);
+        mShapooParticle.transform.position = tOffsetPosition;
     }
 
 

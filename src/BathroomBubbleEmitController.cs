@@ -62,8 +62,8 @@ public class BathroomBubbleEmitController : MonoBehaviour
 		targetBubble.transform.parent = this.transform;
 
 		// The prefab must carry GameObjectLookAtMainCamera, or this speed assignment throws.
-		GameObjectLookAtMainCamera mGameObjectLookAtMainCamera = targetBubble.GetComponent<GameObjectLookAtMainCamera>();
-		mGameObjectLookAtMainCamera.mMoveSpeed = Random.Range(minTargetMoveSpeed, maxTargetMoveSpeed);
+		GameObjectLookAtMainCamera lookAtCamera = targetBubble.GetComponent<GameObjectLookAtMainCamera>();
+		lookAtCamera.mMoveSpeed = Random.Range(minTargetMoveSpeed, maxTargetMoveSpeed);
 
 		targetScale = Random.Range(minTargetScale, maxTargetScale);
 		targetBubble.transform.localScale = Vector3.one * targetScale;

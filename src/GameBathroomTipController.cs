@@ -189,8 +189,7 @@ public class GameBathroomTipController : MonoBehaviour
     {
         // Two passes of 1.3 s each. Each pass starts the finger 0.2 left of and 0.05 below pos and
         // moves it to the tip over 0.8 s, leaving 0.5 s of rest.
-        int i = 0;
-        i = 2;
+        int i = 2;
 
         fingerObj.SetActive(true);
         while (i > 0)
