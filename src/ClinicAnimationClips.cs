@@ -48,9 +48,9 @@ public class ClinicAnimationClips : ClinicAnimationBtnManager
 
 		RaycastHit pHit;
 		// Probe point sits at the tweezer tip offset, cast through the UI plane from z -1 to 1.
-		Vector3 pLayStartPos = transform.TransformPoint(new Vector3(-20f, -50f, -1f));
+		Vector3 pRayStartPos = transform.TransformPoint(new Vector3(-20f, -50f, -1f));
 		Vector3 pRayEndPos = transform.TransformPoint(new Vector3(-20f, -50f, 1f));
-		if (Physics.Linecast(pLayStartPos, pRayEndPos, out pHit))
+		if (Physics.Linecast(pRayStartPos, pRayEndPos, out pHit))
 		{
 			GameClinicSickItemData pData = pHit.transform.GetComponent<GameClinicSickItemData>();
 			if (pData == null)
@@ -95,11 +95,11 @@ public class ClinicAnimationClips : ClinicAnimationBtnManager
 	}
 
 
-	public void ShowOrHidePlate(bool pIsSHow, GameObject pChildObj = null)
+	public void ShowOrHidePlate(bool pIsShow, GameObject pChildObj = null)
 	{
 		// Plate slides in to x 150 or out to x -150 at the same height in 0.3 seconds.
-		Vector3 pToPos = pIsSHow ? new Vector3(150f, 190f, 0f) : new Vector3(-150f, 190f, 0f);
-		iTween.EaseType pEaseType = pIsSHow ?
+		Vector3 pToPos = pIsShow ? new Vector3(150f, 190f, 0f) : new Vector3(-150f, 190f, 0f);
+		iTween.EaseType pEaseType = pIsShow ?
 			iTween.EaseType.easeOutBack : iTween.EaseType.easeInBack;
 			iTween.MoveTo(mClinicPlateObj,iTween.Hash(
 				"position",pToPos,

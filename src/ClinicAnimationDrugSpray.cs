@@ -6,7 +6,7 @@ public class ClinicAnimationDrugSpray : ClinicAnimationBtnManager
 {
 	private int sprayCompleteNum =0;
 	private bool mStartCure =false;
-	private float pPlaySprayAudiocDuration = 0f;
+	private float mPainAnimationDuration = 0f;
 
 
 	public override void Init()
@@ -115,10 +115,10 @@ public class ClinicAnimationDrugSpray : ClinicAnimationBtnManager
 				pAlpha = Mathf.Clamp(pAlpha,0.19f,1f);
 				pItemData.selfChildUISprite.alpha = pAlpha;
 				// Pain reaction replays at most once every 0.833 seconds while spraying.
-				if (pPlaySprayAudiocDuration < Time.time)
+				if (mPainAnimationDuration < Time.time)
 				{
 				StartCoroutine(mCharacterAnimationPlayer.InsertTargetAnimations(mGameData.mCharaterAni_Clinic_Pain_02));
-				pPlaySprayAudiocDuration = Time.time + 0.833f;
+				mPainAnimationDuration = Time.time + 0.833f;
 				}
 
 				if (pAlpha < 0.2f)

@@ -38,9 +38,9 @@ public class ClinicAnimationHeartbeat : ClinicAnimationBtnManager
 
 		base.OnItemDragMove();
 		RaycastHit pHit;
-		Vector3 pLayStartPos = mStartButton.transform.TransformPoint(new Vector3(0f, 50f, -1f));
+		Vector3 pRayStartPos = mStartButton.transform.TransformPoint(new Vector3(0f, 50f, -1f));
 		Vector3 pRayEndPos = mStartButton.transform.TransformPoint(new Vector3(0f, 50f, 1f));
-		if (Physics.Linecast(pLayStartPos, pRayEndPos, out pHit))
+		if (Physics.Linecast(pRayStartPos, pRayEndPos, out pHit))
 		{
 			GameClinicSickItemData pData = pHit.transform.GetComponent<GameClinicSickItemData>();
 			// Marks the tool in use and starts the check; the heart collider is disabled inside,

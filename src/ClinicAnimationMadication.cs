@@ -33,9 +33,9 @@ public class ClinicAnimationMadication : ClinicAnimationBtnManager
 
 		base.OnItemDragMove();
 		RaycastHit pHit;
-		Vector3 pLayStartPos = transform.TransformPoint(new Vector3(0f, 0f, -1f));
+		Vector3 pRayStartPos = transform.TransformPoint(new Vector3(0f, 0f, -1f));
 		Vector3 pRayEndPos = transform.TransformPoint(new Vector3(0f, 0f, 1f));
-		if (Physics.Linecast(pLayStartPos, pRayEndPos, out pHit))
+		if (Physics.Linecast(pRayStartPos, pRayEndPos, out pHit))
 		{
 			GameClinicSickItemData pData = pHit.transform.GetComponent<GameClinicSickItemData>();
 			// The medicine collider stays enabled, so each move over it can start another process.

@@ -11,12 +11,12 @@ public class ClinicAnimationMagnifier : ClinicAnimationBtnManager
 	/// <summary>
 	/// Static handle to the latest initialised magnifier, set at the start of Init.
 	/// </summary>
-	private static ClinicAnimationMagnifier mClinicAnimationXrayMachine = null;
+	private static ClinicAnimationMagnifier mClinicAnimationMagnifier = null;
 
 	public static ClinicAnimationMagnifier SharedControl
 	{
 		get {
-			return mClinicAnimationXrayMachine;
+			return mClinicAnimationMagnifier;
 		}
 	}
 
@@ -41,7 +41,7 @@ public class ClinicAnimationMagnifier : ClinicAnimationBtnManager
 
 	public override void Init()
 	{
-		mClinicAnimationXrayMachine = this;
+		mClinicAnimationMagnifier = this;
 
 		base.Init();
 

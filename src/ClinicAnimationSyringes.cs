@@ -43,9 +43,9 @@ public class ClinicAnimationSyringes : ClinicAnimationBtnManager
 		RaycastHit pCheckHit;
 		// Probe segment runs from z -1 to 1 at local offset (-20,-20), so only a collider under
 		// the needle tip counts.
-		Vector3 css = mStartButton.transform.TransformPoint (new Vector3 (-20, -20, -1));
-		Vector3 ed = mStartButton.transform.TransformPoint (new Vector3 (-20, -20, 1));					
-		if (Physics.Linecast (css, ed, out pCheckHit)) {
+		Vector3 pRayStartPos = mStartButton.transform.TransformPoint (new Vector3 (-20, -20, -1));
+		Vector3 pRayEndPos = mStartButton.transform.TransformPoint (new Vector3 (-20, -20, 1));					
+		if (Physics.Linecast (pRayStartPos, pRayEndPos, out pCheckHit)) {
 			GameClinicSickItemData pCheckData = pCheckHit.transform.GetComponent<GameClinicSickItemData> ();
 			if (pCheckData != null && pCheckData.selfItemType == PlayCheckItemType.Clinic_SyringesCheck) {
 				mStartButton.IsUsing = true;

@@ -46,10 +46,10 @@ public class ClinicAnimationThermometer : ClinicAnimationBtnManager
 		RaycastHit pCheckHit;
 		// Probe runs through z -10 to 10 at the tip offset (-60,60) of this object, not the drag
 		// item.
-		Vector3 css = transform.TransformPoint (new Vector3 (-60, 60, -10));
-		Vector3 ed = transform.TransformPoint (new Vector3 (-60, 60, 10));					
-		Debug.DrawLine (css, ed);
-		if (Physics.Linecast (css, ed, out pCheckHit)) {
+		Vector3 pRayStartPos = transform.TransformPoint (new Vector3 (-60, 60, -10));
+		Vector3 pRayEndPos = transform.TransformPoint (new Vector3 (-60, 60, 10));					
+		Debug.DrawLine (pRayStartPos, pRayEndPos);
+		if (Physics.Linecast (pRayStartPos, pRayEndPos, out pCheckHit)) {
 			GameClinicSickItemData pCheckData = pCheckHit.transform.GetComponent<GameClinicSickItemData> ();
 			if (pCheckData != null && pCheckData.selfItemType == PlayCheckItemType.Clinic_ThermometerCheck) {
 				mCheckData = pCheckData;
