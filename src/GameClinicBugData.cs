@@ -61,7 +61,7 @@ public class GameClinicBugData : MonoBehaviour {
                 int roadNewRandom = 5;
                 while (roadNewRandom == roadRandomIndex)
                 {
-                    roadNewRandom = Random.Range(0, 4); ;
+                    roadNewRandom = Random.Range(0, 4);
                 }
                 roadRandomIndex = roadNewRandom;
                 switch (roadRandomIndex)

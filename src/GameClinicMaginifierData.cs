@@ -12,7 +12,7 @@ public class GameClinicMaginifierData : MonoBehaviour {
     Camera mUICamera;    
     float mTime;
     public bool isMagnifierOpen = false;
-    RenderTexture pDefaultTexture;
+    RenderTexture mRenderTexture;
     Texture2D mTargetTexture;
     public UITexture targetMagDefaultTex;
     // Use this for initialization
@@ -47,18 +47,18 @@ public class GameClinicMaginifierData : MonoBehaviour {
 		// A new Texture2D is made on every capture and assigned to the display texture; the one it
 		// replaces is destroyed.
 		Texture2D pTargetTexture = new Texture2D(mTexWide, mTexHeigh, TextureFormat.RGB24, false);
-        pDefaultTexture = new RenderTexture(mTexWide, mTexHeigh, 24);
-        mMainCamera.targetTexture = pDefaultTexture;
+        mRenderTexture = new RenderTexture(mTexWide, mTexHeigh, 24);
+        mMainCamera.targetTexture = mRenderTexture;
         mMainCamera.Render();
         // ReadPixels copies from the active render texture, so it must be set before reading and
         // cleared afterwards.
-        RenderTexture.active = pDefaultTexture;
+        RenderTexture.active = mRenderTexture;
         pTargetTexture.ReadPixels(new Rect(0,0,mTexWide, mTexHeigh), 0, 0);       
         // Reset so the main camera renders to the screen again.
         mMainCamera.targetTexture = null;
         RenderTexture.active = null;
-        pDefaultTexture.Release();
-        Destroy(pDefaultTexture);
+        mRenderTexture.Release();
+        Destroy(mRenderTexture);
         pTargetTexture.Apply();        
         Destroy(mTargetTexture);
         mTargetTexture = pTargetTexture;

@@ -120,8 +120,8 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
 
         // The plate sprite's atlas texture is unloaded when the scene closes. mClinicAtlas is
         // taken from that sprite in InitUI.
-        Texture mAtlasTexture = mClinicAtlas.texture;
-        Resources.UnloadAsset(mAtlasTexture);
+        Texture atlasTexture = mClinicAtlas.texture;
+        Resources.UnloadAsset(atlasTexture);
         mClinicAtlas = null;
         base.CleanContent();
     }
@@ -143,20 +143,20 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
         }
         mBtnAnitItems = new List<ClinicAnimationBtnManager>();
         GameUIDragDropItem[] allDragDropObjs = mUiRootTrans.GetComponentsInChildren<GameUIDragDropItem>();
-        foreach (GameUIDragDropItem mItem in allDragDropObjs)
+        foreach (GameUIDragDropItem dragItem in allDragDropObjs)
         {
-            mItem.onDragDorpItemStart += OnItemDragDropItemStart;
-            mItem.onDragDorpItem += OnItemDragDorp;
-            mItem.onDragDorpItemRelease += OnItemDragDropRelease;
-            UIEventListener.Get(mItem.gameObject).onPress = OnItemPressed;
-            mItem.onDragDorpItemMoveBack += onDragDorpItemMoveBack;
-            ClinicAnimationBtnManager mBtn = mItem.GetComponent<ClinicAnimationBtnManager>();
+            dragItem.onDragDorpItemStart += OnItemDragDropItemStart;
+            dragItem.onDragDorpItem += OnItemDragDorp;
+            dragItem.onDragDorpItemRelease += OnItemDragDropRelease;
+            UIEventListener.Get(dragItem.gameObject).onPress = OnItemPressed;
+            dragItem.onDragDorpItemMoveBack += onDragDorpItemMoveBack;
+            ClinicAnimationBtnManager btn = dragItem.GetComponent<ClinicAnimationBtnManager>();
             // Only drag items that carry a ClinicAnimationBtnManager count as treatment steps.
-            if (mBtn != null)
+            if (btn != null)
             {
-                mBtnAnitItems.Add(mBtn);
-                mBtn.mOnCompleted += OnCompleted;
-                mBtn.mSceneManager = this;
+                mBtnAnitItems.Add(btn);
+                btn.mOnCompleted += OnCompleted;
+                btn.mSceneManager = this;
             }
         }
         mUICamera = mUiRootTrans.GetComponentInParent<Camera>();
@@ -177,11 +177,11 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
             item.onWidgetPressed -= OnSpriteButtonPressed;
         }
         GameUIDragDropItem[] allDragDropObjs = mUiRootTrans.GetComponentsInChildren<GameUIDragDropItem>();
-        foreach (GameUIDragDropItem mItem in allDragDropObjs)
+        foreach (GameUIDragDropItem dragItem in allDragDropObjs)
         {
-            mItem.onDragDorpItemStart -= OnItemDragDropItemStart;
-            mItem.onDragDorpItem -= OnItemDragDorp;
-            mItem.onDragDorpItemRelease -= OnItemDragDropRelease;
+            dragItem.onDragDorpItemStart -= OnItemDragDropItemStart;
+            dragItem.onDragDorpItem -= OnItemDragDorp;
+            dragItem.onDragDorpItemRelease -= OnItemDragDropRelease;
         }
         base.CleanUI();
     }
@@ -306,9 +306,9 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
         mCharacterAnimationPlayer.UpdateAnimationDatas(GameData.SharedData.mCharacterClinicAnimPlayerData, true);
         // Every tool shares the doll's animation player. This requires mTempCharacter to exist, so
         // it runs only from CreatePuppyProgress.
-        foreach (ClinicAnimationBtnManager mBtn in this.mBtnAnitItems)
+        foreach (ClinicAnimationBtnManager btn in this.mBtnAnitItems)
         {
-            mBtn.mCharacterAnimationPlayer = mCharacterAnimationPlayer;
+            btn.mCharacterAnimationPlayer = mCharacterAnimationPlayer;
         }
     }
     #endregion
@@ -325,16 +325,16 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
         StartCoroutine(TapPuppyProgress());
         return false;
     }
-    private bool pIsTapping = false;
+    private bool mIsTapping = false;
     private IEnumerator TapPuppyProgress()
     {
         if (mPlayStatus != PlayStatus.Play)
         {
             yield break;
         }
-        // pIsTapping is true only while the touch animation runs, so taps during it are dropped
+        // mIsTapping is true only while the touch animation runs, so taps during it are dropped
         // instead of stacking animations.
-        if (pIsTapping)
+        if (mIsTapping)
         {
             yield break;
         }
@@ -344,9 +344,9 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
         {
             if (pHit.transform == mTempCharacter.transform)
             {
-                pIsTapping = true;
+                mIsTapping = true;
                 yield return StartCoroutine(mCharacterAnimationPlayer.InsertTargetAnimations(mData.mCharacterAnimData_Clinic_Touch));
-                pIsTapping = false;
+                mIsTapping = false;
             }
         }
     }
@@ -390,10 +390,10 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
         AllowShowPrompt = false;
         pItem.SelfChangeUIDepth.ChangeUIDepth(true);
         mCurSelectItem = pItem;
-        ClinicAnimationBtnManager mBtn = pItem.GetComponent<ClinicAnimationBtnManager>();
-        if (mBtn != null)
+        ClinicAnimationBtnManager btn = pItem.GetComponent<ClinicAnimationBtnManager>();
+        if (btn != null)
         {
-            mBtn.OnItemDragStart();
+            btn.OnItemDragStart();
         }
     }
 
@@ -401,10 +401,10 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
     {
         if (!this.AllowUITouch)
             return;
-        ClinicAnimationBtnManager mBtn = pItem.GetComponent<ClinicAnimationBtnManager>();
-        if (mBtn != null)
+        ClinicAnimationBtnManager btn = pItem.GetComponent<ClinicAnimationBtnManager>();
+        if (btn != null)
         {
-           mBtn.OnItemDragMove();
+           btn.OnItemDragMove();
         }
     }
 
@@ -419,20 +419,20 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
         AllowShowPrompt = true;
 
         SetToolsShieldStatus(false);
-        ClinicAnimationBtnManager mBtn = pItem.GetComponent<ClinicAnimationBtnManager>();
-        if (mBtn != null)
+        ClinicAnimationBtnManager btn = pItem.GetComponent<ClinicAnimationBtnManager>();
+        if (btn != null)
         {
-            mBtn.OnItemDragRelease();
+            btn.OnItemDragRelease();
         }
     }
 
     protected void onDragDorpItemMoveBack(GameUIDragDropItem pItem)
     {
         this.SetToolsShieldStatus(false);
-        ClinicAnimationBtnManager mBtn = pItem.GetComponent<ClinicAnimationBtnManager>();
-        if (!!mBtn)
+        ClinicAnimationBtnManager btn = pItem.GetComponent<ClinicAnimationBtnManager>();
+        if (btn)
         {
-            mBtn.onItemDragBack();
+            btn.onItemDragBack();
             
         }
     }
@@ -550,8 +550,7 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
 
     Vector3 GetUIToScreenPos(Camera pCamera, Vector3 pPos) 
     {
-        Vector3 posToScreen = pCamera.WorldToScreenPoint (pPos);
-        return posToScreen;
+        return pCamera.WorldToScreenPoint (pPos);
     }
 
     void CompleteCountProcess (GameUIDragDropItem pToolItem) 
@@ -677,7 +676,7 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
     }
 
     private bool IsShowPop = false;
-    bool pIsTouch = false;
+    bool mIsTouch = false;
 
     void TapPuppy() {
         if (IsShowPop == true) {
@@ -687,20 +686,20 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
       if (mSceneIsLocking) {
         return;
       }
-      if (pIsTapping) {
+      if (mIsTapping) {
         return;
       }
       if (mPlayStatus == PlayStatus.Play) {
         if (UICamera.touchCount > 0) {
-          // pIsTouch makes this fire once per touch-down. A held touch does not restart the
+          // mIsTouch makes this fire once per touch-down. A held touch does not restart the
           // raycast until every touch is lifted.
-          if (!pIsTouch) {
-            pIsTouch = true;
+          if (!mIsTouch) {
+            mIsTouch = true;
             StartCoroutine (TapPuppyProgress ());
           }
         } else {
-          if (pIsTouch) {
-            pIsTouch = false;
+          if (mIsTouch) {
+            mIsTouch = false;
           }
         }
       }

@@ -148,7 +148,7 @@ public class GameClinicSpliceBoneController : MonoBehaviour
         iTween.MoveTo(this.gameObject, iTween.Hash("position", pTargetObj.transform.position, "time", 0.1f));
         yield return new WaitForSeconds(0.1f);
         CCAudioPlayer.PlayAudio(RandomAudio);
-        CCTool.LoadGameObject("Particle_star_SpliceBone", transform.transform.parent, this.gameObject .transform .localPosition);
+        CCTool.LoadGameObject("Particle_star_SpliceBone", transform.parent, this.gameObject .transform .localPosition);
         yield return new WaitForSeconds(0.3f);
         mIsProgressing = false;
         // If the finger is still down, OnItemDragEnd restores the colliders later, because
