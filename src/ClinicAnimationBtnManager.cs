@@ -168,13 +168,13 @@ public class ClinicAnimationBtnManager : MonoBehaviour
 	protected GameClinicSickItemData GetCheckData()
 	{
 		// Returns the first collider under the pointer within 100 units, or null when none is hit.
-		foreach(Collider pCollider in mColliderList)
+		foreach(Collider checkCollider in mColliderList)
 		{
 			Ray ray = GameMainController.SharedController.SceneUICamera.ScreenPointToRay(Input.mousePosition);
 			RaycastHit hit;
-			if(pCollider.Raycast(ray,out hit,100f))
+			if(checkCollider.Raycast(ray,out hit,100f))
 			{
-				return pCollider.gameObject.GetComponent<GameClinicSickItemData>();
+				return checkCollider.gameObject.GetComponent<GameClinicSickItemData>();
 			}
 		}
 		return null;
@@ -191,8 +191,8 @@ public class ClinicAnimationBtnManager : MonoBehaviour
 		if (!IsCompleted)
 			return;
 
-		GameMainController pMainController = GameMainController.SharedController;
-		GameClinicSickItemData[] pItemDatas = pMainController.RootUITrans.GetComponentsInChildren<GameClinicSickItemData>();
+		GameMainController mainController = GameMainController.SharedController;
+		GameClinicSickItemData[] pItemDatas = mainController.RootUITrans.GetComponentsInChildren<GameClinicSickItemData>();
 		foreach (GameClinicSickItemData pItemData in pItemDatas)
 		{
 			if (pItemData.selfItemType == pType)
