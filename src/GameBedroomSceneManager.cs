@@ -768,7 +768,7 @@ public class GameBedroomSceneManager : GameStatusSceneManagerBase
                     UpdateButtonState();
                 }));
             }
-            else if (pFeedData.isLcokState)
+            else if (pFeedData.isLockState)
             {                
 
                 var pLogEvent = new Dictionary<string, string>();

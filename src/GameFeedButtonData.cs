@@ -36,17 +36,17 @@ public class GameFeedButtonData : MonoBehaviour
         // Items whose count limit has been released are not counted, so the label is left
         // unchanged.
         if( mData.ConsumeCountLimitationIsReleased(mConsumeID) ) return ;
-        int remaingCount = mData.AddConsumeRemainingCount(mConsumeID, -1);
-        setNum(remaingCount);
+        int remainingCount = mData.AddConsumeRemainingCount(mConsumeID, -1);
+        setNum(remainingCount);
         // The lock only needs to be checked again when the count reaches zero.
-        if ( remaingCount == 0 ){
+        if ( remainingCount == 0 ){
             UpdateLockFlag();
         }
     }
     public void AddOne() {
         if (mData.ConsumeCountLimitationIsReleased(mConsumeID)) return;
-        int remaingCount = mData.AddConsumeRemainingCount(mConsumeID, 1);
-        setNum(remaingCount);
+        int remainingCount = mData.AddConsumeRemainingCount(mConsumeID, 1);
+        setNum(remainingCount);
         UpdateLockFlag();
     }
     public void TempReleas() {
@@ -110,7 +110,7 @@ public class GameFeedButtonData : MonoBehaviour
         }
     }
 
-    public bool isLcokState {
+    public bool isLockState {
         get { return mSpriteLock.isActiveAndEnabled; }
     }
 

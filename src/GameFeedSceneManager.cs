@@ -130,11 +130,11 @@ public class GameFeedSceneManager : GameStatusSceneManagerBase
         mTipController = mUiRootTrans.GetComponentInChildren<GameTipController>();
         // Projects the bowl from the scene camera into UI-camera world space, flattens it to z 0
         // and lifts it 0.2, giving the end point of the finger tip.
-        Vector3 px = mMainCamera.WorldToScreenPoint(mFeedBowlCollider.transform.position);
-        Vector3 eTempPos = GameMainController.SharedController.SceneUICamera.ScreenToWorldPoint(px);
-        eTempPos.z = 0;
-        eTempPos.y += 0.2f;
-        mTipController.EndPos = eTempPos;
+        Vector3 bowlScreenPos = mMainCamera.WorldToScreenPoint(mFeedBowlCollider.transform.position);
+        Vector3 tipEndPos = GameMainController.SharedController.SceneUICamera.ScreenToWorldPoint(bowlScreenPos);
+        tipEndPos.z = 0;
+        tipEndPos.y += 0.2f;
+        mTipController.EndPos = tipEndPos;
 
         mUIToolShieldObj = GameObject.Find("Feed_Sprite_ToolShield");
         mUIToolShieldObj.SetActive(false);
@@ -211,11 +211,11 @@ public class GameFeedSceneManager : GameStatusSceneManagerBase
     }
 
     private bool IsDragNearCharacter(GameUIDragDropItem pItem) {
-        Ray nRay = mMainCamera.ScreenPointToRay(Input.mousePosition);
+        Ray ray = mMainCamera.ScreenPointToRay(Input.mousePosition);
         RaycastHit pHitInfo;
         // Tests the pointer ray against the bowl collider alone, out to 1000 units. The item
         // passed in plays no part.
-        if (mFeedBowlCollider.Raycast(nRay, out pHitInfo, 1000.0f))
+        if (mFeedBowlCollider.Raycast(ray, out pHitInfo, 1000.0f))
             return true;
         return false;
     }
@@ -292,11 +292,11 @@ public class GameFeedSceneManager : GameStatusSceneManagerBase
         // The shield stays up while the feeding runs. Release turns it off again.
         mUIToolShieldObj.SetActive(true);
 
-        GameFeedButtonData pButttonData = pItem.gameObject.GetComponent<GameFeedButtonData>();
-        if (pButttonData != null) {
+        GameFeedButtonData pButtonData = pItem.gameObject.GetComponent<GameFeedButtonData>();
+        if (pButtonData != null) {
             // One unit is consumed as soon as the item lands on the bowl, before any animation
             // plays.
-            pButttonData.ReduceOne();
+            pButtonData.ReduceOne();
         }
 
         mTipController.StopFingerTip();
@@ -398,13 +398,13 @@ public class GameFeedSceneManager : GameStatusSceneManagerBase
         mTipController.StopTipEffect();
         pItem.GetComponent<UISprite>().depth = resumeUIDepths;
 
-        GameFeedButtonData pButttonData = pItem.GetComponent<GameFeedButtonData>();
-        ConsumeItemData mItemData = mData.getConsumeItemData(pButttonData.mConsumeID);
+        GameFeedButtonData pButtonData = pItem.GetComponent<GameFeedButtonData>();
+        ConsumeItemData itemData = mData.getConsumeItemData(pButtonData.mConsumeID);
 
         yield return StartCoroutine(PlayFeedAnimation(pItem));
 
         // This is not awaited, so the particles, the sound and the end of the drag follow at once.
-        StartCoroutine(PlayStar(mItemData.Profit));
+        StartCoroutine(PlayStar(itemData.Profit));
 
         mFinishedParitlce.Play();
         CCAudioPlayer.PlayAudio(GameAudioType.common_GiftEffect);
@@ -458,14 +458,14 @@ public class GameFeedSceneManager : GameStatusSceneManagerBase
         int pCount = mDragButtonList.Count;
         // Picks an index from 0 to Count-1. The drag list must not be empty here, or the indexing
         // below throws.
-        int qRandom = Random.Range(0, pCount);
+        int randomIndex = Random.Range(0, pCount);
 
-        GameUIDragDropItem pItem = mDragButtonList[qRandom];
+        GameUIDragDropItem pItem = mDragButtonList[randomIndex];
 
         GameObject pGiftParentObj = GameObject.Find("Anchor (Center)");
         mCurrentGift = TallenorGlobalDefs.AddChild(pGiftParentObj, mGetGiftPrefab.name, mGetGiftPrefab);
 
-        GameGiftEffect pGiftEffect = (GameGiftEffect)mCurrentGift.GetComponent<GameGiftEffect>();
+        GameGiftEffect pGiftEffect = mCurrentGift.GetComponent<GameGiftEffect>();
 
         pGiftEffect.DisappearTransform = pItem.transform.parent;
         pGiftEffect.setGiftData(pItem.GetComponent<UISprite>(), pItem.mItemId, pRandomCount);
@@ -510,8 +510,8 @@ public class GameFeedSceneManager : GameStatusSceneManagerBase
         // finishes.
         if (pTicketStarCount >= 3) { //Ticket满了
             GameObject pGiftObj = Resources.Load("Ticket_Effect") as GameObject;
-            GameObject pGetGiftPrefab = TallenorGlobalDefs.AddChild(pGiftParentObj, null, pGiftObj);
-            GameTicketEffect pGiftEffect = (GameTicketEffect)pGetGiftPrefab.GetComponent<GameTicketEffect>();
+            GameObject pGiftEffectObj = TallenorGlobalDefs.AddChild(pGiftParentObj, null, pGiftObj);
+            GameTicketEffect pGiftEffect = pGiftEffectObj.GetComponent<GameTicketEffect>();
             pGiftEffect.mTicketGameObject.GetComponent<UISprite>().spriteName = "kitty_common_gift";
             pGiftEffect.DisappearTransform = GameObject.Find("UI - Sprite Button - Gift").transform;
             pGiftEffect.mOnGiftFinished += () => {
@@ -526,7 +526,7 @@ public class GameFeedSceneManager : GameStatusSceneManagerBase
             GameObject ticketObj = Resources.Load("Ticket_Effect") as GameObject;
 
             GameObject ticketEffectObj = TallenorGlobalDefs.AddChild(pGiftParentObj, null, ticketObj);
-            GameTicketEffect ticketEffect = (GameTicketEffect)ticketEffectObj.GetComponent<GameTicketEffect>();
+            GameTicketEffect ticketEffect = ticketEffectObj.GetComponent<GameTicketEffect>();
             // A new ticket flies to the map button. Finishing either effect moves to the map
             // scene.
             ticketEffectObj.GetComponent<GameTicketEffect>().DisappearTransform = GameObject.Find("UI - Sprite Button (Id) - Map").transform;
@@ -554,8 +554,8 @@ public class GameFeedSceneManager : GameStatusSceneManagerBase
     /// </summary>
     private bool isButtonEnable(GameUIDragDropItem pItem) {
         GameFeedButtonData pFeedData = pItem.gameObject.GetComponent<GameFeedButtonData>();
-        bool pIsLcokState = pFeedData.isLock;
-        if (pIsLcokState) {
+        bool pIsLock = pFeedData.isLock;
+        if (pIsLock) {
             pItem.StopDraging();
             if (pFeedData.isGetFreeState) {
                 GameMainController.ActivitiesNumberCount("Video_Item_Available_Clicked", mData.mSceneName[GameSceneId.Feed], pFeedData.name);
@@ -569,13 +569,13 @@ public class GameFeedSceneManager : GameStatusSceneManagerBase
                     }
                     UpdateButtonState();
                 }));
-            } else if(pFeedData.isLcokState) {
+            } else if(pFeedData.isLockState) {
                 GameMainController.ActivitiesNumberCount("Video_Item_Not_Available_Clicked", this.mData.mSceneName[GameSceneId.Feed], pFeedData.name);
                 this.StartCoroutine(UpdateProductInfosAndShowMiniStore(GameStoreProductId.SceneLimitation_Food_Dresses, null));
                 GameMainController.ActivitiesNumberCount("Got_to_Store", "Source", this.mData.mSceneName[this.SceneId] + "_" + pItem.name);
             }
         }
-        return !pIsLcokState;
+        return !pIsLock;
     }
     #endregion
 
@@ -593,13 +593,13 @@ public class GameFeedSceneManager : GameStatusSceneManagerBase
             return true;
         }
 
-        Ray mRay = mMainCamera.ScreenPointToRay(Input.mousePosition);
-        RaycastHit mHit;
-        if (Physics.Raycast(mRay, out mHit) && mHit.transform.tag == "Scene_Character_Root")
+        Ray ray = mMainCamera.ScreenPointToRay(Input.mousePosition);
+        RaycastHit hit;
+        if (Physics.Raycast(ray, out hit) && hit.transform.tag == "Scene_Character_Root")
         {
             // Only one touch animation runs at a time. The flag is cleared when it ends.
             if (!isPlayTapingAnimation) {
-                StartCoroutine(PlayTapAnimation(mHit.point));
+                StartCoroutine(PlayTapAnimation(hit.point));
             }
         }
 

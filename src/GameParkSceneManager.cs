@@ -1458,7 +1458,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
                     UpdateButtonState();
                 }));
             }
-            else if (pFeedData.isLcokState)
+            else if (pFeedData.isLockState)
             {
                 GameMainController.ActivitiesNumberCount("Video_Item_Not_Available_Clicked", mData.mSceneName[GameSceneId.Park], pFeedData.name);
                 StartCoroutine(UpdateProductInfosAndShowMiniStore(GameStoreProductId.SceneLimitation_Park));
