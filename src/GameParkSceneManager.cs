@@ -118,9 +118,9 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
     private Material kittyMater;
 
 
-    private bool pIsDraged;
-    private bool pIsProgressing;
-    private bool pIsTappedBalloon;
+    private bool mIsDraged;
+    private bool mIsProgressing;
+    private bool mIsTappedBalloon;
 
 
     #region - 初始化 -
@@ -462,7 +462,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
         {
             // Taps are ignored during a toy or stroke sequence and whenever the pet is not idle.
             // Only hits on the character root start a touch.
-            if (pIsProgressing)
+            if (mIsProgressing)
             {
                 return false;
             }
@@ -497,7 +497,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
         {
             return false;
         }
-        if (pIsProgressing)
+        if (mIsProgressing)
         {
             return false;
         }
@@ -566,7 +566,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
         {
             mPuppyStatus = PuppyStatus.Touching;
             SetToolsShieldStatus(true);
-            pIsProgressing = true;
+            mIsProgressing = true;
 
             //UI上进入触摸动画
             yield return StartCoroutine(mCharacterAnimPlayer.InsertTouchAnimation(CharacterTapPart.Character_Stroke));
@@ -575,7 +575,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
             mPuppyStatus = PuppyStatus.Idle;
             SetToolsShieldStatus(false);
 
-            pIsProgressing = false;
+            mIsProgressing = false;
         }
 
     }
@@ -687,7 +687,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
         }
         else
         {
-            if (!pIsProgressing && !pIsDraged)
+            if (!mIsProgressing && !mIsDraged)
             {
                 item.transform.localScale = Vector3.one;
             }
@@ -706,7 +706,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
 
             mTargetTipController.ShowOrStopTips(false);
 
-            pIsDraged = false;
+            mIsDraged = false;
         }
 
     }
@@ -714,7 +714,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
     /// False from drag start until release. StartToolEventProcess reads it to decide whether it or
     /// the release handler puts the item back.
     /// </summary>
-    private bool pIsDragEnd = true;
+    private bool mIsDragEnd = true;
     /// <summary>
     /// 工具条工具开始拖动
     /// </summary>
@@ -731,13 +731,13 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
             return;
         }
         base.OnItemDragDorpStart(pItem);
-        pIsDraged = true;
+        mIsDraged = true;
         // The dragged item's collider is off during the drag; the release handler or
         // StartToolEventProcess turns it back on.
         pItem.collider.enabled = false;
         SetToolsShieldStatus(true);
         pItem.SelfChangeUIDepth.ChangeUIDepth(true);
-        pIsDragEnd = false;
+        mIsDragEnd = false;
 
     }
 
@@ -752,7 +752,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
             return;
         }
         //处理工具条工具拖动到场景中的事件
-        if (pIsProgressing)
+        if (mIsProgressing)
         {
             return;
         }
@@ -770,7 +770,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
             {
                 // This is set before the coroutine starts, so later drag callbacks return early
                 // and one drop triggers only one toy sequence.
-                pIsProgressing = true;
+                mIsProgressing = true;
                 pItem.IsCollision = true;
                 StartCoroutine(StartToolEventProcess(pItem));
             }
@@ -808,9 +808,9 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
         // While a toy sequence runs, a release only records that the finger is up. The item's
         // collider, depth, shield and position are restored at the end of StartToolEventProcess
         // instead.
-        if (pIsProgressing)
+        if (mIsProgressing)
         {
-            pIsDragEnd = true;
+            mIsDragEnd = true;
             return;
         }
         // Prompts are allowed again after being hidden when the drag began.
@@ -845,21 +845,21 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
 
     private void flowerAlphDown()
     {
-        Material water = mParkToyController.flowerToyMaterial;
+        Material flower = mParkToyController.flowerToyMaterial;
 
-        Color color = water.color;
+        Color color = flower.color;
 
         color.a -= 0.015f;
-        water.color = color;
+        flower.color = color;
     }
     /// <summary>
     /// Resets the flower colour to opaque white, RGB included, before each fade.
     /// </summary>
     private void flowerAlphUp()
     {
-        Material water = mParkToyController.flowerToyMaterial;
+        Material flower = mParkToyController.flowerToyMaterial;
         Color color = Color.white;
-        water.color = color;
+        flower.color = color;
     }
     /// <summary>
     /// Restores full water alpha and keeps the colour.
@@ -1213,10 +1213,10 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
         CCAudioPlayer.PlayAudio(GameAudioType.common_GiftEffect);
         yield return new WaitForEndOfFrame();
         // Exactly one path restores the dragged item. If the finger was lifted while the toy
-        // played, OnItemDragDropRelease only set pIsDragEnd and returned, so the restore happens
-        // here. Otherwise the later release finds pIsProgressing already cleared and restores the
+        // played, OnItemDragDropRelease only set mIsDragEnd and returned, so the restore happens
+        // here. Otherwise the later release finds mIsProgressing already cleared and restores the
         // item itself.
-        if (pIsDragEnd)
+        if (mIsDragEnd)
         {
             pToolItem.transform.localScale = Vector3.one;
             pToolItem.collider.enabled = true;
@@ -1257,7 +1257,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
     private void ResetStatusAndToolItem(GameUIDragDropItem pToolItem)
     {
         // This returns the item to its slot with a 0.3 s pop-in from 0.01 scale. Clearing
-        // pIsProgressing and setting Idle is what re-enables taps and drags.
+        // mIsProgressing and setting Idle is what re-enables taps and drags.
         mParkToyController.GetTargetToyObj(pToolItem.mItemId).SetActive(false);
         pToolItem.SelfChangeUIDepth.ChangeUIDepth(false);
         pToolItem.transform.localPosition = Vector3.zero;
@@ -1267,7 +1267,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
         iTween.ScaleFrom(pToolItem.gameObject, iTween.Hash("scale", Vector3.one * 0.01f, "time", 0.3f, "easetype", iTween.EaseType.easeOutBack));
 
         mPuppyStatus = PuppyStatus.Idle;
-        pIsProgressing = false;
+        mIsProgressing = false;
     }
 
 
@@ -1354,7 +1354,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
         // The win animation is not awaited, so the fireworks and the reward start while it plays.
         StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharacterAnimData_Race_Win));
         GameObject pGiftParentObj = GameObject.Find("Panel_Gift_parent");
-        GameObject backBUtton = GameObject.Find("UI - Sprite Button (Id) - Map");
+        GameObject backButton = GameObject.Find("UI - Sprite Button (Id) - Map");
         GameObject pFireWorkObj = TallenorGlobalDefs.AddChild(pGiftParentObj, null, mFireWorkPrefab);
         pFireWorkObj.transform.localPosition = Vector3.up * 100;
         CCAudioPlayer.PlayAudio(GameAudioType.FireWork_Audio);
@@ -1369,7 +1369,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
 
             giftEffectObj.transform.localPosition = Vector3.zero;
 
-            giftEffectObj.GetComponent<GameGiftEffect>().DisappearTransform = backBUtton.transform;
+            giftEffectObj.GetComponent<GameGiftEffect>().DisappearTransform = backButton.transform;
 
             CCAudioPlayer.PlayAudio(GameAudioType.common_GetGift);
 
@@ -1387,7 +1387,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
         {
             GameTicketManger.Instance().AddTicket(GameItemId.Ticket_Race, 1);
             GameObject ticketEffectObj = TallenorGlobalDefs.AddChild(pGiftParentObj, null, Resources.Load("Ticket_Effect") as GameObject);
-            ticketEffectObj.GetComponent<GameTicketEffect>().DisappearTransform = backBUtton.transform;
+            ticketEffectObj.GetComponent<GameTicketEffect>().DisappearTransform = backButton.transform;
             CCAudioPlayer.PlayAudio(GameAudioType.common_GetGift);
             yield return new WaitForSeconds(0.5F);
             CCAudioPlayer.PlayAudio(GameAudioType.common_GiftEffect);
