@@ -449,9 +449,9 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
 
       yield return new WaitForSeconds (0.4f);
 
-        ConsumeItemData pItemDate = mData.getConsumeItemData (pItem.mItemId);
+        ConsumeItemData pItemData = mData.getConsumeItemData (pItem.mItemId);
         // Stars added equal the item's Profit value.
-        this.PlayStarAnimation (pItemDate.Profit);
+        this.PlayStarAnimation (pItemData.Profit);
 
         pItem.SelfChangeUIDepth.ChangeUIDepth (false);
         pItem.SelfUIPlayTween.Play (true);

@@ -887,7 +887,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
 
     private IEnumerator StartToolEventProcess(GameUIDragDropItem pToolItem)
     {
-        ConsumeItemData pItemDate = GameData.SharedData.getConsumeItemData(pToolItem.mItemId);
+        ConsumeItemData pItemData = GameData.SharedData.getConsumeItemData(pToolItem.mItemId);
         // The state is captured before the toy animation. A pet that was sitting, or was part way
         // through sitting down, is sat back down afterwards.
         CharacterPlayStatus tempStatus = mTallenorAnimationPlayer.GetCharacterState();
@@ -909,7 +909,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
                     yield return new WaitForSeconds(mCharacterTrans.animation["play05"].length * 0.1f);
                     CancelInvoke("flowerAlphDown");
 
-                    PlayStarAnimation(pItemDate.Profit);
+                    PlayStarAnimation(pItemData.Profit);
                     if (mTallenorAnimationPlayer.IsSit || tempStatus == RenreRia.GlobalCommon.CharacterPlayStatus.Basic_StandToSit)
                     {
                         yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharacterAnimData_Basic_StandToSit));
@@ -922,7 +922,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
 
                     HideToolItemAndPlayToyAnim(pToolItem, false);
                     yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharaterAni_Park_Ball));
-                    PlayStarAnimation(pItemDate.Profit);
+                    PlayStarAnimation(pItemData.Profit);
                     if (mTallenorAnimationPlayer.IsSit || tempStatus == RenreRia.GlobalCommon.CharacterPlayStatus.Basic_StandToSit)
                     {
                         yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharacterAnimData_Basic_StandToSit));
@@ -934,7 +934,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
                 {
                     HideToolItemAndPlayToyAnim(pToolItem, false);
                     yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharaterAni_Park_Cup));
-                    PlayStarAnimation(pItemDate.Profit);
+                    PlayStarAnimation(pItemData.Profit);
                     if (mTallenorAnimationPlayer.IsSit || tempStatus == RenreRia.GlobalCommon.CharacterPlayStatus.Basic_StandToSit)
                     {
                         yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharacterAnimData_Basic_StandToSit));
@@ -955,7 +955,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
                     }
                     yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharaterAni_Park_Catbar));
                     
-                    PlayStarAnimation(pItemDate.Profit);
+                    PlayStarAnimation(pItemData.Profit);
                     if (mTallenorAnimationPlayer.IsStand || tempStatus == RenreRia.GlobalCommon.CharacterPlayStatus.Basic_SitToStand)
                     {
                         yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharacterAnimData_Basic_SitToStand));
@@ -969,7 +969,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
                     HideToolItemAndPlayToyAnim(pToolItem, false);
                     yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharaterAni_Park_Mouse));
                     CCAudioPlayer.PlayAudio(mParkToyController.GetTargetToyObj(pToolItem.mItemId), GameAudioType.Park_Mouse);
-                    PlayStarAnimation(pItemDate.Profit);
+                    PlayStarAnimation(pItemData.Profit);
                     if (mTallenorAnimationPlayer.IsSit || tempStatus == RenreRia.GlobalCommon.CharacterPlayStatus.Basic_StandToSit)
                     {
                         yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharacterAnimData_Basic_StandToSit));
@@ -982,7 +982,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
                     HideToolItemAndPlayToyAnim(pToolItem, false);
 
                     yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharaterAni_Park_Kiss));
-                    PlayStarAnimation(pItemDate.Profit);
+                    PlayStarAnimation(pItemData.Profit);
                     if (mTallenorAnimationPlayer.IsSit || tempStatus == RenreRia.GlobalCommon.CharacterPlayStatus.Basic_StandToSit)
                     {
                         yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharacterAnimData_Basic_StandToSit));
@@ -1020,7 +1020,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
                     Destroy(shakeWater);
                     yield return new WaitForSeconds(mCharacterTrans.animation["play01"].length * 0.045f);
                     CancelInvoke("WaterAlphDown");
-                    PlayStarAnimation(pItemDate.Profit);
+                    PlayStarAnimation(pItemData.Profit);
                     if (mTallenorAnimationPlayer.IsSit || tempStatus == RenreRia.GlobalCommon.CharacterPlayStatus.Basic_StandToSit)
                     {
                         yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharacterAnimData_Basic_StandToSit));
@@ -1057,7 +1057,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
                                                          "time", 0.8f,
                                                          "easetype", iTween.EaseType.easeOutBack
                                                          ));
-                    PlayStarAnimation(pItemDate.Profit);
+                    PlayStarAnimation(pItemData.Profit);
                     mParkToyController.recorderMusicParticle.Stop();
                     GameMainController.SharedController.PlayBgMusic(GameData.SharedData.BgMusicResourceBySceneID(GameSceneId.Park));
                     CCAudioPlayer.StopAudio(mParkToyController.GetTargetToyObj(pToolItem.mItemId));
@@ -1072,7 +1072,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
                 {
                     HideToolItemAndPlayToyAnim(pToolItem, false);
                     yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharaterAni_Park_Carton));
-                    PlayStarAnimation(pItemDate.Profit);
+                    PlayStarAnimation(pItemData.Profit);
                     if (mTallenorAnimationPlayer.IsSit || tempStatus == RenreRia.GlobalCommon.CharacterPlayStatus.Basic_StandToSit)
                     {
                         yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharacterAnimData_Basic_StandToSit));
@@ -1084,7 +1084,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
                 {
                     HideToolItemAndPlayToyAnim(pToolItem, false);
                     yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharaterAni_Park_Dandelion));
-                    PlayStarAnimation(pItemDate.Profit);
+                    PlayStarAnimation(pItemData.Profit);
                     if (mTallenorAnimationPlayer.IsSit || tempStatus == RenreRia.GlobalCommon.CharacterPlayStatus.Basic_StandToSit)
                     {
                         yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharacterAnimData_Basic_StandToSit));
@@ -1096,7 +1096,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
                 {
                     HideToolItemAndPlayToyAnim(pToolItem, false);
                     yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharaterAni_Park_Rubberball));
-                    PlayStarAnimation(pItemDate.Profit);
+                    PlayStarAnimation(pItemData.Profit);
                     if (mTallenorAnimationPlayer.IsSit || tempStatus == RenreRia.GlobalCommon.CharacterPlayStatus.Basic_StandToSit)
                     {
                         yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharacterAnimData_Basic_StandToSit));
@@ -1123,7 +1123,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
                     octopusWater.particleSystem.Play();
 
                     yield return new WaitForSeconds(mCharacterTrans.animation["play12"].length * 0.53f);
-                    PlayStarAnimation(pItemDate.Profit);
+                    PlayStarAnimation(pItemData.Profit);
                     if (mTallenorAnimationPlayer.IsSit || tempStatus == RenreRia.GlobalCommon.CharacterPlayStatus.Basic_StandToSit)
                     {
                         yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharacterAnimData_Basic_StandToSit));
@@ -1162,7 +1162,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
                                                               "time", 0.8f,
                                                               "easetype", iTween.EaseType.easeOutBack
                                                               ));
-                    PlayStarAnimation(pItemDate.Profit);
+                    PlayStarAnimation(pItemData.Profit);
                     mParkToyController.musicBoxParticle.Stop();
                     GameMainController.SharedController.PlayBgMusic(GameData.SharedData.BgMusicResourceBySceneID(GameSceneId.Park));
                     CCAudioPlayer.StopAudio(mParkToyController.GetTargetToyObj(pToolItem.mItemId));
@@ -1178,7 +1178,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
                 {
                     HideToolItemAndPlayToyAnim(pToolItem, false);
                     yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharaterAni_Park_Duck));
-                    PlayStarAnimation(pItemDate.Profit);
+                    PlayStarAnimation(pItemData.Profit);
                     if (mTallenorAnimationPlayer.IsSit || tempStatus == RenreRia.GlobalCommon.CharacterPlayStatus.Basic_StandToSit)
                     {
                         yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharacterAnimData_Basic_StandToSit));
@@ -1196,7 +1196,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
                         mParkToyController.GetTargetToyObj(pToolItem.mItemId).animation.Play();
                     }
                     yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharaterAni_Park_Butterfly));
-                    PlayStarAnimation(pItemDate.Profit);
+                    PlayStarAnimation(pItemData.Profit);
                     if (mTallenorAnimationPlayer.IsStand || tempStatus == RenreRia.GlobalCommon.CharacterPlayStatus.Basic_SitToStand)
                     {
                         yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharacterAnimData_Basic_SitToStand));
