@@ -56,7 +56,6 @@ public class BathAnimationShowerManager : BathAnimationBtnManager
         RaycastHit tmpRaycastHit;
         if (Physics.SphereCast(tmpRay, 0.2f, out tmpRaycastHit, Mathf.Infinity))
         {
-            GameBathroomColliderData colliderData = tmpRaycastHit.transform.GetComponent<GameBathroomColliderData>();
             // A bubble shrinks only when it still has scale and is not already running an iTween
             // animation, so a shrink is never started twice.
             if (tmpRaycastHit.transform.GetComponent<BathroomBubbleAnimationPlay>() != null && tmpRaycastHit.transform.localScale.x > 0f && tmpRaycastHit.transform.gameObject.GetComponent<iTween>() == null)

@@ -75,7 +75,6 @@ public class ClinicAnimationMadication : ClinicAnimationBtnManager
 
 		yield return new WaitForSeconds(0.1f);
 		pToolItem.transform.localPosition = Vector3.zero;
-		Vector3 pRecordPos = pToolItem.transform.position;
 		pToolItem.transform.localPosition = Vector3.up * 1000f;
 
 		// 1.9 seconds lets the medicine animation play out before completion.

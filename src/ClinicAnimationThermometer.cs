@@ -76,7 +76,6 @@ public class ClinicAnimationThermometer : ClinicAnimationBtnManager
 		pToolItem.IsUsing = true;
 		mStartButton.SelfToolTipController.ShowOrStopTips(false);
 
-		ConsumeItemData pItemDate = GameData.SharedData.getConsumeItemData (pToolItem.mItemId);		
 		StartCoroutine(mCharacterAnimationPlayer.InsertTargetAnimations(mGameData.mCharaterAni_Clinic_Standby));
 		ThermometerTop.SetActive (false);
 		iTween.MoveTo (pToolItem.gameObject, iTween.Hash (

@@ -201,8 +201,6 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
 
         mTallenorAnimationPlayer.UpdateAnimationDatas(mData.CharacterParkPoseAnimPlayerData);
 
-        CapsuleCollider charCap = mCharacterRootTrans.GetComponent<CapsuleCollider>();
-
         // The pet faces forward here; CleanContent turns it back to -35 degrees.
         mCharacterTrans.localEulerAngles = Vector3.zero;
 
@@ -257,7 +255,6 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
         mCharacterTrans.localEulerAngles = -Vector3.up * 35f;
 
         //清空动态创建的游戏提示对象的属性值
-        CapsuleCollider charCap = mCharacterRootTrans.GetComponent<CapsuleCollider>();
 
         mClinicToolsParentObj = null;
         mClinicToolsShieldObj = null;
