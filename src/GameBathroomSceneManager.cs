@@ -19,7 +19,7 @@ public class GameBathroomSceneManager : GameStatusSceneManagerBase
     private GameObject mTempCharacter;
     private GameObject makeupTarget;
     private GameObject mCheckListObj;
-    private ParticleSystem mFinishedParitlce;
+    private ParticleSystem mFinishedParticle;
 
     private BathroomBubbleEmitController mEmitController;
     private GameBathroomTipController mTipController;
@@ -189,7 +189,7 @@ public class GameBathroomSceneManager : GameStatusSceneManagerBase
         mUIToolShieldObj = null;
         mCheckListControl = null;
         mCheckListObj = null;
-        mFinishedParitlce = null;
+        mFinishedParticle = null;
         base.CleanUI();
     }
 
@@ -255,7 +255,7 @@ public class GameBathroomSceneManager : GameStatusSceneManagerBase
                                                                                           30,
                                                                                           FindCurDressedStyleMeshRenderer("body").transform.localEulerAngles.z);
 
-        mFinishedParitlce = GameObject.Find("FinishedParticle").GetComponent<ParticleSystem>();
+        mFinishedParticle = GameObject.Find("FinishedParticle").GetComponent<ParticleSystem>();
 
         foreach (Transform pTrans in mTempCharacter.transform)
         {
@@ -551,7 +551,7 @@ public class GameBathroomSceneManager : GameStatusSceneManagerBase
 
     private void ResetButtons(GameUIDragDropItem pItem)
     {
-        mFinishedParitlce.Play();
+        mFinishedParticle.Play();
         CCAudioPlayer.PlayAudio(GameAudioType.common_GiftEffect);
 
         GetToolCompleteMessage(pItem);
@@ -704,11 +704,11 @@ public class GameBathroomSceneManager : GameStatusSceneManagerBase
 
         if (Physics.Raycast(pRay, out pHit))
         {
-            GameObjectLookAtMainCamera obj = pHit.transform.GetComponent<GameObjectLookAtMainCamera>();
-            if (obj != null)
+            GameObjectLookAtMainCamera bubble = pHit.transform.GetComponent<GameObjectLookAtMainCamera>();
+            if (bubble != null)
             {
                 CCAudioPlayer.PlayAudio(GameAudioType.Bathroom_TapBubble);
-                obj.GetTapMessage();
+                bubble.GetTapMessage();
             }
 
 

@@ -29,7 +29,7 @@ public class GameBedroomSceneManager : GameStatusSceneManagerBase
 
     private GameTipController mTipController;
     public GameObject mFireWorkPrefab;
-    private ParticleSystem mFinishedParitlce;
+    private ParticleSystem mFinishedParticle;
 
     private Vector3 mCharacterPosition;
     private Vector3 mRadioPosition;
@@ -105,7 +105,7 @@ public class GameBedroomSceneManager : GameStatusSceneManagerBase
         mBedroomCollider_Radio = GameObject.Find("Collision_Radio_Obj").GetComponent<Collider>();
         mBedroomCollider_Clock = GameObject.Find("Collision_Clock_Obj").GetComponent<Collider>();
 
-        mFinishedParitlce = GameObject.Find("FinishedParticle").GetComponent<ParticleSystem>();
+        mFinishedParticle = GameObject.Find("FinishedParticle").GetComponent<ParticleSystem>();
     }
 
     protected override void CleanContent()
@@ -297,7 +297,7 @@ public class GameBedroomSceneManager : GameStatusSceneManagerBase
     /// <summary>
     /// 检测物品是否在指定范围内
     /// </summary>
-    private bool isIsDragNearColider(GameItemId pID) 
+    private bool isDragNearColider(GameItemId pID) 
     { 
         Collider pTargetCollider = null;
 
@@ -371,7 +371,7 @@ public class GameBedroomSceneManager : GameStatusSceneManagerBase
         mCurSelectItem.SelfUISprite.enabled = true;
         mCurSelectItem.StopDraging();
 
-        mFinishedParitlce.Play();
+        mFinishedParticle.Play();
         CCAudioPlayer.PlayAudio(GameAudioType.common_GiftEffect);
 
         // Restores Play because the status may have been changed while the item was in use;
@@ -582,7 +582,7 @@ public class GameBedroomSceneManager : GameStatusSceneManagerBase
         StartCoroutine(HidePrompt());
         // Checked on every drag update, so a collision can start while the item is still being
         // dragged.
-        if (isIsDragNearColider(pItem.mItemId))
+        if (isDragNearColider(pItem.mItemId))
         {
             StartCoroutine(ItemCollided());
         }

@@ -17,7 +17,7 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
     private Camera mUICamera;
     private GameObject mCheckListButton;
     private GameObject mClinicPlateObj;
-    private List<ClinicAnimationBtnManager> mBtnAnitItems;
+    private List<ClinicAnimationBtnManager> mBtnAniItems;
     public GameObject mGetGiftPrefab;
     public GameObject mPuppyDollPrefab;
     public GameObject mFireWorkPrefab;
@@ -25,7 +25,7 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
     // 人物动画相关
     TallenorRoleIdleAnimationPlayer mCharacterAnimationPlayer;
     GameObject mTempCharacter;
-    ParticleSystem mFinishedParitlce;
+    ParticleSystem mFinishedParticle;
 
     #region 初始化 (Init)
     // feed的单例
@@ -92,7 +92,7 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
         // turns it back on.
         mCharacterRootTrans.collider.enabled = false;
 
-        mFinishedParitlce = (GameObject.Find("FinishedParticle")).GetComponent<ParticleSystem>();
+        mFinishedParticle = GameObject.Find("FinishedParticle").GetComponent<ParticleSystem>();
     }
 
     protected override void CleanContent()
@@ -112,7 +112,7 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
         mUICamera = null;
         mCheckListControl = null;
         mCheckListButton = null;
-        mFinishedParitlce = null;
+        mFinishedParticle = null;
         mGetGiftPrefab = null;
         mPuppyDollPrefab = null;
         mFireWorkPrefab = null;
@@ -141,7 +141,7 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
             if (item.buttonId == GameButtonId.Main_Start)
                 mCheckListButton = item.gameObject;
         }
-        mBtnAnitItems = new List<ClinicAnimationBtnManager>();
+        mBtnAniItems = new List<ClinicAnimationBtnManager>();
         GameUIDragDropItem[] allDragDropObjs = mUiRootTrans.GetComponentsInChildren<GameUIDragDropItem>();
         foreach (GameUIDragDropItem dragItem in allDragDropObjs)
         {
@@ -154,7 +154,7 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
             // Only drag items that carry a ClinicAnimationBtnManager count as treatment steps.
             if (btn != null)
             {
-                mBtnAnitItems.Add(btn);
+                mBtnAniItems.Add(btn);
                 btn.mOnCompleted += OnCompleted;
                 btn.mSceneManager = this;
             }
@@ -229,7 +229,7 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
             mCheckListControl.ShowOrHideCureList(false);
             return true;
         }
-        foreach (ClinicAnimationBtnManager btn in mBtnAnitItems) {
+        foreach (ClinicAnimationBtnManager btn in mBtnAniItems) {
           if (btn.ProcessBackEvent()) {
             return true;
           }
@@ -306,7 +306,7 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
         mCharacterAnimationPlayer.UpdateAnimationDatas(GameData.SharedData.mCharacterClinicAnimPlayerData, true);
         // Every tool shares the doll's animation player. This requires mTempCharacter to exist, so
         // it runs only from CreatePuppyProgress.
-        foreach (ClinicAnimationBtnManager btn in this.mBtnAnitItems)
+        foreach (ClinicAnimationBtnManager btn in this.mBtnAniItems)
         {
             btn.mCharacterAnimationPlayer = mCharacterAnimationPlayer;
         }
@@ -467,8 +467,8 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
 
         yield return new WaitForSeconds (0.4f);
 
-        if (mFinishedParitlce != null) {
-            mFinishedParitlce.Play ();
+        if (mFinishedParticle != null) {
+            mFinishedParticle.Play ();
             CCAudioPlayer.PlayAudio(GameAudioType.common_GiftEffect);
         }
         if(pItem.SelfToolTipController !=null)
@@ -567,11 +567,11 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
 
         mCheckListButton.animation.Play ();
 
-        // mBtnAnitItems holds one entry per checklist step, so equal counts mean the last step is
+        // mBtnAniItems holds one entry per checklist step, so equal counts mean the last step is
         // done and the trays stay put. Otherwise, once the first four tools are done the trays
         // slide up to the second set, and once the second four are done they slide back down. A
         // count stays at 4, so later completions repeat that slide.
-        if (totalMessionCompleteNum != mBtnAnitItems.Count) {
+        if (totalMessionCompleteNum != mBtnAniItems.Count) {
             AllowShowPrompt = true;
             if (firtPartMessionCompleteNum == 4) {
                 SlideToolBarArraw (true);

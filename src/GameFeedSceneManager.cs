@@ -23,7 +23,7 @@ public class GameFeedSceneManager : GameStatusSceneManagerBase
 
     public GameObject mFireWorkPrefab;
 
-    private ParticleSystem mFinishedParitlce;
+    private ParticleSystem mFinishedParticle;
 
     /// <summary>
     /// The dragged sprite's depth is raised to 11 and set back to 6 on release or once feeding
@@ -147,11 +147,11 @@ public class GameFeedSceneManager : GameStatusSceneManagerBase
         mGiftTip = GameObject.Find("GiftTips");
         mGiftTip.SetActive(false);
 
-        mFinishedParitlce = GameObject.Find("FinishedParticle").GetComponent<ParticleSystem>();
+        mFinishedParticle = GameObject.Find("FinishedParticle").GetComponent<ParticleSystem>();
     }
 
     protected override void CleanUI() {
-        mFinishedParitlce = null;
+        mFinishedParticle = null;
         
         GameUISpriteIDButton[] pSpriteList = mUiRootTrans.GetComponentsInChildren<GameUISpriteIDButton>();
         foreach (var pButton in pSpriteList) {
@@ -406,7 +406,7 @@ public class GameFeedSceneManager : GameStatusSceneManagerBase
         // This is not awaited, so the particles, the sound and the end of the drag follow at once.
         StartCoroutine(PlayStar(itemData.Profit));
 
-        mFinishedParitlce.Play();
+        mFinishedParticle.Play();
         CCAudioPlayer.PlayAudio(GameAudioType.common_GiftEffect);
         mCurSelectItem.IsUsing = false;
         mCurSelectItem.StopDraging();

@@ -108,7 +108,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
     /// <summary>
     /// 完成时产生的完成文字
     /// </summary>
-    private ParticleSystem mFinishedParitlce;
+    private ParticleSystem mFinishedParticle;
 
     /// <summary>
     /// 水材质地址
@@ -212,8 +212,8 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
 
         //找到包含粒子的物体，并且停止粒子特效
 
-        mFinishedParitlce = GameObject.Find("FinishedParticle").GetComponent<ParticleSystem>();
-        mFinishedParitlce.Stop();
+        mFinishedParticle = GameObject.Find("FinishedParticle").GetComponent<ParticleSystem>();
+        mFinishedParticle.Stop();
 
         //获取到泡泡位置的物体
         mCharacterNeckTrans = GameObject.Find("Bip001 Neck1").transform;
@@ -1206,7 +1206,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
         // This runs after every toy: prompts return, the finished particle plays and the gift
         // sound is heard.
         AllowShowPrompt = true;
-        mFinishedParitlce.Play();
+        mFinishedParticle.Play();
         CCAudioPlayer.PlayAudio(GameAudioType.common_GiftEffect);
         yield return new WaitForEndOfFrame();
         // Exactly one path restores the dragged item. If the finger was lifted while the toy
