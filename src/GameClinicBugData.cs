@@ -21,7 +21,7 @@ public class GameClinicBugData : MonoBehaviour {
     public float bugMoveSpeed = 0.5f;
     public float bugRotateSpeed = 0.5f;
     bool isNeedRotate = true;
-    float pRotateY;
+    float mRotateY;
     Vector3[] mCurPositions;
 
     // Use this for initialization

@@ -558,7 +558,7 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
         // Only these eight item IDs feed the two tray counters. Any other completed tool counts
         // only toward the total.
         if (pToolItem.mItemId == GameItemId.Clinic_Syringes || pToolItem.mItemId == GameItemId.Clinic_Medication || pToolItem.mItemId == GameItemId.Clinic_Heartbeat || pToolItem.mItemId == GameItemId.Clinic_Magnifier)
-            firtPartMessionCompleteNum++;
+            firstPartMessionCompleteNum++;
         if (pToolItem.mItemId == GameItemId.Clinic_Thermometer || pToolItem.mItemId == GameItemId.Clinic_DrugSpray || pToolItem.mItemId == GameItemId.Clinic_Clips || pToolItem.mItemId == GameItemId.Clinic_XrayMachine)
             secondPartMessionCompleteNum++;
         totalMessionCompleteNum++;
@@ -573,7 +573,7 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
         // count stays at 4, so later completions repeat that slide.
         if (totalMessionCompleteNum != mBtnAniItems.Count) {
             AllowShowPrompt = true;
-            if (firtPartMessionCompleteNum == 4) {
+            if (firstPartMessionCompleteNum == 4) {
                 SlideToolBarArraw (true);
             }
 
@@ -607,7 +607,7 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
 
     int totalMessionCompleteNum { get; set; }
 
-    int firtPartMessionCompleteNum { get; set; }
+    int firstPartMessionCompleteNum { get; set; }
 
     int secondPartMessionCompleteNum { get; set; }
     #endregion

@@ -128,7 +128,7 @@ public class GameClinicSpliceBoneController : MonoBehaviour
         if (mIsProgressing) return;
         targetShieldObj.collider.enabled = false;
         targetCloseButtonObj.collider.enabled = true;
-        collider.enabled = mIsComplete ? false : true;
+        collider.enabled = !mIsComplete;
     }
 
     void ResumeBoneButtons()

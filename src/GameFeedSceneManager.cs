@@ -422,7 +422,7 @@ public class GameFeedSceneManager : GameStatusSceneManagerBase
             mGiftCountLabel.text = pCountText;
 
             // The button tween plays only while at least one gift is available.
-            bool pFlag = (pGiftCount > 0) ? true : false;
+            bool pFlag = pGiftCount > 0;
             UITweener pTween = mGiftButtonObject.GetComponent<UITweener>();
             if (pFlag) {
                 pTween.enabled = true;
