@@ -21,7 +21,7 @@ public class CCBedroomAniData {
 	
 	public Vector3 StartRotation{ get ; set ; }
 	
-	public Vector3 EndRotaion{ get ; set ; }
+	public Vector3 EndRotation{ get ; set ; }
 	
 	public Vector3 EndPosition{ get ; set; }
 	

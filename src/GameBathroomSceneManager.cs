@@ -789,7 +789,7 @@ public class GameBathroomSceneManager : GameStatusSceneManagerBase
         }
         return pCount;
     }
-    public void DestoryAllBubble()
+    public void DestroyAllBubble()
     {
         if (BubbleParent != null)
         {
@@ -819,7 +819,7 @@ public class GameBathroomSceneManager : GameStatusSceneManagerBase
         // bubble under BubbleParent, not just the ones counted in mbubbles.
         if (OpenBubbleCount() == 0)
         {
-            DestoryAllBubble();
+            DestroyAllBubble();
             return true;
         }
         return false;

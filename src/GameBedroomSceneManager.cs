@@ -762,7 +762,7 @@ public class GameBedroomSceneManager : GameStatusSceneManagerBase
                 {
                     if (pResult) 
                     {
-                        pFeedData.TempReleas();
+                        pFeedData.TempRelease();
                     }
 
                     UpdateButtonState();

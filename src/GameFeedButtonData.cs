@@ -49,7 +49,7 @@ public class GameFeedButtonData : MonoBehaviour
         setNum(remainingCount);
         UpdateLockFlag();
     }
-    public void TempReleas() {
+    public void TempRelease() {
         mData.AddTempReleaseConsume(mConsumeID);
         UpdateLockFlag();
     }

@@ -1445,12 +1445,12 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
                 GameMainController.ActivitiesNumberCount("Video_Item_Available_Clicked", mData.mSceneName[GameSceneId.Park], pFeedData.name);
                 GameUnlockItemController unlockItem = pItem.GetComponent<GameUnlockItemController>();
                 // The button states are refreshed whether or not the video gave the reward;
-                // TempReleas runs only on success.
+                // TempRelease runs only on success.
                 StartCoroutine(unlockItem.ShowRewardAdsUnlockItem((bool pResult) =>
                 {
                     if (pResult)
                     {
-                        pFeedData.TempReleas();
+                        pFeedData.TempRelease();
                     }
                     UpdateButtonState();
                 }));
