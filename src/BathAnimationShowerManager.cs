@@ -11,7 +11,7 @@ public class BathAnimationShowerManager : BathAnimationBtnManager
     UISprite mBtnSprite;
     string mNormalIconName = "kitty_bathroom_btn_shower";
     string mDragIconName = "kitty_bathroom_btn_shower_s";
-    ParticleSystem mShapooParticle;
+    ParticleSystem mShampooParticle;
     ParticleSystem mWaterParticle;
     ParticleSystem mWaterShakeParticle;
     float ShowersProgressValue;
@@ -19,7 +19,7 @@ public class BathAnimationShowerManager : BathAnimationBtnManager
     public override void Init()
     {
         mBtnSprite = gameObject.GetComponent<UISprite>();
-        mShapooParticle = GameObject.Find("ShampooBubbleParticle").GetComponent<ParticleSystem>();
+        mShampooParticle = GameObject.Find("ShampooBubbleParticle").GetComponent<ParticleSystem>();
         mWaterShakeParticle = GameObject.Find("Particle_Water_Shake").GetComponent<ParticleSystem>();
         mWaterParticle = GameObject.Find("Particle_Water_Shower").GetComponent<ParticleSystem>();
     }
@@ -119,7 +119,7 @@ public class BathAnimationShowerManager : BathAnimationBtnManager
         if (!IsCompleted)
         {
             // power down shapoo opacitys
-            TurnDownShapooOpacity();
+            TurnDownShampooOpacity();
             // TurnDown character stain
             mSceneManager.TurnDownStainOpacity(0f);
 
@@ -154,18 +154,18 @@ public class BathAnimationShowerManager : BathAnimationBtnManager
         }
     }
 
-    private void TurnDownShapooOpacity()
+    private void TurnDownShampooOpacity()
     {
-        if (mShapooParticle == null)
+        if (mShampooParticle == null)
         {
             return;
         }
 
         // The particles are copied, faded by 0.8 alpha per second and written back; for example,
         // 0.5 s of water takes alpha from 1.0 to 0.6.
-        int tParticle = mShapooParticle.particleCount;
-        ParticleSystem.Particle[] cloudParticles = new ParticleSystem.Particle[tParticle];
-        mShapooParticle.GetParticles(cloudParticles);
+        int tParticleCount = mShampooParticle.particleCount;
+        ParticleSystem.Particle[] cloudParticles = new ParticleSystem.Particle[tParticleCount];
+        mShampooParticle.GetParticles(cloudParticles);
 
         for (int i = 0; i < cloudParticles.Length; i++)
         {
@@ -174,7 +174,7 @@ public class BathAnimationShowerManager : BathAnimationBtnManager
             tColor.a = Mathf.Clamp(tColor.a, 0f, 1f);
             cloudParticles[i].color = tColor;
         }
-        mShapooParticle.SetParticles(cloudParticles, tParticle);
+        mShampooParticle.SetParticles(cloudParticles, tParticleCount);
     }
 
     private bool isWaterBody()

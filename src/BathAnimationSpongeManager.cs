@@ -7,14 +7,14 @@ using UnityEngine;
 public class BathAnimationSpongeManager : BathAnimationBtnManager
 {
     private UISprite mBtnSprite;
-	private ParticleSystem mShapooParticle;
+	private ParticleSystem mShampooParticle;
     private string mNormalIconName = "kitty_bathroom_btn_soap";
     private string mDragIconName = "kitty_bathroom_btn_soap_s";
 
 	public override void Init()
 	{
 		mBtnSprite = this.gameObject.GetComponent<UISprite>();
-        mShapooParticle = GameObject.Find("ShampooBubbleParticle").GetComponent<ParticleSystem>();
+        mShampooParticle = GameObject.Find("ShampooBubbleParticle").GetComponent<ParticleSystem>();
 	}
 
     public override void OnItemDragStart()
@@ -51,7 +51,7 @@ public class BathAnimationSpongeManager : BathAnimationBtnManager
 
         // Moving the particle 100 units down hides it without stopping it. The next body hit
         // brings it back.
-        mShapooParticle.transform.position = Vector3.down * 100f;
+        mShampooParticle.transform.position = Vector3.down * 100f;
     }
 
     /// <summary>
@@ -83,7 +83,7 @@ public class BathAnimationSpongeManager : BathAnimationBtnManager
 
         // The particle keeps following the sponge after completion. Only the stain and completion
         // steps are skipped.
-        SetShapooPosition(pHit);
+        SetShampooPosition(pHit);
 		
 		if (IsCompleted)	return;
 
@@ -97,14 +97,14 @@ public class BathAnimationSpongeManager : BathAnimationBtnManager
        
 	}
 
-    private void SetShapooPosition(RaycastHit pHit)
+    private void SetShampooPosition(RaycastHit pHit)
     {
-        mShapooParticle.transform.position = pHit.point;
-        mShapooParticle.transform.forward = pHit.normal;
+        mShampooParticle.transform.position = pHit.point;
+        mShampooParticle.transform.forward = pHit.normal;
         // Offsets the particle 0.1 units along the surface normal. Example: a hit at (0,1,0) with
         // normal (0,0,1) puts it at (0,1,0.1).
-        Vector3 tOffsetPosition = mShapooParticle.transform.TransformPoint(Vector3.forward * 0.1f);
-        mShapooParticle.transform.position = tOffsetPosition;
+        Vector3 tOffsetPosition = mShampooParticle.transform.TransformPoint(Vector3.forward * 0.1f);
+        mShampooParticle.transform.position = tOffsetPosition;
     }
 
 
