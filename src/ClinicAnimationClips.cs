@@ -46,23 +46,23 @@ public class ClinicAnimationClips : ClinicAnimationBtnManager
 
 		base.OnItemDragMove();
 
-		RaycastHit pHit;
+		RaycastHit hit;
 		// Probe point sits at the tweezer tip offset, cast through the UI plane from z -1 to 1.
-		Vector3 pRayStartPos = transform.TransformPoint(new Vector3(-20f, -50f, -1f));
-		Vector3 pRayEndPos = transform.TransformPoint(new Vector3(-20f, -50f, 1f));
-		if (Physics.Linecast(pRayStartPos, pRayEndPos, out pHit))
+		Vector3 rayStartPos = transform.TransformPoint(new Vector3(-20f, -50f, -1f));
+		Vector3 rayEndPos = transform.TransformPoint(new Vector3(-20f, -50f, 1f));
+		if (Physics.Linecast(rayStartPos, rayEndPos, out hit))
 		{
-			GameClinicSickItemData pData = pHit.transform.GetComponent<GameClinicSickItemData>();
-			if (pData == null)
+			GameClinicSickItemData checkData = hit.transform.GetComponent<GameClinicSickItemData>();
+			if (checkData == null)
 				return;
 			// Thorn must be picked first, then plate; any other order or target is ignored, so one
 			// thorn is carried at a time.
-			if (mTouchState == ClipTouchState.Touch_None && pData.selfItemType == PlayCheckItemType.Clinic_ThornCheck)
+			if (mTouchState == ClipTouchState.Touch_None && checkData.selfItemType == PlayCheckItemType.Clinic_ThornCheck)
 			{
 				mTouchState = ClipTouchState.Touch_Thorn;
-				CollideThorn(pData);
+				CollideThorn(checkData);
 			}
-			else if (mTouchState == ClipTouchState.Touch_Thorn && pData.selfItemType == PlayCheckItemType.Clinic_PlateCheck)
+			else if (mTouchState == ClipTouchState.Touch_Thorn && checkData.selfItemType == PlayCheckItemType.Clinic_PlateCheck)
 			{
 				mTouchState = ClipTouchState.Touch_Plate;
 				CollidePlate();

@@ -45,17 +45,17 @@ public class ClinicAnimationDrugSpray : ClinicAnimationBtnManager
 
 		base.OnItemDragMove();
 		
-		RaycastHit pHit;
-		Vector3 pRayStartPos = transform.TransformPoint(new Vector3(-50f, 50f, -20f));
-		Vector3 pRayEndPos = transform.TransformPoint(new Vector3(-50f, 50f, 20f));
-		Debug.DrawLine(pRayStartPos, pRayEndPos, Color.red);
+		RaycastHit hit;
+		Vector3 rayStartPos = transform.TransformPoint(new Vector3(-50f, 50f, -20f));
+		Vector3 rayEndPos = transform.TransformPoint(new Vector3(-50f, 50f, 20f));
+		Debug.DrawLine(rayStartPos, rayEndPos, Color.red);
 		
-		if (Physics.Linecast(pRayStartPos, pRayEndPos, out pHit))
+		if (Physics.Linecast(rayStartPos, rayEndPos, out hit))
 		{
-			GameClinicSickItemData pData = pHit.transform.GetComponent<GameClinicSickItemData>();
-			if (pData != null && pData.selfItemType == PlayCheckItemType.Clinic_ScarCheck)
+			GameClinicSickItemData checkData = hit.transform.GetComponent<GameClinicSickItemData>();
+			if (checkData != null && checkData.selfItemType == PlayCheckItemType.Clinic_ScarCheck)
 			{
-				ClearScarAndHurtProgress(pData);
+				ClearScarAndHurtProgress(checkData);
 			}
 		}
 	}
@@ -85,17 +85,17 @@ public class ClinicAnimationDrugSpray : ClinicAnimationBtnManager
 		// only on movement.
 		while (true)
 		{
-			Vector3 pRayStartPos = transform.TransformPoint(new Vector3(-50f, 50f, -20f));
-			Vector3 pRayEndPos = transform.TransformPoint(new Vector3(-50f, 50f, 20f));
-			Debug.DrawLine(pRayStartPos, pRayEndPos, Color.red);
+			Vector3 rayStartPos = transform.TransformPoint(new Vector3(-50f, 50f, -20f));
+			Vector3 rayEndPos = transform.TransformPoint(new Vector3(-50f, 50f, 20f));
+			Debug.DrawLine(rayStartPos, rayEndPos, Color.red);
 			
-			RaycastHit pHit;
-			if (Physics.Linecast(pRayStartPos, pRayEndPos, out pHit))
+			RaycastHit hit;
+			if (Physics.Linecast(rayStartPos, rayEndPos, out hit))
 			{
-				GameClinicSickItemData pData = pHit.transform.GetComponent<GameClinicSickItemData>();
-				if (pData != null && pData.selfItemType == PlayCheckItemType.Clinic_ScarCheck)
+				GameClinicSickItemData checkData = hit.transform.GetComponent<GameClinicSickItemData>();
+				if (checkData != null && checkData.selfItemType == PlayCheckItemType.Clinic_ScarCheck)
 				{
-					ClearScarAndHurtProgress(pData);
+					ClearScarAndHurtProgress(checkData);
 				}
 			}
 

@@ -37,18 +37,18 @@ public class ClinicAnimationHeartbeat : ClinicAnimationBtnManager
 			return ;
 
 		base.OnItemDragMove();
-		RaycastHit pHit;
-		Vector3 pRayStartPos = mStartButton.transform.TransformPoint(new Vector3(0f, 50f, -1f));
-		Vector3 pRayEndPos = mStartButton.transform.TransformPoint(new Vector3(0f, 50f, 1f));
-		if (Physics.Linecast(pRayStartPos, pRayEndPos, out pHit))
+		RaycastHit hit;
+		Vector3 rayStartPos = mStartButton.transform.TransformPoint(new Vector3(0f, 50f, -1f));
+		Vector3 rayEndPos = mStartButton.transform.TransformPoint(new Vector3(0f, 50f, 1f));
+		if (Physics.Linecast(rayStartPos, rayEndPos, out hit))
 		{
-			GameClinicSickItemData pData = pHit.transform.GetComponent<GameClinicSickItemData>();
+			GameClinicSickItemData checkData = hit.transform.GetComponent<GameClinicSickItemData>();
 			// Marks the tool in use and starts the check; the heart collider is disabled inside,
 			// so later moves miss it.
-			if (pData != null && pData.selfItemType == PlayCheckItemType.Clinic_HeartBeatCheck)
+			if (checkData != null && checkData.selfItemType == PlayCheckItemType.Clinic_HeartBeatCheck)
 			{
 				mStartButton.IsUsing = true;
-				StartCoroutine(StartToolEventProcess(mStartButton,pData));
+				StartCoroutine(StartToolEventProcess(mStartButton,checkData));
 			}
 		}
 	}

@@ -32,17 +32,17 @@ public class ClinicAnimationMadication : ClinicAnimationBtnManager
 			return ;
 
 		base.OnItemDragMove();
-		RaycastHit pHit;
-		Vector3 pRayStartPos = transform.TransformPoint(new Vector3(0f, 0f, -1f));
-		Vector3 pRayEndPos = transform.TransformPoint(new Vector3(0f, 0f, 1f));
-		if (Physics.Linecast(pRayStartPos, pRayEndPos, out pHit))
+		RaycastHit hit;
+		Vector3 rayStartPos = transform.TransformPoint(new Vector3(0f, 0f, -1f));
+		Vector3 rayEndPos = transform.TransformPoint(new Vector3(0f, 0f, 1f));
+		if (Physics.Linecast(rayStartPos, rayEndPos, out hit))
 		{
-			GameClinicSickItemData pData = pHit.transform.GetComponent<GameClinicSickItemData>();
+			GameClinicSickItemData checkData = hit.transform.GetComponent<GameClinicSickItemData>();
 			// The medicine collider stays enabled, so each move over it can start another process.
-			if (pData != null && pData.selfItemType == PlayCheckItemType.Clinic_MedicineCheck)
+			if (checkData != null && checkData.selfItemType == PlayCheckItemType.Clinic_MedicineCheck)
 			{
 				mStartButton.IsUsing = true;
-				StartCoroutine(StartToolEventProcess(mStartButton,pData));
+				StartCoroutine(StartToolEventProcess(mStartButton,checkData));
 			}
 		}
 	}

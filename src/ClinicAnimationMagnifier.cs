@@ -128,20 +128,20 @@ public class ClinicAnimationMagnifier : ClinicAnimationBtnManager
 		if(IsCompleted)
 			return ;
 
-		Vector3 pRayStartPos = mMagnifierTrans.TransformPoint(new Vector3(0f,0f,-20f));
+		Vector3 rayStartPos = mMagnifierTrans.TransformPoint(new Vector3(0f,0f,-20f));
 		// RaycastAll along +z from 20 units in front of the lens, 40 long, so items on either side
 		// of its plane are found.
-		RaycastHit[] pHits =  Physics.RaycastAll(pRayStartPos,new Vector3(0f,0f,1f),40);
+		RaycastHit[] hits =  Physics.RaycastAll(rayStartPos,new Vector3(0f,0f,1f),40);
 		
-		if(pHits == null || pHits.Length == 0)
+		if(hits == null || hits.Length == 0)
 			return ;
 
-		foreach(RaycastHit pHit in pHits)
+		foreach(RaycastHit hit in hits)
 		{
-			GameClinicSickItemData pData = pHit.transform.GetComponent<GameClinicSickItemData>();
-			if (pData != null && pData.selfItemType == PlayCheckItemType.Clinic_MagnifierCheck)
+			GameClinicSickItemData checkData = hit.transform.GetComponent<GameClinicSickItemData>();
+			if (checkData != null && checkData.selfItemType == PlayCheckItemType.Clinic_MagnifierCheck)
 			{
-				StartCoroutine(MagnifierCheckProgress(mMagnifierTrans,pData));
+				StartCoroutine(MagnifierCheckProgress(mMagnifierTrans,checkData));
 			}
 		}
 	}

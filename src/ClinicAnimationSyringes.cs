@@ -40,18 +40,18 @@ public class ClinicAnimationSyringes : ClinicAnimationBtnManager
 		
 		base.OnItemDragMove ();
 
-		RaycastHit pCheckHit;
+		RaycastHit hit;
 		// Probe segment runs from z -1 to 1 at local offset (-20,-20), so only a collider under
 		// the needle tip counts.
-		Vector3 pRayStartPos = mStartButton.transform.TransformPoint (new Vector3 (-20, -20, -1));
-		Vector3 pRayEndPos = mStartButton.transform.TransformPoint (new Vector3 (-20, -20, 1));					
-		if (Physics.Linecast (pRayStartPos, pRayEndPos, out pCheckHit)) {
-			GameClinicSickItemData pCheckData = pCheckHit.transform.GetComponent<GameClinicSickItemData> ();
-			if (pCheckData != null && pCheckData.selfItemType == PlayCheckItemType.Clinic_SyringesCheck) {
+		Vector3 rayStartPos = mStartButton.transform.TransformPoint (new Vector3 (-20, -20, -1));
+		Vector3 rayEndPos = mStartButton.transform.TransformPoint (new Vector3 (-20, -20, 1));					
+		if (Physics.Linecast (rayStartPos, rayEndPos, out hit)) {
+			GameClinicSickItemData checkData = hit.transform.GetComponent<GameClinicSickItemData> ();
+			if (checkData != null && checkData.selfItemType == PlayCheckItemType.Clinic_SyringesCheck) {
 				mStartButton.IsUsing = true;
 				// The tool collider is disabled first thing in the coroutine, so the same spot
 				// cannot start a second injection on the next move.
-				StartCoroutine (StartToolEventProcess (mStartButton, pCheckData));
+				StartCoroutine (StartToolEventProcess (mStartButton, checkData));
 			}
 		}
 	}

@@ -43,18 +43,18 @@ public class ClinicAnimationThermometer : ClinicAnimationBtnManager
 		
 		base.OnItemDragMove ();
 
-		RaycastHit pCheckHit;
+		RaycastHit hit;
 		// Probe runs through z -10 to 10 at the tip offset (-60,60) of this object, not the drag
 		// item.
-		Vector3 pRayStartPos = transform.TransformPoint (new Vector3 (-60, 60, -10));
-		Vector3 pRayEndPos = transform.TransformPoint (new Vector3 (-60, 60, 10));					
-		Debug.DrawLine (pRayStartPos, pRayEndPos);
-		if (Physics.Linecast (pRayStartPos, pRayEndPos, out pCheckHit)) {
-			GameClinicSickItemData pCheckData = pCheckHit.transform.GetComponent<GameClinicSickItemData> ();
-			if (pCheckData != null && pCheckData.selfItemType == PlayCheckItemType.Clinic_ThermometerCheck) {
-				mCheckData = pCheckData;
+		Vector3 rayStartPos = transform.TransformPoint (new Vector3 (-60, 60, -10));
+		Vector3 rayEndPos = transform.TransformPoint (new Vector3 (-60, 60, 10));					
+		Debug.DrawLine (rayStartPos, rayEndPos);
+		if (Physics.Linecast (rayStartPos, rayEndPos, out hit)) {
+			GameClinicSickItemData checkData = hit.transform.GetComponent<GameClinicSickItemData> ();
+			if (checkData != null && checkData.selfItemType == PlayCheckItemType.Clinic_ThermometerCheck) {
+				mCheckData = checkData;
 				mStartButton.IsUsing = true;
-				StartCoroutine (StartToolEventProcess (mStartButton, pCheckData));
+				StartCoroutine (StartToolEventProcess (mStartButton, checkData));
 			}
 		}
 	}

@@ -97,19 +97,19 @@ public class ClinicAnimationXrayMachine : ClinicAnimationBtnManager  {
 		if (IsCompleted)
 			return;			
 
-		Vector3 pCrossPoint = transform.TransformPoint (new Vector3 (0, 0, -20));
+		Vector3 rayStartPos = transform.TransformPoint (new Vector3 (0, 0, -20));
 		// Ray from z -20 forward 40 units, so it passes through colliders at z 0 under the
 		// machine.
-		RaycastHit[] pCheckItemArray = Physics.RaycastAll (pCrossPoint, new Vector3(0,0,1), 40f);
-		if (pCheckItemArray == null || pCheckItemArray.Length == 0)
+		RaycastHit[] hits = Physics.RaycastAll (rayStartPos, new Vector3(0,0,1), 40f);
+		if (hits == null || hits.Length == 0)
 			return;
 		
-		foreach (RaycastHit pHit in pCheckItemArray) {
-			GameClinicSickItemData pCheckData = pHit.transform.GetComponent<GameClinicSickItemData> ();
-				if (pCheckData != null && pCheckData.selfItemType == PlayCheckItemType.Clinic_SpliceCheck) {
-					mCheckData = pCheckData;
+		foreach (RaycastHit hit in hits) {
+			GameClinicSickItemData checkData = hit.transform.GetComponent<GameClinicSickItemData> ();
+				if (checkData != null && checkData.selfItemType == PlayCheckItemType.Clinic_SpliceCheck) {
+					mCheckData = checkData;
 				mStartButton.IsUsing = true;
-				StartCoroutine (XRayCheckProgress (mStartButton, pCheckData));
+				StartCoroutine (XRayCheckProgress (mStartButton, checkData));
 			}
 		}
 	}
