@@ -11,7 +11,7 @@ public class BathAnimationShowerManager : BathAnimationBtnManager
     UISprite mBtnSprite;
     string mNormalIconName = "kitty_bathroom_btn_shower";
     string mDragIconName = "kitty_bathroom_btn_shower_s";
-    ParticleSystem mShapooParticle;
+    ParticleSystem mShampooParticle;
     ParticleSystem mWaterParticle;
     ParticleSystem mWaterShakeParticle;
     float ShowersProgressValue;
@@ -19,7 +19,7 @@ public class BathAnimationShowerManager : BathAnimationBtnManager
     public override void Init()
     {
         mBtnSprite = gameObject.GetComponent<UISprite>();
-        mShapooParticle = GameObject.Find("ShampooBubbleParticle").GetComponent<ParticleSystem>();
+        mShampooParticle = GameObject.Find("ShampooBubbleParticle").GetComponent<ParticleSystem>();
         mWaterShakeParticle = GameObject.Find("Particle_Water_Shake").GetComponent<ParticleSystem>();
         mWaterParticle = GameObject.Find("Particle_Water_Shower").GetComponent<ParticleSystem>();
     }
@@ -42,21 +42,20 @@ public class BathAnimationShowerManager : BathAnimationBtnManager
 
     public override void OnItemDragMove()
     {
-        Vector3 objectICameraoodsScreen = CCTool.GetUIToScreenPos(transform.position);
+        Vector3 tmpScreenPos = CCTool.GetUIToScreenPos(transform.position);
         // Places the water particles 1.1 units in front of the main camera, under the button's
         // screen position.
-        mWaterParticle.transform.position = Camera.main.ScreenToWorldPoint(new Vector3(objectICameraoodsScreen.x, objectICameraoodsScreen.y, 1.1f));
+        mWaterParticle.transform.position = Camera.main.ScreenToWorldPoint(new Vector3(tmpScreenPos.x, tmpScreenPos.y, 1.1f));
 
         // The ray starts from the nozzle, offset (-135, -150) from the button in local UI units,
         // not from the button centre.
         Vector3 tmpRayBeginPosition = transform.TransformPoint(new Vector3(-135f, -150f, 0f));
-        Vector3 objectICameraoodsScreen2 = CCTool.GetUIToScreenPos(tmpRayBeginPosition);
-        Ray tmpRay = mUICamera.ScreenPointToRay(objectICameraoodsScreen2);
+        Vector3 tmpRayBeginScreenPos = CCTool.GetUIToScreenPos(tmpRayBeginPosition);
+        Ray tmpRay = mUICamera.ScreenPointToRay(tmpRayBeginScreenPos);
 
         RaycastHit tmpRaycastHit;
         if (Physics.SphereCast(tmpRay, 0.2f, out tmpRaycastHit, Mathf.Infinity))
         {
-            GameBathroomColliderData colliderData = tmpRaycastHit.transform.GetComponent<GameBathroomColliderData>();
             // A bubble shrinks only when it still has scale and is not already running an iTween
             // animation, so a shrink is never started twice.
             if (tmpRaycastHit.transform.GetComponent<BathroomBubbleAnimationPlay>() != null && tmpRaycastHit.transform.localScale.x > 0f && tmpRaycastHit.transform.gameObject.GetComponent<iTween>() == null)
@@ -120,7 +119,7 @@ public class BathAnimationShowerManager : BathAnimationBtnManager
         if (!IsCompleted)
         {
             // power down shapoo opacitys
-            TurnDownShapooOpacity();
+            TurnDownShampooOpacity();
             // TurnDown character stain
             mSceneManager.TurnDownStainOpacity(0f);
 
@@ -155,18 +154,18 @@ public class BathAnimationShowerManager : BathAnimationBtnManager
         }
     }
 
-    private void TurnDownShapooOpacity()
+    private void TurnDownShampooOpacity()
     {
-        if (mShapooParticle == null)
+        if (mShampooParticle == null)
         {
             return;
         }
 
         // The particles are copied, faded by 0.8 alpha per second and written back; for example,
         // 0.5 s of water takes alpha from 1.0 to 0.6.
-        int tParticle = mShapooParticle.particleCount;
-        ParticleSystem.Particle[] cloudParticles = new ParticleSystem.Particle[tParticle];
-        mShapooParticle.GetParticles(cloudParticles);
+        int tParticleCount = mShampooParticle.particleCount;
+        ParticleSystem.Particle[] cloudParticles = new ParticleSystem.Particle[tParticleCount];
+        mShampooParticle.GetParticles(cloudParticles);
 
         for (int i = 0; i < cloudParticles.Length; i++)
         {
@@ -175,7 +174,7 @@ public class BathAnimationShowerManager : BathAnimationBtnManager
             tColor.a = Mathf.Clamp(tColor.a, 0f, 1f);
             cloudParticles[i].color = tColor;
         }
-        mShapooParticle.SetParticles(cloudParticles, tParticle);
+        mShampooParticle.SetParticles(cloudParticles, tParticleCount);
     }
 
     private bool isWaterBody()
@@ -183,8 +182,8 @@ public class BathAnimationShowerManager : BathAnimationBtnManager
         // Uses the same nozzle offset and 0.2 sphere radius as the bubble check, but casts from
         // the main camera instead of the UI camera.
         Vector3 tmpRayBeginPosition = transform.TransformPoint(new Vector3(-135f, -150f, 0f));
-        Vector3 objectICameraoodsScreen2 = CCTool.GetUIToScreenPos(tmpRayBeginPosition);
-        Ray tmpRay = Camera.main.ScreenPointToRay(objectICameraoodsScreen2);
+        Vector3 tmpRayBeginScreenPos = CCTool.GetUIToScreenPos(tmpRayBeginPosition);
+        Ray tmpRay = Camera.main.ScreenPointToRay(tmpRayBeginScreenPos);
 
         RaycastHit tmpRaycastHit;
         if (Physics.SphereCast(tmpRay, 0.2f, out tmpRaycastHit, Mathf.Infinity))

@@ -46,23 +46,23 @@ public class ClinicAnimationClips : ClinicAnimationBtnManager
 
 		base.OnItemDragMove();
 
-		RaycastHit pHit;
+		RaycastHit hit;
 		// Probe point sits at the tweezer tip offset, cast through the UI plane from z -1 to 1.
-		Vector3 pLayStartPos = transform.TransformPoint(new Vector3(-20f, -50f, -1f));
-		Vector3 pRayEndPos = transform.TransformPoint(new Vector3(-20f, -50f, 1f));
-		if (Physics.Linecast(pLayStartPos, pRayEndPos, out pHit))
+		Vector3 rayStartPos = transform.TransformPoint(new Vector3(-20f, -50f, -1f));
+		Vector3 rayEndPos = transform.TransformPoint(new Vector3(-20f, -50f, 1f));
+		if (Physics.Linecast(rayStartPos, rayEndPos, out hit))
 		{
-			GameClinicSickItemData pData = pHit.transform.GetComponent<GameClinicSickItemData>();
-			if (pData == null)
+			GameClinicSickItemData checkData = hit.transform.GetComponent<GameClinicSickItemData>();
+			if (checkData == null)
 				return;
 			// Thorn must be picked first, then plate; any other order or target is ignored, so one
 			// thorn is carried at a time.
-			if (mTouchState == ClipTouchState.Touch_None && pData.selfItemType == PlayCheckItemType.Clinic_ThornCheck)
+			if (mTouchState == ClipTouchState.Touch_None && checkData.selfItemType == PlayCheckItemType.Clinic_ThornCheck)
 			{
 				mTouchState = ClipTouchState.Touch_Thorn;
-				CollideThorn(pData);
+				CollideThorn(checkData);
 			}
-			else if (mTouchState == ClipTouchState.Touch_Thorn && pData.selfItemType == PlayCheckItemType.Clinic_PlateCheck)
+			else if (mTouchState == ClipTouchState.Touch_Thorn && checkData.selfItemType == PlayCheckItemType.Clinic_PlateCheck)
 			{
 				mTouchState = ClipTouchState.Touch_Plate;
 				CollidePlate();
@@ -95,11 +95,11 @@ public class ClinicAnimationClips : ClinicAnimationBtnManager
 	}
 
 
-	public void ShowOrHidePlate(bool pIsSHow, GameObject pChildObj = null)
+	public void ShowOrHidePlate(bool pIsShow, GameObject pChildObj = null)
 	{
 		// Plate slides in to x 150 or out to x -150 at the same height in 0.3 seconds.
-		Vector3 pToPos = pIsSHow ? new Vector3(150f, 190f, 0f) : new Vector3(-150f, 190f, 0f);
-		iTween.EaseType pEaseType = pIsSHow ?
+		Vector3 pToPos = pIsShow ? new Vector3(150f, 190f, 0f) : new Vector3(-150f, 190f, 0f);
+		iTween.EaseType pEaseType = pIsShow ?
 			iTween.EaseType.easeOutBack : iTween.EaseType.easeInBack;
 			iTween.MoveTo(mClinicPlateObj,iTween.Hash(
 				"position",pToPos,

@@ -6,7 +6,7 @@ public class ClinicAnimationDrugSpray : ClinicAnimationBtnManager
 {
 	private int sprayCompleteNum =0;
 	private bool mStartCure =false;
-	private float pPlaySprayAudiocDuration = 0f;
+	private float mPainAnimationDuration = 0f;
 
 
 	public override void Init()
@@ -45,17 +45,17 @@ public class ClinicAnimationDrugSpray : ClinicAnimationBtnManager
 
 		base.OnItemDragMove();
 		
-		RaycastHit pHit;
-		Vector3 pRayStartPos = transform.TransformPoint(new Vector3(-50f, 50f, -20f));
-		Vector3 pRayEndPos = transform.TransformPoint(new Vector3(-50f, 50f, 20f));
-		Debug.DrawLine(pRayStartPos, pRayEndPos, Color.red);
+		RaycastHit hit;
+		Vector3 rayStartPos = transform.TransformPoint(new Vector3(-50f, 50f, -20f));
+		Vector3 rayEndPos = transform.TransformPoint(new Vector3(-50f, 50f, 20f));
+		Debug.DrawLine(rayStartPos, rayEndPos, Color.red);
 		
-		if (Physics.Linecast(pRayStartPos, pRayEndPos, out pHit))
+		if (Physics.Linecast(rayStartPos, rayEndPos, out hit))
 		{
-			GameClinicSickItemData pData = pHit.transform.GetComponent<GameClinicSickItemData>();
-			if (pData != null && pData.selfItemType == PlayCheckItemType.Clinic_ScarCheck)
+			GameClinicSickItemData checkData = hit.transform.GetComponent<GameClinicSickItemData>();
+			if (checkData != null && checkData.selfItemType == PlayCheckItemType.Clinic_ScarCheck)
 			{
-				ClearScarAndHurtProgress(pData);
+				ClearScarAndHurtProgress(checkData);
 			}
 		}
 	}
@@ -85,17 +85,17 @@ public class ClinicAnimationDrugSpray : ClinicAnimationBtnManager
 		// only on movement.
 		while (true)
 		{
-			Vector3 pRayStartPos = transform.TransformPoint(new Vector3(-50f, 50f, -20f));
-			Vector3 pRayEndPos = transform.TransformPoint(new Vector3(-50f, 50f, 20f));
-			Debug.DrawLine(pRayStartPos, pRayEndPos, Color.red);
+			Vector3 rayStartPos = transform.TransformPoint(new Vector3(-50f, 50f, -20f));
+			Vector3 rayEndPos = transform.TransformPoint(new Vector3(-50f, 50f, 20f));
+			Debug.DrawLine(rayStartPos, rayEndPos, Color.red);
 			
-			RaycastHit pHit;
-			if (Physics.Linecast(pRayStartPos, pRayEndPos, out pHit))
+			RaycastHit hit;
+			if (Physics.Linecast(rayStartPos, rayEndPos, out hit))
 			{
-				GameClinicSickItemData pData = pHit.transform.GetComponent<GameClinicSickItemData>();
-				if (pData != null && pData.selfItemType == PlayCheckItemType.Clinic_ScarCheck)
+				GameClinicSickItemData checkData = hit.transform.GetComponent<GameClinicSickItemData>();
+				if (checkData != null && checkData.selfItemType == PlayCheckItemType.Clinic_ScarCheck)
 				{
-					ClearScarAndHurtProgress(pData);
+					ClearScarAndHurtProgress(checkData);
 				}
 			}
 
@@ -115,10 +115,10 @@ public class ClinicAnimationDrugSpray : ClinicAnimationBtnManager
 				pAlpha = Mathf.Clamp(pAlpha,0.19f,1f);
 				pItemData.selfChildUISprite.alpha = pAlpha;
 				// Pain reaction replays at most once every 0.833 seconds while spraying.
-				if (pPlaySprayAudiocDuration < Time.time)
+				if (mPainAnimationDuration < Time.time)
 				{
 				StartCoroutine(mCharacterAnimationPlayer.InsertTargetAnimations(mGameData.mCharaterAni_Clinic_Pain_02));
-				pPlaySprayAudiocDuration = Time.time + 0.833f;
+				mPainAnimationDuration = Time.time + 0.833f;
 				}
 
 				if (pAlpha < 0.2f)

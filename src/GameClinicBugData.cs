@@ -21,7 +21,7 @@ public class GameClinicBugData : MonoBehaviour {
     public float bugMoveSpeed = 0.5f;
     public float bugRotateSpeed = 0.5f;
     bool isNeedRotate = true;
-    float pRotateY;
+    float mRotateY;
     Vector3[] mCurPositions;
 
     // Use this for initialization
@@ -61,7 +61,7 @@ public class GameClinicBugData : MonoBehaviour {
                 int roadNewRandom = 5;
                 while (roadNewRandom == roadRandomIndex)
                 {
-                    roadNewRandom = Random.Range(0, 4); ;
+                    roadNewRandom = Random.Range(0, 4);
                 }
                 roadRandomIndex = roadNewRandom;
                 switch (roadRandomIndex)

@@ -17,7 +17,7 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
     private Camera mUICamera;
     private GameObject mCheckListButton;
     private GameObject mClinicPlateObj;
-    private List<ClinicAnimationBtnManager> mBtnAnitItems;
+    private List<ClinicAnimationBtnManager> mBtnAniItems;
     public GameObject mGetGiftPrefab;
     public GameObject mPuppyDollPrefab;
     public GameObject mFireWorkPrefab;
@@ -25,7 +25,7 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
     // 人物动画相关
     TallenorRoleIdleAnimationPlayer mCharacterAnimationPlayer;
     GameObject mTempCharacter;
-    ParticleSystem mFinishedParitlce;
+    ParticleSystem mFinishedParticle;
 
     #region 初始化 (Init)
     // feed的单例
@@ -92,7 +92,7 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
         // turns it back on.
         mCharacterRootTrans.collider.enabled = false;
 
-        mFinishedParitlce = (GameObject.Find("FinishedParticle")).GetComponent<ParticleSystem>();
+        mFinishedParticle = GameObject.Find("FinishedParticle").GetComponent<ParticleSystem>();
     }
 
     protected override void CleanContent()
@@ -112,7 +112,7 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
         mUICamera = null;
         mCheckListControl = null;
         mCheckListButton = null;
-        mFinishedParitlce = null;
+        mFinishedParticle = null;
         mGetGiftPrefab = null;
         mPuppyDollPrefab = null;
         mFireWorkPrefab = null;
@@ -120,8 +120,8 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
 
         // The plate sprite's atlas texture is unloaded when the scene closes. mClinicAtlas is
         // taken from that sprite in InitUI.
-        Texture mAtlasTexture = mClinicAtlas.texture;
-        Resources.UnloadAsset(mAtlasTexture);
+        Texture atlasTexture = mClinicAtlas.texture;
+        Resources.UnloadAsset(atlasTexture);
         mClinicAtlas = null;
         base.CleanContent();
     }
@@ -141,22 +141,22 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
             if (item.buttonId == GameButtonId.Main_Start)
                 mCheckListButton = item.gameObject;
         }
-        mBtnAnitItems = new List<ClinicAnimationBtnManager>();
+        mBtnAniItems = new List<ClinicAnimationBtnManager>();
         GameUIDragDropItem[] allDragDropObjs = mUiRootTrans.GetComponentsInChildren<GameUIDragDropItem>();
-        foreach (GameUIDragDropItem mItem in allDragDropObjs)
+        foreach (GameUIDragDropItem dragItem in allDragDropObjs)
         {
-            mItem.onDragDorpItemStart += OnItemDragDropItemStart;
-            mItem.onDragDorpItem += OnItemDragDorp;
-            mItem.onDragDorpItemRelease += OnItemDragDropRelease;
-            UIEventListener.Get(mItem.gameObject).onPress = OnItemPressed;
-            mItem.onDragDorpItemMoveBack += onDragDorpItemMoveBack;
-            ClinicAnimationBtnManager mBtn = mItem.GetComponent<ClinicAnimationBtnManager>();
+            dragItem.onDragDorpItemStart += OnItemDragDropItemStart;
+            dragItem.onDragDorpItem += OnItemDragDorp;
+            dragItem.onDragDorpItemRelease += OnItemDragDropRelease;
+            UIEventListener.Get(dragItem.gameObject).onPress = OnItemPressed;
+            dragItem.onDragDorpItemMoveBack += onDragDorpItemMoveBack;
+            ClinicAnimationBtnManager btn = dragItem.GetComponent<ClinicAnimationBtnManager>();
             // Only drag items that carry a ClinicAnimationBtnManager count as treatment steps.
-            if (mBtn != null)
+            if (btn != null)
             {
-                mBtnAnitItems.Add(mBtn);
-                mBtn.mOnCompleted += OnCompleted;
-                mBtn.mSceneManager = this;
+                mBtnAniItems.Add(btn);
+                btn.mOnCompleted += OnCompleted;
+                btn.mSceneManager = this;
             }
         }
         mUICamera = mUiRootTrans.GetComponentInParent<Camera>();
@@ -177,11 +177,11 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
             item.onWidgetPressed -= OnSpriteButtonPressed;
         }
         GameUIDragDropItem[] allDragDropObjs = mUiRootTrans.GetComponentsInChildren<GameUIDragDropItem>();
-        foreach (GameUIDragDropItem mItem in allDragDropObjs)
+        foreach (GameUIDragDropItem dragItem in allDragDropObjs)
         {
-            mItem.onDragDorpItemStart -= OnItemDragDropItemStart;
-            mItem.onDragDorpItem -= OnItemDragDorp;
-            mItem.onDragDorpItemRelease -= OnItemDragDropRelease;
+            dragItem.onDragDorpItemStart -= OnItemDragDropItemStart;
+            dragItem.onDragDorpItem -= OnItemDragDorp;
+            dragItem.onDragDorpItemRelease -= OnItemDragDropRelease;
         }
         base.CleanUI();
     }
@@ -229,7 +229,7 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
             mCheckListControl.ShowOrHideCureList(false);
             return true;
         }
-        foreach (ClinicAnimationBtnManager btn in mBtnAnitItems) {
+        foreach (ClinicAnimationBtnManager btn in mBtnAniItems) {
           if (btn.ProcessBackEvent()) {
             return true;
           }
@@ -306,9 +306,9 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
         mCharacterAnimationPlayer.UpdateAnimationDatas(GameData.SharedData.mCharacterClinicAnimPlayerData, true);
         // Every tool shares the doll's animation player. This requires mTempCharacter to exist, so
         // it runs only from CreatePuppyProgress.
-        foreach (ClinicAnimationBtnManager mBtn in this.mBtnAnitItems)
+        foreach (ClinicAnimationBtnManager btn in this.mBtnAniItems)
         {
-            mBtn.mCharacterAnimationPlayer = mCharacterAnimationPlayer;
+            btn.mCharacterAnimationPlayer = mCharacterAnimationPlayer;
         }
     }
     #endregion
@@ -325,16 +325,16 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
         StartCoroutine(TapPuppyProgress());
         return false;
     }
-    private bool pIsTapping = false;
+    private bool mIsTapping = false;
     private IEnumerator TapPuppyProgress()
     {
         if (mPlayStatus != PlayStatus.Play)
         {
             yield break;
         }
-        // pIsTapping is true only while the touch animation runs, so taps during it are dropped
+        // mIsTapping is true only while the touch animation runs, so taps during it are dropped
         // instead of stacking animations.
-        if (pIsTapping)
+        if (mIsTapping)
         {
             yield break;
         }
@@ -344,9 +344,9 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
         {
             if (pHit.transform == mTempCharacter.transform)
             {
-                pIsTapping = true;
+                mIsTapping = true;
                 yield return StartCoroutine(mCharacterAnimationPlayer.InsertTargetAnimations(mData.mCharacterAnimData_Clinic_Touch));
-                pIsTapping = false;
+                mIsTapping = false;
             }
         }
     }
@@ -390,10 +390,10 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
         AllowShowPrompt = false;
         pItem.SelfChangeUIDepth.ChangeUIDepth(true);
         mCurSelectItem = pItem;
-        ClinicAnimationBtnManager mBtn = pItem.GetComponent<ClinicAnimationBtnManager>();
-        if (mBtn != null)
+        ClinicAnimationBtnManager btn = pItem.GetComponent<ClinicAnimationBtnManager>();
+        if (btn != null)
         {
-            mBtn.OnItemDragStart();
+            btn.OnItemDragStart();
         }
     }
 
@@ -401,10 +401,10 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
     {
         if (!this.AllowUITouch)
             return;
-        ClinicAnimationBtnManager mBtn = pItem.GetComponent<ClinicAnimationBtnManager>();
-        if (mBtn != null)
+        ClinicAnimationBtnManager btn = pItem.GetComponent<ClinicAnimationBtnManager>();
+        if (btn != null)
         {
-           mBtn.OnItemDragMove();
+           btn.OnItemDragMove();
         }
     }
 
@@ -419,20 +419,20 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
         AllowShowPrompt = true;
 
         SetToolsShieldStatus(false);
-        ClinicAnimationBtnManager mBtn = pItem.GetComponent<ClinicAnimationBtnManager>();
-        if (mBtn != null)
+        ClinicAnimationBtnManager btn = pItem.GetComponent<ClinicAnimationBtnManager>();
+        if (btn != null)
         {
-            mBtn.OnItemDragRelease();
+            btn.OnItemDragRelease();
         }
     }
 
     protected void onDragDorpItemMoveBack(GameUIDragDropItem pItem)
     {
         this.SetToolsShieldStatus(false);
-        ClinicAnimationBtnManager mBtn = pItem.GetComponent<ClinicAnimationBtnManager>();
-        if (!!mBtn)
+        ClinicAnimationBtnManager btn = pItem.GetComponent<ClinicAnimationBtnManager>();
+        if (btn)
         {
-            mBtn.onItemDragBack();
+            btn.onItemDragBack();
             
         }
     }
@@ -449,9 +449,9 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
 
       yield return new WaitForSeconds (0.4f);
 
-        ConsumeItemData pItemDate = mData.getConsumeItemData (pItem.mItemId);
+        ConsumeItemData pItemData = mData.getConsumeItemData (pItem.mItemId);
         // Stars added equal the item's Profit value.
-        this.PlayStarAnimation (pItemDate.Profit);
+        this.PlayStarAnimation (pItemData.Profit);
 
         pItem.SelfChangeUIDepth.ChangeUIDepth (false);
         pItem.SelfUIPlayTween.Play (true);
@@ -467,8 +467,8 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
 
         yield return new WaitForSeconds (0.4f);
 
-        if (mFinishedParitlce != null) {
-            mFinishedParitlce.Play ();
+        if (mFinishedParticle != null) {
+            mFinishedParticle.Play ();
             CCAudioPlayer.PlayAudio(GameAudioType.common_GiftEffect);
         }
         if(pItem.SelfToolTipController !=null)
@@ -550,8 +550,7 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
 
     Vector3 GetUIToScreenPos(Camera pCamera, Vector3 pPos) 
     {
-        Vector3 posToScreen = pCamera.WorldToScreenPoint (pPos);
-        return posToScreen;
+        return pCamera.WorldToScreenPoint (pPos);
     }
 
     void CompleteCountProcess (GameUIDragDropItem pToolItem) 
@@ -559,7 +558,7 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
         // Only these eight item IDs feed the two tray counters. Any other completed tool counts
         // only toward the total.
         if (pToolItem.mItemId == GameItemId.Clinic_Syringes || pToolItem.mItemId == GameItemId.Clinic_Medication || pToolItem.mItemId == GameItemId.Clinic_Heartbeat || pToolItem.mItemId == GameItemId.Clinic_Magnifier)
-            firtPartMessionCompleteNum++;
+            firstPartMessionCompleteNum++;
         if (pToolItem.mItemId == GameItemId.Clinic_Thermometer || pToolItem.mItemId == GameItemId.Clinic_DrugSpray || pToolItem.mItemId == GameItemId.Clinic_Clips || pToolItem.mItemId == GameItemId.Clinic_XrayMachine)
             secondPartMessionCompleteNum++;
         totalMessionCompleteNum++;
@@ -568,13 +567,13 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
 
         mCheckListButton.animation.Play ();
 
-        // mBtnAnitItems holds one entry per checklist step, so equal counts mean the last step is
+        // mBtnAniItems holds one entry per checklist step, so equal counts mean the last step is
         // done and the trays stay put. Otherwise, once the first four tools are done the trays
         // slide up to the second set, and once the second four are done they slide back down. A
         // count stays at 4, so later completions repeat that slide.
-        if (totalMessionCompleteNum != mBtnAnitItems.Count) {
+        if (totalMessionCompleteNum != mBtnAniItems.Count) {
             AllowShowPrompt = true;
-            if (firtPartMessionCompleteNum == 4) {
+            if (firstPartMessionCompleteNum == 4) {
                 SlideToolBarArraw (true);
             }
 
@@ -608,7 +607,7 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
 
     int totalMessionCompleteNum { get; set; }
 
-    int firtPartMessionCompleteNum { get; set; }
+    int firstPartMessionCompleteNum { get; set; }
 
     int secondPartMessionCompleteNum { get; set; }
     #endregion
@@ -677,7 +676,7 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
     }
 
     private bool IsShowPop = false;
-    bool pIsTouch = false;
+    bool mIsTouch = false;
 
     void TapPuppy() {
         if (IsShowPop == true) {
@@ -687,20 +686,20 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
       if (mSceneIsLocking) {
         return;
       }
-      if (pIsTapping) {
+      if (mIsTapping) {
         return;
       }
       if (mPlayStatus == PlayStatus.Play) {
         if (UICamera.touchCount > 0) {
-          // pIsTouch makes this fire once per touch-down. A held touch does not restart the
+          // mIsTouch makes this fire once per touch-down. A held touch does not restart the
           // raycast until every touch is lifted.
-          if (!pIsTouch) {
-            pIsTouch = true;
+          if (!mIsTouch) {
+            mIsTouch = true;
             StartCoroutine (TapPuppyProgress ());
           }
         } else {
-          if (pIsTouch) {
-            pIsTouch = false;
+          if (mIsTouch) {
+            mIsTouch = false;
           }
         }
       }

@@ -108,7 +108,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
     /// <summary>
     /// 完成时产生的完成文字
     /// </summary>
-    private ParticleSystem mFinishedParitlce;
+    private ParticleSystem mFinishedParticle;
 
     /// <summary>
     /// 水材质地址
@@ -118,9 +118,9 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
     private Material kittyMater;
 
 
-    private bool pIsDraged;
-    private bool pIsProgressing;
-    private bool pIsTappedBalloon;
+    private bool mIsDraged;
+    private bool mIsProgressing;
+    private bool mIsTappedBalloon;
 
 
     #region - 初始化 -
@@ -201,8 +201,6 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
 
         mTallenorAnimationPlayer.UpdateAnimationDatas(mData.CharacterParkPoseAnimPlayerData);
 
-        CapsuleCollider charCap = mCharacterRootTrans.GetComponent<CapsuleCollider>();
-
         // The pet faces forward here; CleanContent turns it back to -35 degrees.
         mCharacterTrans.localEulerAngles = Vector3.zero;
 
@@ -214,8 +212,8 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
 
         //找到包含粒子的物体，并且停止粒子特效
 
-        mFinishedParitlce = GameObject.Find("FinishedParticle").GetComponent<ParticleSystem>();
-        mFinishedParitlce.Stop();
+        mFinishedParticle = GameObject.Find("FinishedParticle").GetComponent<ParticleSystem>();
+        mFinishedParticle.Stop();
 
         //获取到泡泡位置的物体
         mCharacterNeckTrans = GameObject.Find("Bip001 Neck1").transform;
@@ -257,7 +255,6 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
         mCharacterTrans.localEulerAngles = -Vector3.up * 35f;
 
         //清空动态创建的游戏提示对象的属性值
-        CapsuleCollider charCap = mCharacterRootTrans.GetComponent<CapsuleCollider>();
 
         mClinicToolsParentObj = null;
         mClinicToolsShieldObj = null;
@@ -462,7 +459,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
         {
             // Taps are ignored during a toy or stroke sequence and whenever the pet is not idle.
             // Only hits on the character root start a touch.
-            if (pIsProgressing)
+            if (mIsProgressing)
             {
                 return false;
             }
@@ -497,7 +494,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
         {
             return false;
         }
-        if (pIsProgressing)
+        if (mIsProgressing)
         {
             return false;
         }
@@ -566,7 +563,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
         {
             mPuppyStatus = PuppyStatus.Touching;
             SetToolsShieldStatus(true);
-            pIsProgressing = true;
+            mIsProgressing = true;
 
             //UI上进入触摸动画
             yield return StartCoroutine(mCharacterAnimPlayer.InsertTouchAnimation(CharacterTapPart.Character_Stroke));
@@ -575,7 +572,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
             mPuppyStatus = PuppyStatus.Idle;
             SetToolsShieldStatus(false);
 
-            pIsProgressing = false;
+            mIsProgressing = false;
         }
 
     }
@@ -687,7 +684,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
         }
         else
         {
-            if (!pIsProgressing && !pIsDraged)
+            if (!mIsProgressing && !mIsDraged)
             {
                 item.transform.localScale = Vector3.one;
             }
@@ -706,7 +703,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
 
             mTargetTipController.ShowOrStopTips(false);
 
-            pIsDraged = false;
+            mIsDraged = false;
         }
 
     }
@@ -714,7 +711,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
     /// False from drag start until release. StartToolEventProcess reads it to decide whether it or
     /// the release handler puts the item back.
     /// </summary>
-    private bool pIsDragEnd = true;
+    private bool mIsDragEnd = true;
     /// <summary>
     /// 工具条工具开始拖动
     /// </summary>
@@ -731,13 +728,13 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
             return;
         }
         base.OnItemDragDorpStart(pItem);
-        pIsDraged = true;
+        mIsDraged = true;
         // The dragged item's collider is off during the drag; the release handler or
         // StartToolEventProcess turns it back on.
         pItem.collider.enabled = false;
         SetToolsShieldStatus(true);
         pItem.SelfChangeUIDepth.ChangeUIDepth(true);
-        pIsDragEnd = false;
+        mIsDragEnd = false;
 
     }
 
@@ -752,7 +749,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
             return;
         }
         //处理工具条工具拖动到场景中的事件
-        if (pIsProgressing)
+        if (mIsProgressing)
         {
             return;
         }
@@ -770,7 +767,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
             {
                 // This is set before the coroutine starts, so later drag callbacks return early
                 // and one drop triggers only one toy sequence.
-                pIsProgressing = true;
+                mIsProgressing = true;
                 pItem.IsCollision = true;
                 StartCoroutine(StartToolEventProcess(pItem));
             }
@@ -808,9 +805,9 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
         // While a toy sequence runs, a release only records that the finger is up. The item's
         // collider, depth, shield and position are restored at the end of StartToolEventProcess
         // instead.
-        if (pIsProgressing)
+        if (mIsProgressing)
         {
-            pIsDragEnd = true;
+            mIsDragEnd = true;
             return;
         }
         // Prompts are allowed again after being hidden when the drag began.
@@ -845,21 +842,21 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
 
     private void flowerAlphDown()
     {
-        Material water = mParkToyController.flowerToyMaterial;
+        Material flower = mParkToyController.flowerToyMaterial;
 
-        Color color = water.color;
+        Color color = flower.color;
 
         color.a -= 0.015f;
-        water.color = color;
+        flower.color = color;
     }
     /// <summary>
     /// Resets the flower colour to opaque white, RGB included, before each fade.
     /// </summary>
     private void flowerAlphUp()
     {
-        Material water = mParkToyController.flowerToyMaterial;
+        Material flower = mParkToyController.flowerToyMaterial;
         Color color = Color.white;
-        water.color = color;
+        flower.color = color;
     }
     /// <summary>
     /// Restores full water alpha and keeps the colour.
@@ -887,7 +884,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
 
     private IEnumerator StartToolEventProcess(GameUIDragDropItem pToolItem)
     {
-        ConsumeItemData pItemDate = GameData.SharedData.getConsumeItemData(pToolItem.mItemId);
+        ConsumeItemData pItemData = GameData.SharedData.getConsumeItemData(pToolItem.mItemId);
         // The state is captured before the toy animation. A pet that was sitting, or was part way
         // through sitting down, is sat back down afterwards.
         CharacterPlayStatus tempStatus = mTallenorAnimationPlayer.GetCharacterState();
@@ -909,7 +906,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
                     yield return new WaitForSeconds(mCharacterTrans.animation["play05"].length * 0.1f);
                     CancelInvoke("flowerAlphDown");
 
-                    PlayStarAnimation(pItemDate.Profit);
+                    PlayStarAnimation(pItemData.Profit);
                     if (mTallenorAnimationPlayer.IsSit || tempStatus == RenreRia.GlobalCommon.CharacterPlayStatus.Basic_StandToSit)
                     {
                         yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharacterAnimData_Basic_StandToSit));
@@ -922,7 +919,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
 
                     HideToolItemAndPlayToyAnim(pToolItem, false);
                     yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharaterAni_Park_Ball));
-                    PlayStarAnimation(pItemDate.Profit);
+                    PlayStarAnimation(pItemData.Profit);
                     if (mTallenorAnimationPlayer.IsSit || tempStatus == RenreRia.GlobalCommon.CharacterPlayStatus.Basic_StandToSit)
                     {
                         yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharacterAnimData_Basic_StandToSit));
@@ -934,7 +931,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
                 {
                     HideToolItemAndPlayToyAnim(pToolItem, false);
                     yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharaterAni_Park_Cup));
-                    PlayStarAnimation(pItemDate.Profit);
+                    PlayStarAnimation(pItemData.Profit);
                     if (mTallenorAnimationPlayer.IsSit || tempStatus == RenreRia.GlobalCommon.CharacterPlayStatus.Basic_StandToSit)
                     {
                         yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharacterAnimData_Basic_StandToSit));
@@ -955,7 +952,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
                     }
                     yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharaterAni_Park_Catbar));
                     
-                    PlayStarAnimation(pItemDate.Profit);
+                    PlayStarAnimation(pItemData.Profit);
                     if (mTallenorAnimationPlayer.IsStand || tempStatus == RenreRia.GlobalCommon.CharacterPlayStatus.Basic_SitToStand)
                     {
                         yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharacterAnimData_Basic_SitToStand));
@@ -969,7 +966,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
                     HideToolItemAndPlayToyAnim(pToolItem, false);
                     yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharaterAni_Park_Mouse));
                     CCAudioPlayer.PlayAudio(mParkToyController.GetTargetToyObj(pToolItem.mItemId), GameAudioType.Park_Mouse);
-                    PlayStarAnimation(pItemDate.Profit);
+                    PlayStarAnimation(pItemData.Profit);
                     if (mTallenorAnimationPlayer.IsSit || tempStatus == RenreRia.GlobalCommon.CharacterPlayStatus.Basic_StandToSit)
                     {
                         yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharacterAnimData_Basic_StandToSit));
@@ -982,7 +979,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
                     HideToolItemAndPlayToyAnim(pToolItem, false);
 
                     yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharaterAni_Park_Kiss));
-                    PlayStarAnimation(pItemDate.Profit);
+                    PlayStarAnimation(pItemData.Profit);
                     if (mTallenorAnimationPlayer.IsSit || tempStatus == RenreRia.GlobalCommon.CharacterPlayStatus.Basic_StandToSit)
                     {
                         yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharacterAnimData_Basic_StandToSit));
@@ -1020,7 +1017,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
                     Destroy(shakeWater);
                     yield return new WaitForSeconds(mCharacterTrans.animation["play01"].length * 0.045f);
                     CancelInvoke("WaterAlphDown");
-                    PlayStarAnimation(pItemDate.Profit);
+                    PlayStarAnimation(pItemData.Profit);
                     if (mTallenorAnimationPlayer.IsSit || tempStatus == RenreRia.GlobalCommon.CharacterPlayStatus.Basic_StandToSit)
                     {
                         yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharacterAnimData_Basic_StandToSit));
@@ -1057,7 +1054,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
                                                          "time", 0.8f,
                                                          "easetype", iTween.EaseType.easeOutBack
                                                          ));
-                    PlayStarAnimation(pItemDate.Profit);
+                    PlayStarAnimation(pItemData.Profit);
                     mParkToyController.recorderMusicParticle.Stop();
                     GameMainController.SharedController.PlayBgMusic(GameData.SharedData.BgMusicResourceBySceneID(GameSceneId.Park));
                     CCAudioPlayer.StopAudio(mParkToyController.GetTargetToyObj(pToolItem.mItemId));
@@ -1072,7 +1069,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
                 {
                     HideToolItemAndPlayToyAnim(pToolItem, false);
                     yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharaterAni_Park_Carton));
-                    PlayStarAnimation(pItemDate.Profit);
+                    PlayStarAnimation(pItemData.Profit);
                     if (mTallenorAnimationPlayer.IsSit || tempStatus == RenreRia.GlobalCommon.CharacterPlayStatus.Basic_StandToSit)
                     {
                         yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharacterAnimData_Basic_StandToSit));
@@ -1084,7 +1081,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
                 {
                     HideToolItemAndPlayToyAnim(pToolItem, false);
                     yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharaterAni_Park_Dandelion));
-                    PlayStarAnimation(pItemDate.Profit);
+                    PlayStarAnimation(pItemData.Profit);
                     if (mTallenorAnimationPlayer.IsSit || tempStatus == RenreRia.GlobalCommon.CharacterPlayStatus.Basic_StandToSit)
                     {
                         yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharacterAnimData_Basic_StandToSit));
@@ -1096,7 +1093,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
                 {
                     HideToolItemAndPlayToyAnim(pToolItem, false);
                     yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharaterAni_Park_Rubberball));
-                    PlayStarAnimation(pItemDate.Profit);
+                    PlayStarAnimation(pItemData.Profit);
                     if (mTallenorAnimationPlayer.IsSit || tempStatus == RenreRia.GlobalCommon.CharacterPlayStatus.Basic_StandToSit)
                     {
                         yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharacterAnimData_Basic_StandToSit));
@@ -1123,7 +1120,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
                     octopusWater.particleSystem.Play();
 
                     yield return new WaitForSeconds(mCharacterTrans.animation["play12"].length * 0.53f);
-                    PlayStarAnimation(pItemDate.Profit);
+                    PlayStarAnimation(pItemData.Profit);
                     if (mTallenorAnimationPlayer.IsSit || tempStatus == RenreRia.GlobalCommon.CharacterPlayStatus.Basic_StandToSit)
                     {
                         yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharacterAnimData_Basic_StandToSit));
@@ -1162,7 +1159,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
                                                               "time", 0.8f,
                                                               "easetype", iTween.EaseType.easeOutBack
                                                               ));
-                    PlayStarAnimation(pItemDate.Profit);
+                    PlayStarAnimation(pItemData.Profit);
                     mParkToyController.musicBoxParticle.Stop();
                     GameMainController.SharedController.PlayBgMusic(GameData.SharedData.BgMusicResourceBySceneID(GameSceneId.Park));
                     CCAudioPlayer.StopAudio(mParkToyController.GetTargetToyObj(pToolItem.mItemId));
@@ -1178,7 +1175,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
                 {
                     HideToolItemAndPlayToyAnim(pToolItem, false);
                     yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharaterAni_Park_Duck));
-                    PlayStarAnimation(pItemDate.Profit);
+                    PlayStarAnimation(pItemData.Profit);
                     if (mTallenorAnimationPlayer.IsSit || tempStatus == RenreRia.GlobalCommon.CharacterPlayStatus.Basic_StandToSit)
                     {
                         yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharacterAnimData_Basic_StandToSit));
@@ -1196,7 +1193,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
                         mParkToyController.GetTargetToyObj(pToolItem.mItemId).animation.Play();
                     }
                     yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharaterAni_Park_Butterfly));
-                    PlayStarAnimation(pItemDate.Profit);
+                    PlayStarAnimation(pItemData.Profit);
                     if (mTallenorAnimationPlayer.IsStand || tempStatus == RenreRia.GlobalCommon.CharacterPlayStatus.Basic_SitToStand)
                     {
                         yield return StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharacterAnimData_Basic_SitToStand));
@@ -1209,14 +1206,14 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
         // This runs after every toy: prompts return, the finished particle plays and the gift
         // sound is heard.
         AllowShowPrompt = true;
-        mFinishedParitlce.Play();
+        mFinishedParticle.Play();
         CCAudioPlayer.PlayAudio(GameAudioType.common_GiftEffect);
         yield return new WaitForEndOfFrame();
         // Exactly one path restores the dragged item. If the finger was lifted while the toy
-        // played, OnItemDragDropRelease only set pIsDragEnd and returned, so the restore happens
-        // here. Otherwise the later release finds pIsProgressing already cleared and restores the
+        // played, OnItemDragDropRelease only set mIsDragEnd and returned, so the restore happens
+        // here. Otherwise the later release finds mIsProgressing already cleared and restores the
         // item itself.
-        if (pIsDragEnd)
+        if (mIsDragEnd)
         {
             pToolItem.transform.localScale = Vector3.one;
             pToolItem.collider.enabled = true;
@@ -1257,7 +1254,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
     private void ResetStatusAndToolItem(GameUIDragDropItem pToolItem)
     {
         // This returns the item to its slot with a 0.3 s pop-in from 0.01 scale. Clearing
-        // pIsProgressing and setting Idle is what re-enables taps and drags.
+        // mIsProgressing and setting Idle is what re-enables taps and drags.
         mParkToyController.GetTargetToyObj(pToolItem.mItemId).SetActive(false);
         pToolItem.SelfChangeUIDepth.ChangeUIDepth(false);
         pToolItem.transform.localPosition = Vector3.zero;
@@ -1267,7 +1264,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
         iTween.ScaleFrom(pToolItem.gameObject, iTween.Hash("scale", Vector3.one * 0.01f, "time", 0.3f, "easetype", iTween.EaseType.easeOutBack));
 
         mPuppyStatus = PuppyStatus.Idle;
-        pIsProgressing = false;
+        mIsProgressing = false;
     }
 
 
@@ -1354,7 +1351,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
         // The win animation is not awaited, so the fireworks and the reward start while it plays.
         StartCoroutine(mCharacterAnimPlayer.InsertTargetAnimations(mData.mCharacterAnimData_Race_Win));
         GameObject pGiftParentObj = GameObject.Find("Panel_Gift_parent");
-        GameObject backBUtton = GameObject.Find("UI - Sprite Button (Id) - Map");
+        GameObject backButton = GameObject.Find("UI - Sprite Button (Id) - Map");
         GameObject pFireWorkObj = TallenorGlobalDefs.AddChild(pGiftParentObj, null, mFireWorkPrefab);
         pFireWorkObj.transform.localPosition = Vector3.up * 100;
         CCAudioPlayer.PlayAudio(GameAudioType.FireWork_Audio);
@@ -1369,7 +1366,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
 
             giftEffectObj.transform.localPosition = Vector3.zero;
 
-            giftEffectObj.GetComponent<GameGiftEffect>().DisappearTransform = backBUtton.transform;
+            giftEffectObj.GetComponent<GameGiftEffect>().DisappearTransform = backButton.transform;
 
             CCAudioPlayer.PlayAudio(GameAudioType.common_GetGift);
 
@@ -1387,7 +1384,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
         {
             GameTicketManger.Instance().AddTicket(GameItemId.Ticket_Race, 1);
             GameObject ticketEffectObj = TallenorGlobalDefs.AddChild(pGiftParentObj, null, Resources.Load("Ticket_Effect") as GameObject);
-            ticketEffectObj.GetComponent<GameTicketEffect>().DisappearTransform = backBUtton.transform;
+            ticketEffectObj.GetComponent<GameTicketEffect>().DisappearTransform = backButton.transform;
             CCAudioPlayer.PlayAudio(GameAudioType.common_GetGift);
             yield return new WaitForSeconds(0.5F);
             CCAudioPlayer.PlayAudio(GameAudioType.common_GiftEffect);
@@ -1448,17 +1445,17 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
                 GameMainController.ActivitiesNumberCount("Video_Item_Available_Clicked", mData.mSceneName[GameSceneId.Park], pFeedData.name);
                 GameUnlockItemController unlockItem = pItem.GetComponent<GameUnlockItemController>();
                 // The button states are refreshed whether or not the video gave the reward;
-                // TempReleas runs only on success.
+                // TempRelease runs only on success.
                 StartCoroutine(unlockItem.ShowRewardAdsUnlockItem((bool pResult) =>
                 {
                     if (pResult)
                     {
-                        pFeedData.TempReleas();
+                        pFeedData.TempRelease();
                     }
                     UpdateButtonState();
                 }));
             }
-            else if (pFeedData.isLcokState)
+            else if (pFeedData.isLockState)
             {
                 GameMainController.ActivitiesNumberCount("Video_Item_Not_Available_Clicked", mData.mSceneName[GameSceneId.Park], pFeedData.name);
                 StartCoroutine(UpdateProductInfosAndShowMiniStore(GameStoreProductId.SceneLimitation_Park));
