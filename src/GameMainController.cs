@@ -52,7 +52,7 @@ public class GameMainController : MonoBehaviour , ITallenorSceneManagerControlle
 	private bool mBasicDressStartPrepared;
 	private string mCurrBgMusicName;
 
-	private GameBgMusicContentInfo mGameBgMusinContentInfo;
+	private GameBgMusicContentInfo mGameBgMusicContentInfo;
 	#endregion
 
 	#endregion
@@ -99,8 +99,8 @@ public class GameMainController : MonoBehaviour , ITallenorSceneManagerControlle
 	private PinchRecognizer mPinchRecognizer;
 	private SwipeRecognizer mSwipeRecognizer;
 	private LongPressRecognizer mPressRecognizer;
-	private FingerDownDetector mFingeDown;
-	private FingerUpDetector mFingeUp;
+	private FingerDownDetector mFingerDown;
+	private FingerUpDetector mFingerUp;
 
 	#endregion
 	
@@ -209,10 +209,10 @@ public class GameMainController : MonoBehaviour , ITallenorSceneManagerControlle
 	get{ return this .mTwoFingerDragRecognizer; }
 	}
 	FingerDownDetector ITallenorSceneManagerController.GestureFingerDownRecognizer {
-		get{ return this .mFingeDown; }
+		get{ return this .mFingerDown; }
 	}
 	FingerUpDetector ITallenorSceneManagerController.GestureFingerUpRecognizer {
-		get{ return this .mFingeUp; }
+		get{ return this .mFingerUp; }
 	}
 	
 	Transform ITallenorSceneManagerController.SceneContentRootTrans {
@@ -397,7 +397,7 @@ public class GameMainController : MonoBehaviour , ITallenorSceneManagerControlle
 		get;
 		set;
 	}
-	public bool IsHeighEndDevice {
+	public bool IsHighEndDevice {
 		get;
 		set;
 	}
@@ -418,15 +418,15 @@ public class GameMainController : MonoBehaviour , ITallenorSceneManagerControlle
 	public Vector2 UISize
 	{
 		get{
-			Vector2 mUISize = new Vector2();
-			UIRoot mUIRoot = mUIRootTrans.GetComponentInParent<UIRoot>();
+			Vector2 uiSize = new Vector2();
+			UIRoot uiRoot = mUIRootTrans.GetComponentInParent<UIRoot>();
 			// UISize uses only the root's activeHeight. For an activeHeight of 640 on a 1280x720
 			// screen, the ratio is 640/720 ≈ 0.889, which gives x = 640 and y = ceil(1280·0.889) =
 			// 1138.
-			var mHeightNormalRatio = (float)mUIRoot.activeHeight / (float)Screen.height;
-			mUISize.x = Mathf.CeilToInt( Screen.height * mHeightNormalRatio );
-			mUISize.y = Mathf.CeilToInt( Screen.width * mHeightNormalRatio);
-			return mUISize;
+			var heightNormalRatio = (float)uiRoot.activeHeight / (float)Screen.height;
+			uiSize.x = Mathf.CeilToInt( Screen.height * heightNormalRatio );
+			uiSize.y = Mathf.CeilToInt( Screen.width * heightNormalRatio);
+			return uiSize;
 		}
 	}
 	#endregion
@@ -467,12 +467,12 @@ public class GameMainController : MonoBehaviour , ITallenorSceneManagerControlle
 		mGesturePanel
 			= GameObject.FindWithTag("UIPanel_GestureIcon").GetComponent<GameGesturePanel>();
 		IsLowEndDevice = TallenorPlatformSpecialSettings.IsLowEndDevice;
-		IsHeighEndDevice = TallenorPlatformSpecialSettings.IsHighEndDevice;
+		IsHighEndDevice = TallenorPlatformSpecialSettings.IsHighEndDevice;
 		this.SceneSwitchTransitionFinished = true;
 		mNewMoreAppObj = GameObject.FindWithTag("MoreApps_AppShelf");
-		GameObject mMoreAppObj = GameObject.Find("Texture_MoreApp");
-		if(mMoreAppObj != null)
-			UIEventListener.Get(mMoreAppObj).onClick = OnAppShelfButtonClicked;
+		GameObject moreAppObj = GameObject.Find("Texture_MoreApp");
+		if(moreAppObj != null)
+			UIEventListener.Get(moreAppObj).onClick = OnAppShelfButtonClicked;
 		mScreenMask = mScreenRootTrans.GetComponentInChildren<TallenorUIScreenMask>();
 
 		// The screen, UI and scene roots persist across level loads together with this controller.
@@ -525,8 +525,8 @@ public class GameMainController : MonoBehaviour , ITallenorSceneManagerControlle
 		this.mPressRecognizer.UseSendMessage = false;
 		this.mPressRecognizer.IsExclusive = true;
 		
-		this.mFingeDown = MainGO.AddComponent<FingerDownDetector>();
-		this.mFingeUp = MainGO.AddComponent<FingerUpDetector>();
+		this.mFingerDown = MainGO.AddComponent<FingerDownDetector>();
+		this.mFingerUp = MainGO.AddComponent<FingerUpDetector>();
 	}
 	
 	private void InitDataConfigurations()
@@ -676,24 +676,24 @@ public class GameMainController : MonoBehaviour , ITallenorSceneManagerControlle
 	/// </summary>
 	private void ActivateWillEnteredScene()
 	{
-		int mDepth = this.mPassedSceneIds.IndexOf( this.mWillEnteredSceneId );
-		if (mDepth < 0)
+		int depth = this.mPassedSceneIds.IndexOf( this.mWillEnteredSceneId );
+		if (depth < 0)
 		{
 			this.mPassedSceneIds.Add(this.mWillEnteredSceneId);
 		}
-		else if (mDepth < this.mPassedSceneIds.Count - 1)
+		else if (depth < this.mPassedSceneIds.Count - 1)
 		{
-			for (var i = this.mPassedSceneIds.Count - 1; i > mDepth; --i)
+			for (var i = this.mPassedSceneIds.Count - 1; i > depth; --i)
 			{
-				GameSceneId mSceneToBeRemoved = this.mPassedSceneIds[i];
-				if (this.mRetainedSceneManagers.ContainsKey(mSceneToBeRemoved))
+				GameSceneId sceneToBeRemoved = this.mPassedSceneIds[i];
+				if (this.mRetainedSceneManagers.ContainsKey(sceneToBeRemoved))
 				{
-					var mSceneManager = this.mRetainedSceneManagers[mSceneToBeRemoved];
-					this.mRetainedSceneManagers.Remove(mSceneToBeRemoved);
-					GameObject.Destroy( mSceneManager.gameObject );
+					var sceneManager = this.mRetainedSceneManagers[sceneToBeRemoved];
+					this.mRetainedSceneManagers.Remove(sceneToBeRemoved);
+					GameObject.Destroy( sceneManager.gameObject );
 				}
 			}
-			this.mPassedSceneIds.RemoveRange(mDepth + 1, this.mPassedSceneIds.Count - mDepth - 1);
+			this.mPassedSceneIds.RemoveRange(depth + 1, this.mPassedSceneIds.Count - depth - 1);
 		}
 		this.mNewSceneWillEnter = false;
 		this.mNewSceneDidEnter = false;
@@ -1016,50 +1016,50 @@ public class GameMainController : MonoBehaviour , ITallenorSceneManagerControlle
 		{
 			return;
 		}
-		GameObject mModelObj
+		GameObject modelObj
 			= Instantiate( Resources.Load( pModelResName, typeof(GameObject) ) ) as GameObject;
-		if( mModelObj == null )
+		if( modelObj == null )
 		{
 			return;
 		}
-		SkinnedMeshRenderer[] mChildSmrs
-			= mModelObj.GetComponentsInChildren<SkinnedMeshRenderer>();
-		if( mChildSmrs == null
-	   		|| mChildSmrs.Length <= 0 )
+		SkinnedMeshRenderer[] childSmrs
+			= modelObj.GetComponentsInChildren<SkinnedMeshRenderer>();
+		if( childSmrs == null
+	   		|| childSmrs.Length <= 0 )
 		{
 			return;
 		}
 	
-		Transform[] mBodyTransforms = pGo.GetComponentsInChildren<Transform>();
-		List<Transform> mNewBoneList
-			= new List<Transform>( mBodyTransforms.Length );
+		Transform[] bodyTransforms = pGo.GetComponentsInChildren<Transform>();
+		List<Transform> newBoneList
+			= new List<Transform>( bodyTransforms.Length );
 		// A bone with no match is left out of the list, so the bone array can be shorter than the
 		// original.
-		foreach( var mSmr in mChildSmrs )
+		foreach( var smr in childSmrs )
 		{
-			foreach( var bone in mSmr.bones )
+			foreach( var bone in smr.bones )
 			{
-				foreach( var origBone in mBodyTransforms )
+				foreach( var origBone in bodyTransforms )
 				{
 					if( origBone.name == bone.name
 					   && origBone.GetComponent<SkinnedMeshRenderer>() == null )
 					{
-						mNewBoneList.Add( origBone );
+						newBoneList.Add( origBone );
 						break;
 					}
 				}
 			}
-			mSmr.bones = mNewBoneList.ToArray();
-			mNewBoneList.Clear();
+			smr.bones = newBoneList.ToArray();
+			newBoneList.Clear();
 			
-			mSmr.transform.parent = pGo.transform;
-			mSmr.gameObject.layer = pGo.layer;
+			smr.transform.parent = pGo.transform;
+			smr.gameObject.layer = pGo.layer;
 			// Updating when offscreen keeps bounds right after the meshes move to the new
 			// skeleton.
-			mSmr.updateWhenOffscreen = true;				
+			smr.updateWhenOffscreen = true;				
 		}
 
-		Destroy( mModelObj );
+		Destroy( modelObj );
 	}
 	
 	public void UnloadGameObjectModel( GameObject pGo )
@@ -1068,15 +1068,15 @@ public class GameMainController : MonoBehaviour , ITallenorSceneManagerControlle
 		{
 			return;
 		}
-		SkinnedMeshRenderer[] mChildSmrs
+		SkinnedMeshRenderer[] childSmrs
 			= pGo.GetComponentsInChildren<SkinnedMeshRenderer>();
-		if( mChildSmrs == null || mChildSmrs.Length <= 0 )
+		if( childSmrs == null || childSmrs.Length <= 0 )
 		{
 			return;
 		}
-		foreach( var mSmr in mChildSmrs )
+		foreach( var smr in childSmrs )
 		{
-			Destroy( mSmr.gameObject );
+			Destroy( smr.gameObject );
 		}
 	}
 	
@@ -1137,7 +1137,7 @@ public class GameMainController : MonoBehaviour , ITallenorSceneManagerControlle
 				Resources.UnloadAsset(this.audio.clip);
 				this.audio.clip = null;
 			}
-			mGameBgMusinContentInfo = pGameBgMusicContentInfo;
+			mGameBgMusicContentInfo = pGameBgMusicContentInfo;
 			this .mCurrBgMusicName = pGameBgMusicContentInfo.BgMusicName;
 			AudioClip mClip
 				= Resources.Load( this.mCurrBgMusicName , typeof( AudioClip ) ) as AudioClip;
@@ -1172,11 +1172,11 @@ public class GameMainController : MonoBehaviour , ITallenorSceneManagerControlle
 	}
 	public void ResumeBgMusic()
 	{
-		PlayBgMusic(mGameBgMusinContentInfo, true);
+		PlayBgMusic(mGameBgMusicContentInfo, true);
 	}
 	public GameBgMusicContentInfo BgMusicName
 	{
-		get { return mGameBgMusinContentInfo; }
+		get { return mGameBgMusicContentInfo; }
 	}
 	public bool BgMusicIsPlaying(GameBgMusicContentInfo pBgMusicName)
 	{
@@ -1199,11 +1199,11 @@ public class GameMainController : MonoBehaviour , ITallenorSceneManagerControlle
 		// the panel reads it.
 		if( pGestureTypes != null )
 		{
-			for( int mIndex = 0; mIndex < pGestureTypes.Length; ++mIndex )
+			for( int i = 0; i < pGestureTypes.Length; ++i )
 			{
-				if( mData.GestureIconIsUsed( pSceneId, pGestureTypes[ mIndex ] ) )
+				if( mData.GestureIconIsUsed( pSceneId, pGestureTypes[ i ] ) )
 				{
-					pGestureTypes[ mIndex ] = TallenorGestureType.None;
+					pGestureTypes[ i ] = TallenorGestureType.None;
 				}
 			}
 		}
@@ -1288,21 +1288,21 @@ public class GameMainController : MonoBehaviour , ITallenorSceneManagerControlle
 	private void OnAppShelfButtonClicked(GameObject pObj)
 	{
 		Debug.LogWarning("app shelf app shelf app shelf app shelf");
-		string mScene = "Map";
+		string scene = "Map";
 		switch (this .CurSceneId)
 		{
 		case GameSceneId.Main:
-			mScene = "Cover_Page";
+			scene = "Cover_Page";
 			break;
 		case GameSceneId.Map:
-			mScene = "Map";
+			scene = "Map";
 			break;
 		default:
 			break;
 		}
-		Dictionary<string, string> mDic = new Dictionary<string, string>();
-		mDic.Add("Clicks", "More_Apps");
-		TallenorAdRewardController.SharedController.ActivitiesNumberCount(mScene, mDic);
+		Dictionary<string, string> clickEvent = new Dictionary<string, string>();
+		clickEvent.Add("Clicks", "More_Apps");
+		TallenorAdRewardController.SharedController.ActivitiesNumberCount(scene, clickEvent);
 		if(TallenorAdRewardController.SharedController.AppShelfLocationIsReady("moreApps"))
 		{
 			TallenorAdRewardController.SharedController.AppShelfShow("moreApps");
@@ -1402,16 +1402,16 @@ public class GameMainController : MonoBehaviour , ITallenorSceneManagerControlle
 		if (pIsShowTip)
 		{
 			GameMapSceneManager.SetMapGestureActive(false);
-			GameObject pTipObj = Instantiate(Resources.Load("Popup - Obj - GameTip", typeof(GameObject))) as GameObject;
-			this.Controller = pTipObj.GetComponentInChildren<GameDialogController>();
-			pTipObj.transform.parent = GameObject.FindGameObjectWithTag("Screen_Root").transform;
-			pTipObj.transform.localPosition = Vector3.zero;
-			pTipObj.transform.localScale = new Vector3(0.01f, 0.01f, 1.0f);
+			GameObject tipObj = Instantiate(Resources.Load("Popup - Obj - GameTip", typeof(GameObject))) as GameObject;
+			this.Controller = tipObj.GetComponentInChildren<GameDialogController>();
+			tipObj.transform.parent = GameObject.FindGameObjectWithTag("Screen_Root").transform;
+			tipObj.transform.localPosition = Vector3.zero;
+			tipObj.transform.localScale = new Vector3(0.01f, 0.01f, 1.0f);
 			this.IsTipShow = true;
 			this .ShowScreenMask (true);
 			yield return new WaitForEndOfFrame();
 			this.Controller.SetTargetDataBySceneId(this.tipLabel);
-			iTween.ScaleTo(pTipObj, iTween.Hash("scale", Vector3.one, "time", 0.5f, "easetype", iTween.EaseType.easeOutBack));
+			iTween.ScaleTo(tipObj, iTween.Hash("scale", Vector3.one, "time", 0.5f, "easetype", iTween.EaseType.easeOutBack));
 		}
 		else
 		{
@@ -1506,9 +1506,9 @@ public class GameMainController : MonoBehaviour , ITallenorSceneManagerControlle
 	//keyValueDictionary
 	public static void ActivitiesNumberCount(string pKey, string pEventStr, string pValueStr)
 	{
-		Dictionary<string, string> mDic = new Dictionary<string, string>();
-		mDic.Add(pEventStr, pValueStr);
-		TallenorAdRewardController.SharedController.ActivitiesNumberCount(pKey, mDic);
+		Dictionary<string, string> clickEvent = new Dictionary<string, string>();
+		clickEvent.Add(pEventStr, pValueStr);
+		TallenorAdRewardController.SharedController.ActivitiesNumberCount(pKey, clickEvent);
 	}
 
 	public string CurSceneName
