@@ -122,10 +122,10 @@ public class GameBathroomSceneManager : GameStatusSceneManagerBase
         GameUIDragDropItem[] pItemButtonList = mUiRootTrans.GetComponentsInChildren<GameUIDragDropItem>();
         foreach (GameUIDragDropItem pItem in pItemButtonList)
         {
-            pItem.onDragDorpItemStart += OnItemDragDorpStart;
-            pItem.onDragDorpItem += OnItemDragDorp;
-            pItem.onDragDorpItemRelease += OnItemDragDorpRelease;
-            pItem.onDragDorpItemMoveBack += onDragDorpItemMoveBack;
+            pItem.onDragDropItemStart += OnItemDragDropStart;
+            pItem.onDragDropItem += OnItemDragDrop;
+            pItem.onDragDropItemRelease += OnItemDragDropRelease;
+            pItem.onDragDropItemMoveBack += onDragDropItemMoveBack;
 
             // Plain assignment replaces any earlier onPress handler on that listener.
             UIEventListener.Get(pItem.gameObject).onPress = OnItemPressed;
@@ -181,9 +181,9 @@ public class GameBathroomSceneManager : GameStatusSceneManagerBase
         GameUIDragDropItem[] pItemButtonList = mUiRootTrans.GetComponentsInChildren<GameUIDragDropItem>();
         foreach (GameUIDragDropItem pItem in pItemButtonList)
         {
-            pItem.onDragDorpItemStart -= OnItemDragDorpStart;
-            pItem.onDragDorpItem -= OnItemDragDorp;
-            pItem.onDragDorpItemRelease -= OnItemDragDorpRelease;
+            pItem.onDragDropItemStart -= OnItemDragDropStart;
+            pItem.onDragDropItem -= OnItemDragDrop;
+            pItem.onDragDropItemRelease -= OnItemDragDropRelease;
         }
 
         mUIToolShieldObj = null;
@@ -423,7 +423,7 @@ public class GameBathroomSceneManager : GameStatusSceneManagerBase
         return true;
     }
 
-    protected void OnItemDragDorpStart(GameUIDragDropItem pItem)
+    protected void OnItemDragDropStart(GameUIDragDropItem pItem)
     {
         // This is set before the touch check, so the end flow can still send a held tool back even
         // when the drag was refused.
@@ -431,7 +431,7 @@ public class GameBathroomSceneManager : GameStatusSceneManagerBase
         if (!AllowUITouch)
             return;
 
-        base.OnItemDragDorpStart(pItem);
+        base.OnItemDragDropStart(pItem);
         StartCoroutine(HidePrompt());
         AllowShowPrompt = false;//when player starts dragging, immediately stops proceeding prompt
 
@@ -444,7 +444,7 @@ public class GameBathroomSceneManager : GameStatusSceneManagerBase
 
 
     }
-    protected void OnItemDragDorpRelease(GameUIDragDropItem pItem)
+    protected void OnItemDragDropRelease(GameUIDragDropItem pItem)
     {
         mCurSelectItem = null;
         mUIToolShieldObj.SetActive(false);
@@ -463,7 +463,7 @@ public class GameBathroomSceneManager : GameStatusSceneManagerBase
 
     }
 
-    protected void onDragDorpItemMoveBack(GameUIDragDropItem pItem)
+    protected void onDragDropItemMoveBack(GameUIDragDropItem pItem)
     {
         BathAnimationBtnManager pBtnManager = pItem.GetComponent<BathAnimationBtnManager>();
         if (pBtnManager)
@@ -472,7 +472,7 @@ public class GameBathroomSceneManager : GameStatusSceneManagerBase
         }
     }
 
-    protected void OnItemDragDorp(GameUIDragDropItem pItem)
+    protected void OnItemDragDrop(GameUIDragDropItem pItem)
     {
         if (!AllowUITouch)
             return;
@@ -580,7 +580,7 @@ public class GameBathroomSceneManager : GameStatusSceneManagerBase
             pItem.StopDraging();
             // Runs the release handler as if the player had dropped the tool, which hides the
             // shield and resumes the prompt while tools remain.
-            OnItemDragDorpRelease(pItem);
+            OnItemDragDropRelease(pItem);
         }
     }
 

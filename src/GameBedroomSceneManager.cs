@@ -153,9 +153,9 @@ public class GameBedroomSceneManager : GameStatusSceneManagerBase
         var pDragDropItems = mUiRootTrans.GetComponentsInChildren<GameUIDragDropItem>();
         foreach (var pDragDropItem in pDragDropItems)
         {
-            pDragDropItem.onDragDorpItemStart += OnItemDragDorpStart;
-            pDragDropItem.onDragDorpItem += OnItemDragDorp;
-            pDragDropItem.onDragDorpItemRelease += OnItemDragDorpRelease;
+            pDragDropItem.onDragDropItemStart += OnItemDragDropStart;
+            pDragDropItem.onDragDropItem += OnItemDragDrop;
+            pDragDropItem.onDragDropItemRelease += OnItemDragDropRelease;
 
             UIEventListener.Get(pDragDropItem.gameObject).onPress = OnItemPressed;
         }     
@@ -188,9 +188,9 @@ public class GameBedroomSceneManager : GameStatusSceneManagerBase
         var pDragDropItems = mUiRootTrans.GetComponentsInChildren<GameUIDragDropItem>();
         foreach (var pDragDropItem in pDragDropItems)
         {
-            pDragDropItem.onDragDorpItemStart -= OnItemDragDorpStart;
-            pDragDropItem.onDragDorpItem -= OnItemDragDorp;
-            pDragDropItem.onDragDorpItemRelease -= OnItemDragDorpRelease;            
+            pDragDropItem.onDragDropItemStart -= OnItemDragDropStart;
+            pDragDropItem.onDragDropItem -= OnItemDragDrop;
+            pDragDropItem.onDragDropItemRelease -= OnItemDragDropRelease;            
         }
 
         mUIToolShieldObj = null;
@@ -549,7 +549,7 @@ public class GameBedroomSceneManager : GameStatusSceneManagerBase
             mTipController.StopFingerTip();
         }
     }
-    protected void OnItemDragDorpStart(GameUIDragDropItem pItem)
+    protected void OnItemDragDropStart(GameUIDragDropItem pItem)
     {
         if (!AllowUITouch) { return; }
 
@@ -561,7 +561,7 @@ public class GameBedroomSceneManager : GameStatusSceneManagerBase
             return;
         }
         
-        base.OnItemDragDorpStart(pItem);
+        base.OnItemDragDropStart(pItem);
 
         // Shows the shield while dragging; it is hidden on release or after a collision.
         mUIToolShieldObj.SetActive(true);
@@ -574,7 +574,7 @@ public class GameBedroomSceneManager : GameStatusSceneManagerBase
     /// <summary>
     /// 拖拽释放
     /// </summary>
-    protected void OnItemDragDorp(GameUIDragDropItem pItem)
+    protected void OnItemDragDrop(GameUIDragDropItem pItem)
     {
         if (!AllowUITouch) { return; }
 
@@ -589,7 +589,7 @@ public class GameBedroomSceneManager : GameStatusSceneManagerBase
     }
 
 
-    protected void OnItemDragDorpRelease(GameUIDragDropItem pItem)
+    protected void OnItemDragDropRelease(GameUIDragDropItem pItem)
     {
         if (!AllowUITouch) { return; }
 

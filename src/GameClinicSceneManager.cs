@@ -145,11 +145,11 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
         GameUIDragDropItem[] allDragDropObjs = mUiRootTrans.GetComponentsInChildren<GameUIDragDropItem>();
         foreach (GameUIDragDropItem dragItem in allDragDropObjs)
         {
-            dragItem.onDragDorpItemStart += OnItemDragDropItemStart;
-            dragItem.onDragDorpItem += OnItemDragDorp;
-            dragItem.onDragDorpItemRelease += OnItemDragDropRelease;
+            dragItem.onDragDropItemStart += OnItemDragDropItemStart;
+            dragItem.onDragDropItem += OnItemDragDrop;
+            dragItem.onDragDropItemRelease += OnItemDragDropRelease;
             UIEventListener.Get(dragItem.gameObject).onPress = OnItemPressed;
-            dragItem.onDragDorpItemMoveBack += onDragDorpItemMoveBack;
+            dragItem.onDragDropItemMoveBack += onDragDropItemMoveBack;
             ClinicAnimationBtnManager btn = dragItem.GetComponent<ClinicAnimationBtnManager>();
             // Only drag items that carry a ClinicAnimationBtnManager count as treatment steps.
             if (btn != null)
@@ -179,9 +179,9 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
         GameUIDragDropItem[] allDragDropObjs = mUiRootTrans.GetComponentsInChildren<GameUIDragDropItem>();
         foreach (GameUIDragDropItem dragItem in allDragDropObjs)
         {
-            dragItem.onDragDorpItemStart -= OnItemDragDropItemStart;
-            dragItem.onDragDorpItem -= OnItemDragDorp;
-            dragItem.onDragDorpItemRelease -= OnItemDragDropRelease;
+            dragItem.onDragDropItemStart -= OnItemDragDropItemStart;
+            dragItem.onDragDropItem -= OnItemDragDrop;
+            dragItem.onDragDropItemRelease -= OnItemDragDropRelease;
         }
         base.CleanUI();
     }
@@ -352,7 +352,7 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
     }
     #endregion
 
-    #region 道具处理 - OnItemPressed OnItemDragDropItemStart OnItemDragDorp OnItemDragDropRelease IsItemBtn
+    #region 道具处理 - OnItemPressed OnItemDragDropItemStart OnItemDragDrop OnItemDragDropRelease IsItemBtn
 
     protected void OnItemPressed(GameObject pObj, bool pIsPress)
     {
@@ -384,7 +384,7 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
     {
         if (!this.AllowUITouch)
             return;
-        base.OnItemDragDorpStart(pItem);
+        base.OnItemDragDropStart(pItem);
         SetToolsShieldStatus(true);
         StartCoroutine(HidePrompt());
         AllowShowPrompt = false;
@@ -397,7 +397,7 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
         }
     }
 
-    protected void OnItemDragDorp(GameUIDragDropItem pItem)
+    protected void OnItemDragDrop(GameUIDragDropItem pItem)
     {
         if (!this.AllowUITouch)
             return;
@@ -426,7 +426,7 @@ public class GameClinicSceneManager : GameStatusSceneManagerBase
         }
     }
 
-    protected void onDragDorpItemMoveBack(GameUIDragDropItem pItem)
+    protected void onDragDropItemMoveBack(GameUIDragDropItem pItem)
     {
         this.SetToolsShieldStatus(false);
         ClinicAnimationBtnManager btn = pItem.GetComponent<ClinicAnimationBtnManager>();

@@ -64,7 +64,7 @@ public class GameDialogController : MonoBehaviour {
 
 
     //當小可的完成度裡面的退出button被按
-    public void ProgressBackEvent()
+    public void ProcessBackEvent()
     {
 		if(mIsWork)
 		{return;}

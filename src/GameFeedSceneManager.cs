@@ -119,9 +119,9 @@ public class GameFeedSceneManager : GameStatusSceneManagerBase
 
         mDragButtonList = new List<GameUIDragDropItem>(mUiRootTrans.GetComponentsInChildren<GameUIDragDropItem>());
         foreach (var pButton in mDragButtonList) {
-            pButton.onDragDorpItemStart += OnItemDragDorpStart;
-            pButton.onDragDorpItem += OnItemDragDorp;
-            pButton.onDragDorpItemRelease += OnItemDragDorpRelease;
+            pButton.onDragDropItemStart += OnItemDragDropStart;
+            pButton.onDragDropItem += OnItemDragDrop;
+            pButton.onDragDropItemRelease += OnItemDragDropRelease;
             UIEventListener.Get(pButton.gameObject).onPress = OnItemPressed;
         }
 
@@ -161,9 +161,9 @@ public class GameFeedSceneManager : GameStatusSceneManagerBase
 
         GameUIDragDropItem[] pDragItemList = mUiRootTrans.GetComponentsInChildren<GameUIDragDropItem>();
         foreach (var pButton in pDragItemList) {
-            pButton.onDragDorpItemStart -= OnItemDragDorpStart;
-            pButton.onDragDorpItem -= OnItemDragDorp;
-            pButton.onDragDorpItemRelease -= OnItemDragDorpRelease;
+            pButton.onDragDropItemStart -= OnItemDragDropStart;
+            pButton.onDragDropItem -= OnItemDragDrop;
+            pButton.onDragDropItemRelease -= OnItemDragDropRelease;
         }
         mUIToolShieldObj = null;
         // A full score of 100 is saved as 0 rather than 100. Any other value is saved as it
@@ -258,7 +258,7 @@ public class GameFeedSceneManager : GameStatusSceneManagerBase
     /// <summary>
     /// 当开始拖动的时候
     /// </summary>
-    protected void OnItemDragDorpStart(GameUIDragDropItem pItem) {
+    protected void OnItemDragDropStart(GameUIDragDropItem pItem) {
         if (!AllowUITouch) {
             return;
         }
@@ -269,7 +269,7 @@ public class GameFeedSceneManager : GameStatusSceneManagerBase
             pItem.StopDraging();
             return;
         }
-        base.OnItemDragDorpStart(pItem);
+        base.OnItemDragDropStart(pItem);
 
         mCurSelectItem = pItem;
         pItem.GetComponent<UISprite>().depth = targetUIDepths;
@@ -279,7 +279,7 @@ public class GameFeedSceneManager : GameStatusSceneManagerBase
     /// <summary>
     /// 拖动中/拖动完成：如果拖到碗附近，便播放 可爱的物品 动画。播放动画前需要禁用掉该动画的选择
     /// </summary>
-    protected void OnItemDragDorp(GameUIDragDropItem pItem) {
+    protected void OnItemDragDrop(GameUIDragDropItem pItem) {
         if (!AllowUITouch) {
             return;
         }
@@ -307,7 +307,7 @@ public class GameFeedSceneManager : GameStatusSceneManagerBase
     /// <summary>
     /// 一次拖动动作结束后调用（无论是否投放成功与否）
     /// </summary>
-    protected void OnItemDragDorpRelease(GameUIDragDropItem pItem) {
+    protected void OnItemDragDropRelease(GameUIDragDropItem pItem) {
         if (!AllowUITouch) {
             return;
         }

@@ -292,9 +292,9 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
         GameUIDragDropItem[] pDragDropItems = mUiRootTrans.GetComponentsInChildren<GameUIDragDropItem>();
         foreach (GameUIDragDropItem item in pDragDropItems)
         {
-            item.onDragDorpItemStart += OnItemDragDropItemStart;
-            item.onDragDorpItem += OnItemDragDorp;
-            item.onDragDorpItemRelease += OnItemDragDropRelease;
+            item.onDragDropItemStart += OnItemDragDropItemStart;
+            item.onDragDropItem += OnItemDragDrop;
+            item.onDragDropItemRelease += OnItemDragDropRelease;
             // This assignment replaces any onPress handler already set on the item's listener.
             UIEventListener.Get(item.gameObject).onPress = OnItemPressed;
 
@@ -332,9 +332,9 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
         GameUIDragDropItem[] pDragDropItems = mUiRootTrans.GetComponentsInChildren<GameUIDragDropItem>();
         foreach (GameUIDragDropItem item in pDragDropItems)
         {
-            item.onDragDorpItemStart -= OnItemDragDropItemStart;
-            item.onDragDorpItem -= OnItemDragDorp;
-            item.onDragDorpItemRelease -= OnItemDragDropRelease;
+            item.onDragDropItemStart -= OnItemDragDropItemStart;
+            item.onDragDropItem -= OnItemDragDrop;
+            item.onDragDropItemRelease -= OnItemDragDropRelease;
         }
         base.CleanUI();
     }
@@ -727,7 +727,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
             pItem.StopDraging();
             return;
         }
-        base.OnItemDragDorpStart(pItem);
+        base.OnItemDragDropStart(pItem);
         mIsDraged = true;
         // The dragged item's collider is off during the drag; the release handler or
         // StartToolEventProcess turns it back on.
@@ -742,7 +742,7 @@ public class GameParkSceneManager : GameStatusSceneManagerBase
     /// Toolbar page index, from -1 to 1.
     /// </summary>
     int slideToolPage = -1;
-    protected void OnItemDragDorp(GameUIDragDropItem pItem)
+    protected void OnItemDragDrop(GameUIDragDropItem pItem)
     {
         if (!AllowUITouch)
         {

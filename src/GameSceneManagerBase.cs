@@ -266,7 +266,7 @@ public abstract class GameSceneManagerBase : TallenorSceneManagerBase
 
 		if (mGameMainController.IsTipShow)
 		{
-			mGameMainController.Controller.ProgressBackEvent();
+			mGameMainController.Controller.ProcessBackEvent();
 			return true;
 		}
 

@@ -321,7 +321,7 @@ public abstract class GameStatusSceneManagerBase : GameSceneManagerBase
 		return finishedItems;
 	}
 
-	protected void OnItemDragDorpStart(GameUIDragDropItem pItem)
+	protected void OnItemDragDropStart(GameUIDragDropItem pItem)
 	{
 		mCurSelectItem = pItem;
 		AllowShowPrompt = false;

@@ -6,10 +6,10 @@ using UnityEngine;
 /// </summary>
 public class GameUIDragDropItem : UIDragDropItem
 {
-    public System.Action<GameUIDragDropItem> onDragDorpItemStart;//拖动开始
-    public System.Action<GameUIDragDropItem> onDragDorpItem;//拖动时
-    public System.Action<GameUIDragDropItem> onDragDorpItemRelease;//拖动结束
-    public System.Action<GameUIDragDropItem> onDragDorpItemMoveBack;//物品移回原位时
+    public System.Action<GameUIDragDropItem> onDragDropItemStart;//拖动开始
+    public System.Action<GameUIDragDropItem> onDragDropItem;//拖动时
+    public System.Action<GameUIDragDropItem> onDragDropItemRelease;//拖动结束
+    public System.Action<GameUIDragDropItem> onDragDropItemMoveBack;//物品移回原位时
 
     public GameItemId mItemId;
 
@@ -96,9 +96,9 @@ public class GameUIDragDropItem : UIDragDropItem
         }
         // Each new drag clears any earlier collision.
         mIsCollision = false;
-        if (onDragDorpItemStart != null)
+        if (onDragDropItemStart != null)
         {
-            onDragDorpItemStart(this);
+            onDragDropItemStart(this);
         }
 
         // The base start runs only if the base class marks a drag as in progress.
@@ -119,9 +119,9 @@ public class GameUIDragDropItem : UIDragDropItem
         if (!mIsCollision)
         {
             base.OnDragDropMove(delta);
-            if (onDragDorpItem != null)
+            if (onDragDropItem != null)
             {
-                onDragDorpItem(this);
+                onDragDropItem(this);
             }
 
             if (isNeedOffSetPos)
@@ -196,9 +196,9 @@ public class GameUIDragDropItem : UIDragDropItem
 
         }
 
-        if (onDragDorpItemRelease != null)
+        if (onDragDropItemRelease != null)
         {
-            onDragDorpItemRelease(this);
+            onDragDropItemRelease(this);
         }
 
 
@@ -216,9 +216,9 @@ public class GameUIDragDropItem : UIDragDropItem
 
     private void OnMoveBack()
     {
-        if (onDragDorpItemMoveBack != null)
+        if (onDragDropItemMoveBack != null)
         {
-            onDragDorpItemMoveBack(this);
+            onDragDropItemMoveBack(this);
         }
     }
 
