@@ -75,14 +75,14 @@ public class GameDialogController : MonoBehaviour {
 
 
     //設定目的地
-    public void SetTargetDataBySceneId(string plabelText)
+    public void SetTargetData(string pLabelText)
     {
         // Picks the sprite through KittysOrder, so the shown kitty follows the shuffled order, not
         // the raw index.
         targetPuppySprite.spriteName = mData.SelectKittyButtonNames[mData.KittysOrder[mData.CurSelectKittyIndex]];
 
         // 小可
-        targetTipLabel.text = plabelText;
+        targetTipLabel.text = pLabelText;
 
     }
 }

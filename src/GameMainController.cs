@@ -1410,7 +1410,7 @@ public class GameMainController : MonoBehaviour , ITallenorSceneManagerControlle
 			this.IsTipShow = true;
 			this .ShowScreenMask (true);
 			yield return new WaitForEndOfFrame();
-			this.Controller.SetTargetDataBySceneId(this.tipLabel);
+			this.Controller.SetTargetData(this.tipLabel);
 			iTween.ScaleTo(tipObj, iTween.Hash("scale", Vector3.one, "time", 0.5f, "easetype", iTween.EaseType.easeOutBack));
 		}
 		else
